@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Spawnpoint : MonoBehaviour
+{
+    public Direction FaceDirection = Direction.West;
+}

@@ -1,0 +1,10 @@
+public class TrapsGameplayElement : GameplayElement
+{
+    public override string AttackTag
+    {
+        get 
+        {
+            return "Trap";
+        }
+    }
+}

@@ -1,0 +1,4 @@
+public class BloodthistleFarmerTalent : FarmerTalent
+{
+	protected override HerbType targetIngredient => HerbType.Bloodthistle;
+}

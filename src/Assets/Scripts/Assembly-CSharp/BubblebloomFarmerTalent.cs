@@ -1,0 +1,4 @@
+public class BubblebloomFarmerTalent : FarmerTalent
+{
+	protected override HerbType targetIngredient => HerbType.Bubblebloom;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DoorButtonStub : ButtonStub
+{
+    public override string Reference
+    {
+        get
+        {
+            return "Door";
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GateButtonStub : ButtonStub
+{
+    public PitchLevel PitchLevel = PitchLevel.High;
+}

@@ -1,0 +1,28 @@
+using System.Linq;
+
+public class PrestigiousPortalTalent : PortalTalent
+{
+	public override string ReferenceName => "Prestigious Portal";
+
+	public override string BonusDescription => "You start the next Night with a Truly Talented combo";
+
+	public override void Equip()
+	{
+		base.Equip();
+		levelManager.OnLevelPhaseEntered.AddListener(OnLevelPhaseEntered);
+	}
+
+	private void OnLevelPhaseEntered(LevelPhase level_phase)
+	{
+		if (level_phase != LevelPhase.NightStarting)
+		{
+			return;
+		}
+		int num = PlayerClass.KillComboLevelBoundaries.LastOrDefault();
+		while (runManager.GetCurrentComboCount() < num)
+		{
+			runManager.IncrementComboCount();
+		}
+		levelManager.OnLevelPhaseEntered.RemoveListener(OnLevelPhaseEntered);
+	}
+}

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+
+public class ChainsawsTalent : ThrowingWeaponTalent
+{
+    public override string ReferenceName
+    {
+        get { return "Chainsaws!"; }
+    }
+    public override string Description
+    {
+        get { return "Every " + timeBetweenThrows.ToString("#.#") + " seconds you throw a Chainsaw in a random direction that deals " + damage.ToString() + " " + StringUtility.FormatTextToCalculation((attackDamageScaling * ONE_HUNDRED).ToString() + "% Attack Damage", true, false) + " Damage and applies " + StatusEffectsToDisplay()[0].Name; }
+    }
+
+    public override TalentRarity Rarity
+    {
+        get { return TalentRarity.Rare; }
+    }
+    protected override string projectilePrefabReference
+    {
+        get { return "Chainsaw"; }
+    }
+    protected override float baseProjectileSpeed
+    {
+        get { return 5f; }
+    }
+
+    protected override List<StatusEffect> GetStatusEffectsToDisplay()
+    {
+        List<StatusEffect> list = new List<StatusEffect>();
+        list.Add(new WoundedStatusEffect());
+        return list;
+    }
+
+    protected override string GetLocalizedDescription()
+    {
+        return string.Format(base.GetLocalizedDescription(), timeBetweenThrows.ToString("#.#"), damage, attackDamageScaling * ONE_HUNDRED, StatusEffectsToDisplay()[0].Name);
+    }
+
+    protected override Bullet FireProjectile(Direction direction)
+    {
+        Bullet bullet = base.FireProjectile(direction);
+
+        if (bullet == null) return null;
+        bullet.OnUnitDamaged.AddListener(OnAttackHit);
+
+        return bullet;
+    }
+
+    public void OnAttackHit(Attack attack, Unit unit)
+    {
+        EnemyUnit enemy = unit as EnemyUnit;
+        if (enemy == null) return;
+
+        enemy.TryAddStatusEffect(new WoundedStatusEffect());
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class EnemySpeedUpOverTimeDifficultyBonus : EnemyDifficultyBonus
+{
+    #region Variables
+    private const float SPEED_INCREASE_RATIO = 0.01f;
+    private const float TIME_BETWEEN_INCREASES = 1f;
+    private GameEventsManager gameEventsManager;
+    private bool removed;
+    #endregion
+
+    #region Virtual Info Properties
+
+    public override string Description => string.Format (base.Description, 100f * SPEED_INCREASE_RATIO, TIME_BETWEEN_INCREASES);
+    public override bool CanUseAsRandomDifficultyBonus => false;
+    #endregion
+
+    #region Overrides
+
+    public override void Add ()
+    {
+        gameEventsManager = Manager.Get<GameEventsManager>();
+        AddNewTimedEvent();
+    }
+
+    private void AddNewTimedEvent ()
+    {
+        gameEventsManager.AddTimedEvent (TIME_BETWEEN_INCREASES).OnTimedEventEnded.AddListener (OnTimedEventEnded);
+    }
+
+    private void OnTimedEventEnded (TimedEvent timed_event)
+    {
+        if (removed)
+            return;
+        AddNewTimedEvent();
+        if (!levelManager.NightInProgress)
+            return;
+        levelManager.CurrentEnemyBonusSpeedRatio += SPEED_INCREASE_RATIO;
+    }
+
+    public override void Remove ()
+    {
+        removed = true;
+    }
+    #endregion
+}

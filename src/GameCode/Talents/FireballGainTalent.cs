@@ -1,0 +1,8 @@
+[TalentID("fireball")]
+public class FireballGainTalent : AbilityGainTalent
+{
+    protected override Ability CreateAbility()
+    {
+        return new FireballAbility();
+    }
+}

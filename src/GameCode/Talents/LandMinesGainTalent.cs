@@ -1,0 +1,8 @@
+[TalentID("land_mines")]
+public class LandMinesGainTalent : AbilityGainTalent
+{
+    protected override Ability CreateAbility()
+    {
+        return new MinesAbility();
+    }
+}

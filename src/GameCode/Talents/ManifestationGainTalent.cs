@@ -1,0 +1,8 @@
+[TalentID("manifestation")]
+public class ManifestationGainTalent : AbilityGainTalent
+{
+    protected override Ability CreateAbility()
+    {
+        return new ManifestationAbility();
+    }
+}

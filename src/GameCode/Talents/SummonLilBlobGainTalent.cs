@@ -1,0 +1,8 @@
+[TalentID("summon_lil_blob")]
+public class SummonLilBlobGainTalent : AbilityGainTalent
+{
+    protected override Ability CreateAbility()
+    {
+        return new SummonLilBlobAbility();
+    }
+}

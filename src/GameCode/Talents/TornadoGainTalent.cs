@@ -1,0 +1,8 @@
+[TalentID("tornado")]
+public class TornadoGainTalent : AbilityGainTalent
+{
+    protected override Ability CreateAbility()
+    {
+        return new TornadoAbility();
+    }
+}

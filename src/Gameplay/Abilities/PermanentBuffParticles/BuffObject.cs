@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BuffObject : MonoBehaviour
+{
+    public BuffType BuffType = BuffType.Special;
+}

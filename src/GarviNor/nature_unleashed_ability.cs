@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public class NatureUnleashedAbility : Ability
+{
+	public override string ReferenceName { get { return "Nature Unleashed"; } }
+	
+	public override string Description { get { return "Use all remaining Rage to increase your HP Regeneration Rate by " + HEALTH_REGEN_RATIO * 100 + "% for " + BUFF_DURATION + " seconds\n\n(duration is increased by " + bonusDurationPerRage + " seconds per " + RAGE_REQUIREMENT + " Rage used)"; } }
+	
+	public override int BaseCost { get { return RAGE_REQUIREMENT; } }
+	
+	public override float BaseCooldown { get { return 45; } }
+
+	public Color BuffLightColor { get { return Color.green; } }
+	
+	private const float BUFF_DURATION = 3;
+	private const int RAGE_REQUIREMENT = 10;
+	private const float HEALTH_REGEN_RATIO = 0.95f;
+	private const float BONUS_DURATION_PER_RAGE = 1;
+
+	protected override string GetLocalizedDescription()
+	{
+		return string.Format (base.GetLocalizedDescription (), HEALTH_REGEN_RATIO * 100, BUFF_DURATION, bonusDurationPerRage, RAGE_REQUIREMENT);
+	}
+
+	private float bonusDurationPerRage { get { return runManager != null ? BONUS_DURATION_PER_RAGE + runManager.CharacterSheet.UnleashedAbilityBonusTimePerRageCost : BONUS_DURATION_PER_RAGE; } }
+
+	public override System.Collections.Generic.List<string> GetTagsToAdd ()
+	{
+        System.Collections.Generic.List<string> abilityTags = base.GetTagsToAdd ();
+
+        abilityTags.Add ("Unleashed");
+
+        return abilityTags;
+    }
+
+    protected override void Cast ()
+    {
+    	float addAmount = runManager.CharacterSheet.rawTimeBetweenHealthRegenTicks * HEALTH_REGEN_RATIO;
+
+    	runManager.CharacterSheet.rawTimeBetweenHealthRegenTicks -= addAmount;
+        playerUnit.ActivateBuffSprite (BuffLightColor, ID);
+
+        int resourceToUse = runManager.PlayerInstance.CurrentResourceValue;
+        runManager.PlayerInstance.UseResource (resourceToUse);
+        ResourceUsedOnLastUse += resourceToUse;
+        float effectBonusDuration = (resourceToUse/RAGE_REQUIREMENT) * bonusDurationPerRage;
+        float totalBuffDuration = BUFF_DURATION + effectBonusDuration;
+
+        gameEventsManager.AddTimedEvent (totalBuffDuration - 1.5f).OnTimedEventEnded.AddListener ((timed_event) => { playerUnit.SetBuffSpriteWarningMode (ID, true); });
+        TimedEvent buffEvent = gameEventsManager.AddTimedEvent (totalBuffDuration);
+        buffEvent.AssociatedValues.Add (addAmount);
+        buffEvent.OnTimedEventEnded.AddListener ((timed_event) =>
+        	{
+        		runManager.CharacterSheet.rawTimeBetweenHealthRegenTicks += timed_event.AssociatedValues[0];
+            	playerUnit.DeactivateBuffSprite (ID);
+        	});
+    }
+}

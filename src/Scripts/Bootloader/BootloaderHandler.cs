@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class BootloaderHandler : MonoBehaviour
+{
+    private void Start()
+    {
+        SceneManager.LoadScene("Splashscreen");
+    }
+}

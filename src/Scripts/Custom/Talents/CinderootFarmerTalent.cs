@@ -1,0 +1,7 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class CinderootFarmerTalent : FarmerTalent
+{
+    protected override HerbType targetIngredient => HerbType.Cinderoot;
+}

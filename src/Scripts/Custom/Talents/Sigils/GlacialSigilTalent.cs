@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GlacialSigilTalent : SigilTalent
+{
+    public override string ReferenceName => "Glacial Sigil";
+
+    public override string Description	=>	$"Killing {EffectiveEnemyKillRequirement} enemies creates a Frost {GameplayElementsToDisplay()[0].Name} that explodes {ExplosionsPerRune} times dealing {damage} damage " + StringUtility.FormatTextToCalculation($"{abilityPowerRatio} x Ability Power") + $" and applies {StatusEffectsToDisplay()[0].Name}";
+
+    public override TalentRarity Rarity		=> TalentRarity.Rare;
+
+    protected override int baseEnemyKillRequirement => 15;
+
+    protected override string runePrefabReference => "FrostRune";
+
+    protected override string explosionPrefabReference => "FrostTrapNovaParticles";
+
+    protected override string GetLocalizedDescription()
+    {
+        return string.Format(base.GetLocalizedDescription(), EffectiveEnemyKillRequirement, GameplayElementsToDisplay()[0].Name, ExplosionsPerRune, damage, abilityPowerRatio, StatusEffectsToDisplay()[0].Name);
+    }
+
+    protected override System.Collections.Generic.List<StatusEffect> GetStatusEffectsToDisplay()
+    {
+        var status_effects = new System.Collections.Generic.List<StatusEffect>();
+
+        status_effects.Add(new FrostbiteStatusEffect());
+
+        return status_effects;
+    }
+
+    protected override void OnEnemyHitByExplosion(EnemyUnit enemy)
+    {
+        base.OnEnemyHitByExplosion(enemy);
+
+        enemy.TryAddStatusEffect(new FrostbiteStatusEffect());
+	}
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SpookySigilTalent : SigilTalent
+{
+    public override string ReferenceName => "Spooky Sigil";
+
+    public override string Description	=>	$"Killing {EffectiveEnemyKillRequirement} enemies creates a Haunted {GameplayElementsToDisplay()[0].Name} that explodes {ExplosionsPerRune} times dealing {damage} damage " + StringUtility.FormatTextToCalculation($"{abilityPowerRatio} x Ability Power") + $" and applies {StatusEffectsToDisplay()[0].Name}";
+
+    public override TalentRarity Rarity		=> TalentRarity.Rare;
+
+    protected override int baseEnemyKillRequirement => 15;
+
+    protected override string runePrefabReference => "HauntedRune";
+
+    protected override string GetLocalizedDescription()
+    {
+        return string.Format(base.GetLocalizedDescription(), EffectiveEnemyKillRequirement, GameplayElementsToDisplay()[0].Name, ExplosionsPerRune, damage, abilityPowerRatio, StatusEffectsToDisplay()[0].Name);
+    }
+
+    protected override List<StatusEffect> GetStatusEffectsToDisplay()
+    {
+        var status_effects = new List<StatusEffect>();
+
+        status_effects.Add(new FearedStatusEffect());
+
+        return status_effects;
+    }
+
+    protected override void OnEnemyHitByExplosion(EnemyUnit enemy)
+    {
+        base.OnEnemyHitByExplosion(enemy);
+
+        enemy.TryAddStatusEffect(new FearedStatusEffect());
+	}
+}

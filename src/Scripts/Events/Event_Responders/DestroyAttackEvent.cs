@@ -1,0 +1,7 @@
+public class DestroyAttackEventResponder : AttackEventResponder
+{
+    protected override void Respond()
+    {
+        targetAttack.Die();
+    }
+}

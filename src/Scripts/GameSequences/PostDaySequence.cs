@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PostDaySequence : GameSequence
+{
+    protected override float duration => 2f;
+}

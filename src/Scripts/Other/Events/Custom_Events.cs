@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class AttackEvent : UnityEvent<Attack>
+{
+}
+
+public class EnemyUnitEvent : UnityEvent<EnemyUnit>
+{
+}

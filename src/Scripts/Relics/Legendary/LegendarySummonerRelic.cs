@@ -1,0 +1,10 @@
+using UnityEngine.Events;
+
+public class LegendarySummonerRelic : LegendaryRelic
+{
+    protected override void Apply()
+    {
+        base.Apply();
+        runManager.CharacterClass.GetOrCreateRunData().PoolSizeByCommonTypes.Add(typeof(SummonSpeedUpTalent), 1);
+    }
+}

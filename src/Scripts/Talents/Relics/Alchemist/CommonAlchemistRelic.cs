@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CommonAlchemistRelic : CommonRelic
+{
+    protected override void Apply()
+    {
+        base.Apply();
+        runManager.CharacterSheet.BasicAttacksAreRandomColours = true;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LegendaryAlchemistRelic : LegendaryRelic
+{
+    protected override void Apply()
+    {
+        base.Apply();
+        runManager.CharacterSheet.ForageAndAlchemyAreFree = true;
+    }
+}

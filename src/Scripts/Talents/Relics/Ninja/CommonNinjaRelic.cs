@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CommonNinjaRelic : CommonRelic
+{
+    protected override void Apply()
+    {
+        base.Apply();
+        runManager.CharacterSheet.BasicAttacksAreFlowers = true;
+    }
+}

@@ -1,0 +1,38 @@
+public class StraightFlushTalent : OnAbilityGainedTalent
+{
+	public float ABILITY_DAMAGE_BONUS = 0.25f;
+
+	private float abilityDamageAdded;
+
+	public override TalentRarity Rarity => TalentRarity.Rare;
+
+	public override string ReferenceName => "Straight Flush";
+
+	public override string Description => "Gain " + (100f * ABILITY_DAMAGE_BONUS) + "% Bonus Ability Damage for each Ability learnt";
+
+	protected override string GetLocalizedDescription()
+	{
+		return string.Format(base.GetLocalizedDescription(), 100f * ABILITY_DAMAGE_BONUS);
+	}
+
+	public override void Equip()
+	{
+		base.Equip();
+		int num = runManager.CharacterSheet.AbilityList.Count;
+		runManager.CharacterSheet.AbilityPowerMultiplier += (float)num * ABILITY_DAMAGE_BONUS;
+		abilityDamageAdded += (float)num * ABILITY_DAMAGE_BONUS;
+	}
+
+	public override void Unequip()
+	{
+		base.Unequip();
+		runManager.CharacterSheet.AbilityPowerMultiplier -= abilityDamageAdded;
+	}
+
+	protected override void OnAbilityGained(Ability ability)
+	{
+		runManager.CharacterSheet.AbilityPowerMultiplier += ABILITY_DAMAGE_BONUS;
+		abilityDamageAdded += ABILITY_DAMAGE_BONUS;
+		ProcTalent();
+	}
+}
