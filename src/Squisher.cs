@@ -177,7 +177,7 @@ public class Squisher : EnemyUnit
 
     protected ParticleSystem GetNovaInstance()
     {
-        return this.resourcesManager.GetParticleSystem(PARTICLE_SYSTEM_REFERENCE, globalParticles: true);
+        return this.resourcesManager.GetParticleSystem(PARTICLE_SYSTEM_REFERENCE, destroy_after_time: true);
     }
 
     private void PulseNova()
@@ -203,7 +203,7 @@ public class Squisher : EnemyUnit
 
         nova.transform.localScale *= this.GetScale();
 
-        nova.Fire(this.transform.position, BASE_NOVA_RADIUS, NOVA_EXPANSION_TIME);
+        nova.Fire(this.transform.position, BASE_NOVA_RADIUS, NOVA_EXPANSION_TIME, 0);
         nova.OnAttackCollided.AddListener(OnUnitHitBySpeedNova);
         nova.KnockbackDisabled = true;
     }

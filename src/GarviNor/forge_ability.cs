@@ -99,7 +99,7 @@ public class ForgeAbility : Ability
 
 	private void CreateThrowingWeapons ()
 	{
-		for (int i = 0; i < ((int)Direction.TotalNumber); i++)
+		for (int i = 0; i < ((int)Direction.None); i++)
 		{
 			throwingWeaponTalents[Random.Range (0, throwingWeaponTalents.Count)].ExecuteWeaponThrow ((Direction)i);
 		}

@@ -29,7 +29,7 @@ public class BurningStatusEffect : StatusEffect
     public override Color GetColor()
     {
         Color color = Color.white;
-        ColorUtility.TryParseHtmlString("#FF9366", out color);
+        UnityEngine.ColorUtility.TryParseHtmlString("#FF9366", out color);
         return color;
     }
 

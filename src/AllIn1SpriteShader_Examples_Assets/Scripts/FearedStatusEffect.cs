@@ -26,7 +26,7 @@ public class FearedStatusEffect : StatusEffect
 	{
 		base.Add(enemy);
 		enemy.SetFear(true);
-		enemy.SetFacingDirection(VectorUtility.GetOppositeDirection(enemy.currentFaceDirection));
+		enemy.SetFacingDirection(InputManager.GetOppositeDirection(enemy.currentFaceDirection));
 		if (SlowAmount > 0f)
 		{
 			enemy.SetSlow(SlowAmount);
@@ -37,7 +37,7 @@ public class FearedStatusEffect : StatusEffect
 	{
 		base.Remove(enemy);
 		enemy.SetFear(false);
-		enemy.SetFacingDirection(VectorUtility.GetOppositeDirection(enemy.currentFaceDirection));
+		enemy.SetFacingDirection(InputManager.GetOppositeDirection(enemy.currentFaceDirection));
 		if (SlowAmount > 0f)
 		{
 			enemy.SetSlow(-SlowAmount);

@@ -124,7 +124,7 @@ public class RunInfoPanel : Panel
 		{
 			if (EnemiesTab.alpha > 0.5f)
 			{
-				if (runManager.GameMode == GameMode.Casual)
+				if (runManager.GameMode == GameMode.Standard)
 				{
 					OnEnemyDifficultyBonusTabPressed();
 				}
@@ -163,7 +163,7 @@ public class RunInfoPanel : Panel
 			}
 			else if (TalentsTab.alpha > 0.5f)
 			{
-				if (runManager.GameMode == GameMode.Casual)
+				if (runManager.GameMode == GameMode.Standard)
 				{
 					OnEnemyDifficultyBonusTabPressed();
 				}
@@ -209,17 +209,17 @@ public class RunInfoPanel : Panel
 
 	public override void Show()
 	{
-		var seedText = sq.GetLocalizedValue("General-SeedX");
+		var seedText = localizationManager.GetLocalizedValue("General-SeedX");
 		SeedText.text = string.Format(seedText, runManager.RunSeed.ToString());
 
-		if (runManager.GameMode == GameMode.Casual)
+		if (runManager.GameMode == GameMode.Standard)
 		{
-			var masteryLevelText = sq.GetLocalizedValue("General-MasteryX");
+			var masteryLevelText = localizationManager.GetLocalizedValue("General-MasteryX");
 			MasteryLevelText.text = string.Format(masteryLevelText, runManager.MasteryLevel.ToString());
 		}
 		else
 		{
-			MasteryLevelText.text = sq.GetLocalizedValue("General-Waves");
+			MasteryLevelText.text = localizationManager.GetLocalizedValue("General-Waves");
 		}
 
 		base.Show();
@@ -255,7 +255,7 @@ public class RunInfoPanel : Panel
 
 	public void OnEnemyDifficultyBonusTabPressed()
 	{
-		if (runManager.GameMode != GameMode.Casual)
+		if (runManager.GameMode != GameMode.Standard)
 		{
 			return;
 		}
@@ -586,7 +586,7 @@ public class RunInfoPanel : Panel
 
 	private void RefreshEnemyDifficultyBonuses()
 	{
-		if (runManager.GameMode != GameMode.Casual)
+		if (runManager.GameMode != GameMode.Standard)
 		{
 			EnemyBonussesTabButton.gameObject.SetActive(false);
 			return;

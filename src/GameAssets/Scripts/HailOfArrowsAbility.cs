@@ -49,7 +49,7 @@ public class HailOfArrowsAbility : AttackBuffAbility
                 continue;
             }
 
-            playerUnit.ExecuteAttack(check_direction, fire_attack_bundle: false, fireExtraShots: true, altFireEffects: false);
+            playerUnit.ExecuteAttack(check_direction, from_talent: false, from_ability: true, knockback_disabled: false);
         }
     }
 }

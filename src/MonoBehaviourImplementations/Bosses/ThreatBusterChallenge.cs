@@ -19,7 +19,7 @@ public class ThreatBusterChallenge : BossFightChallengeData
     
     public override string ClassReference => "SummonerClass";
 
-    public override List<(Type type, int count)> AddedTalentTypes => new()
+    public override List<(Type, int)> AddedTalentTypes => new()
     {
         (typeof(HelperDamageUpTalent), 3),
         (typeof(HealthUpTalent), 4),

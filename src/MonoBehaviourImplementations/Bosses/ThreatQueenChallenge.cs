@@ -23,7 +23,7 @@ public class ThreatQueenChallenge : BossFightChallengeData
     
     public override string ClassReference => "SummonerClass";
 
-    public override List<(Type type, int count)> AddedTalentTypes => new()
+    public override List<(Type, int)> AddedTalentTypes => new()
     {
         (typeof(HelperDamageUpTalent), 5),
         (typeof(HealthUpTalent), 6),

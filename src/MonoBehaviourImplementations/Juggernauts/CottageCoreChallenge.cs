@@ -34,7 +34,7 @@ public class CottageCoreChallenge : ChallengeData
         SMUSHROOM_REFERENCE
     };
     
-    public override List<(Type type, int count)> AddedTalentTypes => new()
+    public override List<(Type, int)> AddedTalentTypes => new()
     {
         (typeof(MegaMushTalent), 1),
     };

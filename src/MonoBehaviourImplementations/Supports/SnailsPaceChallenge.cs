@@ -46,7 +46,7 @@ public class SnailsPaceChallenge : ChallengeData
         new GigantifyAbility()
     };
 
-    public override List<(Type type, int count)> AddedTalentTypes => new()
+    public override List<(Type, int)> AddedTalentTypes => new()
     {
         (typeof(BombHelperTalent), 1),
         (typeof(FlameHelperTalent), 1),

@@ -37,7 +37,7 @@ public class VampirismChallenge : ChallengeData
         new SummonLilBlobAbility()
     };
 
-    public override List<(Type type, int count)> AddedTalentTypes => new()
+    public override List<(Type, int)> AddedTalentTypes => new()
     {
         (typeof(HemomancyTalent), 1)
     };

@@ -57,7 +57,7 @@ public class DeathSequence : GameSequence
         environmentManager.ShowFogType(false, 1f);
         environmentManager.NightTimeOfDay.BeginDisable(duration);
         environmentManager.UniversalTimeOfDay.BeginDisable(duration);
-        environmentManager.DisableCurrentLaneLights();
+        environmentManager.DisableCurrentLaneLights(duration);
         environmentManager.DayTimeOfDay.DisableInstant();
         environmentManager.AnimateSpikes(false);
     }

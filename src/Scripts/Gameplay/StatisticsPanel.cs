@@ -159,7 +159,7 @@ public class StatisticsPanel : Panel
         enemyStatEntries.Add(seperator);
 
         EnemyStatistics totalStatistics = new EnemyStatistics();
-        totalStatistics.EnemyName = sq.GetLocalizedValue("General-Total");
+        totalStatistics.EnemyName = localizationManager.GetLocalizedValue("General-Total");
 
         List<EnemyStatistics> enemySatistics = statisticsManager.EnemyStatisticsByName.Values.ToList();
 
@@ -201,7 +201,7 @@ public class StatisticsPanel : Panel
         talentStatEntries.Add(seperator);
 
         TalentStatistics totalStatistics = new TalentStatistics();
-        totalStatistics.TalentName = sq.GetLocalizedValue("General-Total");
+        totalStatistics.TalentName = localizationManager.GetLocalizedValue("General-Total");
 
         List<TalentStatistics> talentSatistics = statisticsManager.TalentStatisticsByName.Values.ToList();
 

@@ -45,7 +45,7 @@ public class InvaderHex : Hex
 			enemy.transform.position = startingPosition;
 			Tween mTween = enemy.transform.DOMove(end, 1.5f);
 			enemy.IgnoreCollision = true;
-			enemy.SetParticleStatus(isActive: true);
+			enemy.SetParticleStatus(is_particle: true);
 			enemy.SetMovementOverride(mTween);
 			enemy.AbilityTags.Add("Hex");
 			GameObject obj = UnityEngine.Object.Instantiate(WebPrefab);
@@ -55,7 +55,7 @@ public class InvaderHex : Hex
 			mTween.onComplete += delegate
 			{
 				enemy.IgnoreCollision = false;
-				enemy.SetParticleStatus(isActive: false);
+				enemy.SetParticleStatus(is_particle: false);
 				UnityEngine.Object.Destroy(component.gameObject);
 			};
 			previousDirection = randomDirection;

@@ -176,7 +176,7 @@ public class EnvironmentManager : Manager
         // Call these immediately in case the scene is switched from a phase that would not adjust the time of day
         switch (levelManager.CurrentLevelPhase)
         {
-            case LevelPhase.None:
+            case LevelPhase.Countdown:
                 DayTimeOfDay.BeginDisable(3);
                 NightTimeOfDay.BeginEnable(3);
                 break;
@@ -251,7 +251,7 @@ public class EnvironmentManager : Manager
     {
         switch (phase)
         {
-            case LevelPhase.None:
+            case LevelPhase.Countdown:
                 DayTimeOfDay.BeginDisable(3);
                 NightTimeOfDay.BeginEnable(3);
                 break;

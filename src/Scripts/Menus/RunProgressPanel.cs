@@ -68,7 +68,7 @@ public class RunProgressPanel : Panel, IPointerEnterHandler, IPointerExitHandler
             return;
         }
 
-        if (runManager.GameMode != RunManager.GameModeType.Singular)
+        if (runManager.GameMode != GameMode.Standard)
         {
             Hide();
             return;

@@ -40,7 +40,7 @@ public class RecallTalent : OnAbilityUseTalent
 
     private void AddTimedEventForAbilityUse()
     {
-        nextTimedEvent = Manager.M.AddTimedEvent(REPEAT_TIME);
+        nextTimedEvent = qn.AddTimedEvent(REPEAT_TIME);
         nextTimedEvent.OnTimedEventEnded.AddListener(OnTimedEventComplete);
     }
 

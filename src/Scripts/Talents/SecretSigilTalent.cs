@@ -25,7 +25,7 @@ public class SecretSigilTalent : SigilTalent
 
     protected override List<StatusEffect> GetStatusEffectsToDisplay()
     {
-        if (runManager == null || runManager.GameMode == GameMode.Tutorial)
+        if (runManager == null || runManager.GameMode == GameMode.Standard)
         {
             List<StatusEffect> status_effects = new List<StatusEffect>();
             status_effects.Add(new ShrinkStatusEffect());
@@ -48,7 +48,7 @@ public class SecretSigilTalent : SigilTalent
     {
         base.OnEnemyHitByExplosion(enemy);
 
-        if (runManager.GameMode == GameMode.Tutorial)
+        if (runManager.GameMode == GameMode.Standard)
         {
             enemy.TryAddStatusEffect(new ShrinkStatusEffect());
         }

@@ -73,7 +73,7 @@ public class TestRunTalent : Talent
     private void CreateNewTimedEvent()
     {
         float time_per_day = levelManager.TimePerDay;
-        TimedEvent timed_event = Manager.M.AddTimedEvent(TIME_BETWEEN_PROCS);
+        TimedEvent timed_event = qn.AddTimedEvent(TIME_BETWEEN_PROCS);
         timed_event.OnTimedEventEnded.AddListener(ProcTalent);
     }
 }

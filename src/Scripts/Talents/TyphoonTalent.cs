@@ -81,7 +81,7 @@ public class TyphoonTalent : Talent
 
     private void OnLevelPhaseEntered(LevelPhase levelPhase)
     {
-        if (levelPhase != LevelPhase.BuildingUp)
+        if (levelPhase != LevelPhase.NightInProgress)
             return;
 
         ProcTalent();

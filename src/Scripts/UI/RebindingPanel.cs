@@ -58,7 +58,7 @@ public class RebindingPanel : Panel
         ResetToDefaultsButton.gameObject.SetActive(!InputManager.GamepadInputEnabled);
 
         List<string> keybindingsToDisplay = KeybindingUtility.InputActionsReferencesByBindingCategory[currentCategory];
-        CategoryName.text = LocalizationUtility.GetLocalizedValue("Settings-Input-" + currentCategory.ToString());
+        CategoryName.text = localizationManager.GetLocalizedValue("Settings-Input-" + currentCategory.ToString());
         
         for(int i = 0; i < KeybindingStubs.Count; i++)
         {

@@ -122,7 +122,7 @@ public class ChromoprismPanel : Panel
         else
         {
             PrismDescription.text = currentChromoprism.UnlockRequirement;
-            PrismName.text = sq.GetLocalizedValue("General-Locked");
+            PrismName.text = localizationManager.GetLocalizedValue("General-Locked");
         }
     }
 

@@ -84,7 +84,7 @@ public class ElectricHookAbility : ProjectileAbility
     {
         //Create Chain for rendering from Player to Hook, ignore projectile
         Vector3 RelativePosition = InputManager.DirectionVectors[hook.TravelDirection] * -0.45f;
-        GameObject chain = Instantiate(ChainPrefab);
+        GameObject chain = Object.Instantiate(ChainPrefab);
         LineRendererUtility lru = chain.GetComponent<LineRendererUtility>();
         lru.TargetAttack = hook;
         lru.TargetOffset = RelativePosition;
@@ -122,7 +122,7 @@ public class ElectricHookAbility : ProjectileAbility
         
         attack.transform.DOMove(FirePosition(bullet.TravelDirection) + (distanceToTarget * InputManager.DirectionVectors[bullet.TravelDirection]), 1f).onComplete = () =>
         {
-            Destroy(chainsByAttachedHook[attack]);
+            Object.Destroy(chainsByAttachedHook[attack]);
             chainsByAttachedHook.Remove(attack);
             attack.Die();
         };

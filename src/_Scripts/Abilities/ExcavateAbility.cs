@@ -36,7 +36,7 @@ public class ExcavateAbility : ProjectileAbility
         bullet.EnableMaxPiercing();
         bullet.CanHitSameTargetMultipleTimes = true;
         bullet.KnockbackDisabled = true;
-        gameEventsManager.AddTimedEvent(0.75f).OnTimedEventEnded.AddListener((timed_event) => { bullet.transform.DOShakePosition(1f, 0.1f, 20, 90, false).onComplete = () => { if (bullet == null) { return; } ExplosionExecution.CreateExecution(bullet.transform.position, explosionDamage); Destroy(bullet.gameObject); }; });
+        gameEventsManager.AddTimedEvent(0.75f).OnTimedEventEnded.AddListener((timed_event) => { bullet.transform.DOShakePosition(1f, 0.1f, 20, 90, false).onComplete = () => { if (bullet == null) { return; } ExplosionExecution.CreateExecution(bullet.transform.position, explosionDamage); Object.Destroy(bullet.gameObject); }; });
         return bullet;
     }
 }

@@ -21,7 +21,7 @@ public class FaultyShrinkRayAbility : ProjectileAbility
 
     protected override List<StatusEffect> GetStatusEffectsToDisplay()
     {
-        if (runManager == null || runManager.GameMode == GameMode.PokerMania)
+        if (runManager == null || runManager.GameMode == GameMode.Standard)
         {
             List<StatusEffect> ret = new List<StatusEffect>();
             ret.Add(new ShrinkStatusEffect());
@@ -56,7 +56,7 @@ public class FaultyShrinkRayAbility : ProjectileAbility
         if (enemyUnit.Shrunk) { return; }
 
 
-        if (runManager.GameMode == GameMode.PokerMania)
+        if (runManager.GameMode == GameMode.Standard)
             enemyUnit.TryAddStatusEffect(new ShrinkStatusEffect());
         else
             enemyUnit.TryAddStatusEffect(new ShredStatusEffect());
@@ -85,7 +85,7 @@ public class FaultyShrinkRayAbility : ProjectileAbility
 
         foreach (ParticleSystem ps in instance.GetComponentsInChildren<ParticleSystem>())
         {
-            Destroy(ps.gameObject);
+            Object.Destroy(ps.gameObject);
         }
 
         for (int i = 0; i < enemy.CurrentStatusEffects.Count; i++)

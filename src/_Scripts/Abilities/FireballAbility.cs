@@ -110,7 +110,7 @@ public class FireballAbility : ProjectileAbility
 
                 if (attack.Damage <= 0)
                 {
-                    Destroy(attack.gameObject);
+                    Object.Destroy(attack.gameObject);
                 }
             }
         }

@@ -59,7 +59,7 @@ public class TimeClockPanel : Panel
 		DayNightIcon.sprite = (levelManager.CombatInProgress ? NightSprite : DaySprite);
 		float num = 1f - Mathf.Clamp01(levelManager.TimeUntilDayEnds / levelManager.TimePerDay);
 		int num2 = -1;
-		if (levelManager.CurrentLevelPhase != LevelPhase.A)
+		if (levelManager.CurrentLevelPhase != LevelPhase.PostDay)
 		{
 			num2 = Mathf.RoundToInt(Mathf.Lerp(0f, TimeSegments.Count, num)) - 1;
 		}

@@ -79,7 +79,7 @@ public class CompendiumElitesPanel : Panel
         if (locked)
 		{
             EliteName.text = "???";
-            EliteDescription.text = sq.GetLocalizedValue("Compendium-EliteUnlock");
+            EliteDescription.text = localizationManager.GetLocalizedValue("Compendium-EliteUnlock");
             EliteImage.color = new Color(0f, 0f, 0f, 0.5f);
             EliteWorldObject.SetColor(Color.black);
             EliteWorldObject.SetHologramEffectEnabledState(false);
@@ -88,7 +88,7 @@ public class CompendiumElitesPanel : Panel
             return;
         }
 
-        EliteName.text = sq.GetLocalizedValue("EliteTrait-" + elite_type.ToString() + "-Name");
+        EliteName.text = localizationManager.GetLocalizedValue("EliteTrait-" + elite_type.ToString() + "-Name");
         EliteImage.color = Color.white;
         EliteWorldObject.ApplyRecolour(EnemyUnit.EliteTraitColours[elite_type]);
 
@@ -101,7 +101,7 @@ public class CompendiumElitesPanel : Panel
 
     private string GetEliteDescription(EliteTraitType elite_type)
 	{
-        string unformatted_description = sq.GetLocalizedValue("EliteTrait-" + elite_type.ToString() + "-Description");
+        string unformatted_description = localizationManager.GetLocalizedValue("EliteTrait-" + elite_type.ToString() + "-Description");
 
         switch (elite_type)
 		{

@@ -90,7 +90,7 @@ public class CompendiumEnemiesPanel : Panel
             EnemyName.text = "???";
             EnemyHealthPoints.text = "???";
             EnemySpeed.text = "???";
-            EnemyDescription.text = sq.GetLocalizedValue("Compendium-EnemyUnlock");
+            EnemyDescription.text = localizationManager.GetLocalizedValue("Compendium-EnemyUnlock");
             EnemyDifficulty.text = "";
             EnemyImage.color = new Color(0f, 0f, 0f, 0.5f);
             return;
@@ -107,12 +107,12 @@ public class CompendiumEnemiesPanel : Panel
 
     private string GetDifficultyTest(EnemyUnit enemy_unit)
 	{
-        string difficulty_text = sq.GetLocalizedValue("Compendium-EnemyDifficultySometimes");
+        string difficulty_text = localizationManager.GetLocalizedValue("Compendium-EnemyDifficultySometimes");
 
         switch (enemy_unit.ChallengeLevel)
 		{
             case EnemyChallengeLevel.Starter:
-                difficulty_text = sq.GetLocalizedValue("Compendium-EnemyDifficultyAlways");
+                difficulty_text = localizationManager.GetLocalizedValue("Compendium-EnemyDifficultyAlways");
                 break;
             case EnemyChallengeLevel.Easy:
                 difficulty_text = string.Format(difficulty_text, "2/5");

@@ -89,7 +89,7 @@ public class CompendiumEnemyPacksPanel : Panel
     {
         base.Show();
 
-		ClassTalentsDescriptor.text = sq.GetLocalizedValue("General-Waves");
+		ClassTalentsDescriptor.text = localizationManager.GetLocalizedValue("General-Waves");
 
         currentPageIndex = 0;
 		enemyPackTypes = StatisticsUtility.GetAllEnemyPackTypes();
@@ -161,7 +161,7 @@ public class CompendiumEnemyPacksPanel : Panel
 
     private void RefreshPageControls()
 	{
-        string page_string = sq.GetLocalizedValue("General-Page");
+        string page_string = localizationManager.GetLocalizedValue("General-Page");
         PageInfo.text = string.Format(page_string, (currentPageIndex + 1).ToString() + "/" + (maximumPageIndex + 1).ToString());
         NextPageButton.interactable = currentPageIndex < maximumPageIndex;
         PreviousPageButton.interactable = currentPageIndex > 0;
@@ -204,9 +204,9 @@ public class CompendiumEnemyPacksPanel : Panel
 		{
             TalentName.text = "???";
 
-            string unlock_description = sq.GetLocalizedValue("Compendium-WaveUnlock");
+            string unlock_description = localizationManager.GetLocalizedValue("Compendium-WaveUnlock");
             if (enemy_pack.GetRequiresAdditionalPacks)
-                unlock_description = sq.GetLocalizedValue("Compendium-ExtraWaveUnlock");
+                unlock_description = localizationManager.GetLocalizedValue("Compendium-ExtraWaveUnlock");
 
             TalentDescription.text = unlock_description;
 			TalentImage.color = new Color(0f, 0f, 0f, 0.5f);

@@ -89,7 +89,7 @@ public class CompendiumHexesPanel : Panel
     {
         base.Show();
 
-		ClassTalentsDescriptor.text = sq.GetLocalizedValue("General-Hexes");
+		ClassTalentsDescriptor.text = localizationManager.GetLocalizedValue("General-Hexes");
 
         currentPageIndex = 0;
 		hexTypes = StatisticsUtility.GetAllHexTypes();
@@ -161,7 +161,7 @@ public class CompendiumHexesPanel : Panel
 
     private void RefreshPageControls()
 	{
-        string page_string = sq.GetLocalizedValue("General-Page");
+        string page_string = localizationManager.GetLocalizedValue("General-Page");
         PageInfo.text = string.Format(page_string, (currentPageIndex + 1).ToString() + "/" + (maximumPageIndex + 1).ToString());
         NextPageButton.interactable = currentPageIndex < maximumPageIndex;
         PreviousPageButton.interactable = currentPageIndex > 0;
@@ -203,7 +203,7 @@ public class CompendiumHexesPanel : Panel
         if (locked)
 		{
             TalentName.text = "???";
-            TalentDescription.text = sq.GetLocalizedValue("Compendium-HexUnlock");
+            TalentDescription.text = localizationManager.GetLocalizedValue("Compendium-HexUnlock");
 			TalentImage.color = new Color(0f, 0f, 0f, 0.5f);
             return;
         }

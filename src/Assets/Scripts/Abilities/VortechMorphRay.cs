@@ -18,7 +18,7 @@ public class VortechMorphRayAbility : ProjectileAbility
     {
         get
         {
-            if (runManager == null || runManager.GameMode == GameMode.Endless)
+            if (runManager == null || runManager.GameMode == GameMode.Standard)
             {
                 return "Fire a beam of energy, that transforms the first enemy hit into a random piece of Collected Loot";
             }
@@ -39,7 +39,7 @@ public class VortechMorphRayAbility : ProjectileAbility
 
     protected override string GetLocalizedDescription()
     {
-        if (runManager == null || runManager.GameMode == GameMode.Endless)
+        if (runManager == null || runManager.GameMode == GameMode.Standard)
         {
             return base.GetLocalizedDescription();
         }
@@ -105,7 +105,7 @@ public class VortechMorphRayAbility : ProjectileAbility
         if (enemyUnit.IsBoss) return;
         if (enemyUnit.EliteTrait == EliteTraitType.Defiant) return;
         
-        if (runManager.GameMode == GameMode.Endless)
+        if (runManager.GameMode == GameMode.Standard)
         {
             enemyUnit.Die(true);
         }

@@ -24,7 +24,7 @@ public class ChefsHatTalent : Talent
 			runManager.TalentPointsSpent -= randomAlchemyTalent.Cost;
 			qn.AddTimedEvent(0.35f).OnTimedEventEnded.AddListener(delegate
 			{
-				randomAlchemyTalent.TryFocus(-1f, skip_disable_purchase: true, force_movement_completion: true);
+				randomAlchemyTalent.TryFocus(-1f, forced: true, move_instantly: true);
 				qn.AddTimedEvent(1.25f).OnTimedEventEnded.AddListener(delegate
 				{
 					randomAlchemyTalent.ActivatePotionCrafting();

@@ -25,7 +25,7 @@ public class DeepRootsTalent : Talent
 		if (attack.IsAbility && attack is Bullet bullet)
 		{
 			bullet.DamagePerRangeSecondSurvived += 2f;
-			bullet.MaximumDamagePerSecondSurvived += 10f;
+			bullet.MaximumDamagePerSecondSurvived += 10;
 		}
 	}
 }

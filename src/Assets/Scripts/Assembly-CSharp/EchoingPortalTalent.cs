@@ -28,7 +28,7 @@ public class EchoingPortalTalent : PortalTalent
 			float time = 0.35f + UnityEngine.Random.Range(-0.25f, 0.25f);
 			qn.AddTimedEvent(time).OnTimedEventEnded.AddListener(delegate
 			{
-				ability.Activate(first_press: true, first_time: false, directional_press: false);
+				ability.Activate(from_talent: true, pay_cost: false, put_on_cooldown: false);
 				ProcTalent();
 			});
 		}

@@ -58,7 +58,7 @@ public class ElementalResearchTalent : Talent
 	public override void ProcTalent()
 	{
 		base.ProcTalent();
-		this.WizardClass.SummonRandomElementalSpriteInRandomDirection();
+		WizardClass.SummonRandomElementalSpriteInRandomDirection();
 		this.mostRecentProc = Time.time;
 	}
 

@@ -14,7 +14,7 @@ public class PrestigiousPortalTalent : PortalTalent
 
 	private void OnLevelPhaseEntered(LevelPhase level_phase)
 	{
-		if (level_phase != LevelPhase.NightStarting)
+		if (level_phase != LevelPhase.Countdown)
 		{
 			return;
 		}

@@ -35,7 +35,7 @@ public class TelePortalTalent : PortalTalent
 			runManager.TalentPointsSpent -= randomTalent.Cost;
 			qn.AddTimedEvent(0.35f).OnTimedEventEnded.AddListener(delegate
 			{
-				randomTalent.TryFocus(-1f, skip_disable_purchase: true, force_movement_completion: true);
+				randomTalent.TryFocus(-1f, forced: true, move_instantly: true);
 			});
 		}
 	}

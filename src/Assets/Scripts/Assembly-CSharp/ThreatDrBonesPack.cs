@@ -79,7 +79,7 @@ public class ThreatDrBonesPack : EnemyPack
 			random_direction = ((dr_bones_boss.CurrentTravelDirection == Direction.North || dr_bones_boss.CurrentTravelDirection == Direction.South) ? ((!(Random.value < 0.5f)) ? Direction.West : Direction.East) : ((!(Random.value < 0.5f)) ? Direction.North : Direction.South));
 			Spawnpoint facing_spawnpoint = System.Linq.Enumerable.FirstOrDefault(levelManager.Spawnpoints, (Spawnpoint s) => s.FaceDirection == random_direction);
 			dr_bones_boss.IgnoreCollision = true;
-			dr_bones_boss.SetParticleStatus(status: true);
+			dr_bones_boss.SetParticleStatus(is_particle: true);
 			float d = Mathf.Clamp(dr_bones_boss.DistanceFromPlayer, 0f, 5.5f);
 			Vector2 height_offset = Vector3.zero;
 			if (random_direction == Direction.East || random_direction == Direction.West)
@@ -95,7 +95,7 @@ public class ThreatDrBonesPack : EnemyPack
 				dr_bones_boss.SetFacingDirection(random_direction);
 				dr_bones_boss.UpdateBobDirection();
 				dr_bones_boss.IgnoreCollision = false;
-				dr_bones_boss.SetParticleStatus(status: false);
+				dr_bones_boss.SetParticleStatus(is_particle: false);
 				AddMovementTimedEvent(dr_bones_boss);
 			};
 		}

@@ -117,7 +117,7 @@ public class WaveProgressPanel : Panel
     {
         base.Update();
 
-        string nextWaveNumberFormat = sq.GetLocalizedValue("General-WaveX"); 
+        string nextWaveNumberFormat = localizationManager.GetLocalizedValue("General-WaveX"); 
         this.CurrentWaveText.text = string.Format(nextWaveNumberFormat, this.wavesModeManager.NextWaveNumber);
 
         int waveProgress = this.wavesModeManager.PacksSpawnedThisWave; 

@@ -492,7 +492,7 @@ public abstract class EnemyUnit : Unit
 
     public override bool CanBeHitFromSource(Attack source)
     {
-        if (runManager.GameMode != GameMode.Normal && Time.time - spawnTime < SPAWN_TIME_IMMUNITY)
+        if (runManager.GameMode != GameMode.Standard && Time.time - spawnTime < SPAWN_TIME_IMMUNITY)
             return false;
 
         if (IgnoreCollision || IgnoreAttacks)
@@ -987,7 +987,7 @@ public abstract class EnemyUnit : Unit
             {
                 var _bossEnemyHealthRatio = 1f + levelManager.CurrentBossEnemyBonusHealthRatio;
 
-                if (runManager.GameMode == GameMode.Normal && !challengeManager.ChallengeIsInProgress)
+                if (runManager.GameMode == GameMode.Standard && !challengeManager.ChallengeIsInProgress)
                     _bossEnemyHealthRatio += healthMultiplier;
 
                 return Mathf.RoundToInt(MaxHealthPointsOverride * _bossEnemyHealthRatio);
@@ -1290,7 +1290,7 @@ public abstract class EnemyUnit : Unit
 
             if (source != null)
             {
-                if(source.SourceAbility != null && source.SourceAbility.ThirdIngredient == HerbType.Oleander)
+                if(source.SourceAbility != null && source.SourceAbility.ThirdIngredient == HerbType.Bloodthistle)
                 {
                     var bonus_xp = (float)ExperienceValue * 0.5f;
                     Manager.Get<LootManager>().AddExperienceGemsToLocation(bonus_xp, transform.position);
@@ -1312,7 +1312,7 @@ public abstract class EnemyUnit : Unit
             if (source != null && source.SourceAbility != null && source.SourceAbility.ThirdIngredient == HerbType.Bubblebloom)
                 TryAddStatusEffect(StatusEffect.GetRandomNegativeStatusEffect());
             
-            if (source != null && source.SourceAbility != null && source.SourceAbility.FourthIngredient == HerbType.Oleander)
+            if (source != null && source.SourceAbility != null && source.SourceAbility.FourthIngredient == HerbType.Bloodthistle)
                 TryAddStatusEffect(new DecayStatusEffect());
         }
 
@@ -1427,7 +1427,7 @@ public abstract class EnemyUnit : Unit
 
         float effective_decay = nu * GetScale();
 
-        nova.Fire(transform.position, effective_decay, nv);
+        nova.Fire(transform.position, effective_decay, nv, 0);
         nova.OnAttackCollided.AddListener(OnUnitHitByHealNova);
         nova.KnockbackDisabled = true;
         nova.RestorativeHealingValue = GetMaximumHealthToAdd();

@@ -202,7 +202,7 @@ public class ResourcesManager : Manager
 
     public Sprite GetGamepadIcon(InputControlType input_control_type)
     {
-        var currentStyle = InputManager.ActiveDevice.DeviceStyle;
+        var currentStyle = InControl.InputManager.ActiveDevice.DeviceStyle;
 
         if (IsPlaystationDevice(currentStyle))
         {

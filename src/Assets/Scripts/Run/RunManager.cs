@@ -770,7 +770,7 @@ public class RunManager : Manager
         {
             var nights_survived = levelManager.NightsSurvived;
                 
-            if (GameMode == GameMode.Classic)
+            if (GameMode == GameMode.Standard)
             {
                 if (levelManager.EndlessModeEnabled) // Nights completed afterwards are not included
                     nights_survived -= 20;

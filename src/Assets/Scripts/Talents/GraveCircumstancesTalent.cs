@@ -66,7 +66,7 @@ public class GraveCircumstancesTalent : AttackTagRequirementTalent
 
     private void OnLevelPhaseEntered(LevelPhase level_phase)
     {
-        if (level_phase != LevelPhase.Wave)
+        if (level_phase != LevelPhase.NightInProgress)
             return;
         SummonerClass.SpawnGravestonesInSequence(GRAVESTONES_TO_SPAWN);
     }

@@ -640,7 +640,7 @@ public abstract class Talent
             return localizationManager.GetLocalizedValue("Talent-MysteryTalent-Description");
         }
 
-        if(localizationManager.GetLanguage() != Language.English)
+        if(localizationManager.GetLanguage() != Language.EN)
         {
             return GetLocalizedDescription();
         }

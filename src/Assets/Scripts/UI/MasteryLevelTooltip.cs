@@ -36,11 +36,11 @@ public class MasteryLevelTooltip : Panel
         }
         else
         {
-            string mastery_level_x_name = Loc.GetLocalizedValue("General-MasteryLevelX");
+            string mastery_level_x_name = localizationManager.GetLocalizedValue("General-MasteryLevelX");
 
             MasteryLevelName.text = string.Format(mastery_level_x_name, level_index.ToString());
 
-            string unlock_mastery_desc = Loc.GetLocalizedValue("General-CompleteARunToUnlockMastery");
+            string unlock_mastery_desc = localizationManager.GetLocalizedValue("General-CompleteARunToUnlockMastery");
 
             MasteryLevelDescription.text = string.Format(unlock_mastery_desc, (level_index - 1).ToString());
         }

@@ -90,7 +90,7 @@ public class RunSetupPanel : Panel
         // if not relics, hide the panel
         GameMode selected_game_mode = SaveManager.GetPreviouslySelectedGameMode();
 
-        if (selected_game_mode == GameMode.Race)
+        if (selected_game_mode == GameMode.Standard)
         {
             RelicSelectStub.RelicTooltipPanel.Hide();
             RelicSelectStub.RelicTooltipPanel_Gamepad.Hide();
@@ -111,7 +111,7 @@ public class RunSetupPanel : Panel
     {
         GameMode game_mode = SaveManager.GetPreviouslySelectedGameMode();
 
-        if (game_mode != GameMode.Race)
+        if (game_mode != GameMode.Standard)
         {
             MasteryLevelSelectStubPre25.gameObject.SetActive(false);
             MasteryLevelSelectStubPost25.gameObject.SetActive(false);

@@ -310,7 +310,7 @@ public class PlayerUnit : Unit
     {
         switch (level_phase)
         {
-            case LevelPhase.Night:
+            case LevelPhase.NightInProgress:
 
                 gameEventsManager.AddTimedEvent(1f)
                     .OnTimedEventEnded
@@ -493,7 +493,7 @@ public class PlayerUnit : Unit
     {
         bool shadow_unlock = runManager.CharacterSheet.HasShadowStrike;
         ShadowAnimator.gameObject.SetActive(shadow_unlock);
-        ShadowAnimator.SetInteger(LOOK_DIRECTION_ANIMATION_REFERENCE, (int)VectorUtility.GetOppositeDirection(inputManager.CurrentInputDirection));
+        ShadowAnimator.SetInteger(LOOK_DIRECTION_ANIMATION_REFERENCE, (int)InputManager.GetOppositeDirection(inputManager.CurrentInputDirection));
     }
 
     private void UpdateOrbitals()
@@ -666,7 +666,7 @@ public class PlayerUnit : Unit
 
             if (runManager.CharacterSheet.ShotsFired % 3 == 0 && runManager.CharacterSheet.HasShadowStrike)
             {
-                ExecuteAttack(VectorUtility.GetOppositeDirection(inputManager.CurrentInputDirection), true);
+                ExecuteAttack(InputManager.GetOppositeDirection(inputManager.CurrentInputDirection), true);
                 lastShadowAttackTime = Time.time;
             }
 

@@ -1154,7 +1154,7 @@ public class StatisticsManager : Manager
                 if (discoverablePortalTypes.Contains(talent.GetType()))
                     SaveManager.AddTalentDiscovery(talent, runManager.CharacterClass);
 
-                if (runManager.GameMode == GameMode.Campaign && levelManager.CurrentNight <= 10 && IsNinja)
+                if (runManager.GameMode == GameMode.Standard && levelManager.CurrentNight <= 10 && IsNinja)
                     achievementsManager.TryUnlockStandaloneAchievement(StandaloneAchievement.SPEEDRUN, false);
             }
         }

@@ -50,7 +50,7 @@ public class MenaceCrawleyPack : EnemyPack {
 		Spawnpoint spawnpoint = levelManager.Spawnpoints.FirstOrDefault(s => s.FaceDirection == random_direction);
 
 		spodey_boss.IgnoreCollision = true;
-		spodey_boss.SetParticleStatus(isActive: true);
+		spodey_boss.SetParticleStatus(is_particle: true);
 		float jump_distance = Mathf.Clamp(spodey_boss.DistanceFromPlayer - 0.5f, 0f, 5.5f);
 		Vector3 jump_target_position = (InputManager.DirectionVectors[InputManager.GetOppositeDirection(random_direction)] * jump_distance);
 		Tween tween = spodey_boss.transform.DOJump(jump_target_position, 1f, 1, spodey_boss.NextMovementDuration);
@@ -59,7 +59,7 @@ public class MenaceCrawleyPack : EnemyPack {
 			spodey_boss.UpdateDefaultPosition();
 			spodey_boss.SetFacingDirection(random_direction);
 			spodey_boss.IgnoreCollision = false;
-			spodey_boss.SetParticleStatus(isActive: false);
+			spodey_boss.SetParticleStatus(is_particle: false);
 			if (spodey_boss.DistanceFromPlayer <= 1.5f)
 				spodey_boss.OnUnitCollision(runManager.PlayerInstance);
 		};

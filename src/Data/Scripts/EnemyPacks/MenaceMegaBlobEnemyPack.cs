@@ -72,7 +72,7 @@ public class MenaceMegaBlobPack : EnemyPack {
 			}
 			bone_pile_enemy.transform.position = attack.MostRecentEnemyHit.transform.position;
 			bone_pile_enemy.IgnoreCollision = true;
-			bone_pile_enemy.SetParticleStatus(isActive: true);
+			bone_pile_enemy.SetParticleStatus(is_particle: true);
 			float jump_distance_min = 3.5f;
 			float jump_distance_max = 7.5f;
 			Vector3 jump_target_position = (InputManager.DirectionVectors[InputManager.GetOppositeDirection(random_direction)] * UnityEngine.Random.Range(jump_distance_min, jump_distance_max));
@@ -82,7 +82,7 @@ public class MenaceMegaBlobPack : EnemyPack {
 			tween.onComplete += delegate {
 				bone_pile_enemy.UpdateDefaultPosition();
 				bone_pile_enemy.IgnoreCollision = false;
-				bone_pile_enemy.SetParticleStatus(isActive: false);
+				bone_pile_enemy.SetParticleStatus(is_particle: false);
 			};
 		}
 	}

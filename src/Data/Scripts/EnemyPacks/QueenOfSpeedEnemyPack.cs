@@ -21,7 +21,7 @@ public class QueenOfSpeedPack : EnemyPack {
 	protected override void OnEnemySpawned(EnemyUnit enemy) {
 		base.OnEnemySpawned(enemy);
 		enemy.IgnoreCollision = true;
-		enemy.SetParticleStatus(isActive: true);
+		enemy.SetParticleStatus(is_particle: true);
 		enemy.AbilityTags.Add ("Hex");
 		float jump_distance_min = 3.5f;
 		float jump_distance_max = 3.5f;
@@ -32,7 +32,7 @@ public class QueenOfSpeedPack : EnemyPack {
 		tween.onComplete += delegate {
 			enemy.UpdateDefaultPosition();
 			enemy.IgnoreCollision = false;
-			enemy.SetParticleStatus(isActive: false);
+			enemy.SetParticleStatus(is_particle: false);
 		};
 	}
 }

@@ -58,7 +58,7 @@ public class BoughtOutTalent : Talent
 	{
         float timeBetweenProcs = TIME_BETWEEN_PROCS;
 
-        TimedEvent toolTimedEvent = TimerTrigger.AddTimedEvent(timeBetweenProcs);
+        TimedEvent toolTimedEvent = qn.AddTimedEvent(timeBetweenProcs);
         toolTimedEvent.OnTimedEventEnded.AddListener(ProcTalent);
     }
 }

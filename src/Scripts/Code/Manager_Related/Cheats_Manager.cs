@@ -257,7 +257,7 @@ public class CheatsManager : Manager
 			for (int j = 0; j < talentManager.InvalidTalentPositions.Count; j++)
 			{
 				Vector3 position = talentManager.InvalidTalentPositions[j];
-				RectTransform rectTransform = uiManager.GetPanel<TalentPanel>().CreateDebugBox().rectTransform;
+				RectTransform rectTransform = uiManager.GetPanel<TalentPanel>().CreateDebugBox(false).rectTransform;
 				rectTransform.anchoredPosition = position;
 			}
 		}
@@ -330,7 +330,7 @@ public class CheatsManager : Manager
 		{
 			if (controlHeld)
 			{
-				SaveManager.GetPreviouslySelectedClass().ClassData.SetExperience(0L);
+				SaveManager.GetPreviouslySelectedClass().ClassData.SetExperience(0);
 			}
 			else
 			{
@@ -440,7 +440,7 @@ public class CheatsManager : Manager
 			{
 				experience *= 1000;
 			}
-			runManager.GainExperience(experience, countTowardsMasteryExperience: true);
+			runManager.GainExperience(experience, invoke_level_up: true);
 		}
 		if (Input.GetKeyDown(KeyCode.A))
 		{
@@ -505,7 +505,7 @@ public class CheatsManager : Manager
 			if (shiftHeld)
 			{
 				runManager.AddMaxResource(200);
-				runManager.PlayerInstance.GainResource(200f);
+				runManager.PlayerInstance.GainResource(200);
 			}
 			if (controlHeld)
 			{
@@ -513,7 +513,7 @@ public class CheatsManager : Manager
 			}
 			else
 			{
-				runManager.PlayerInstance.GainResource(5f);
+				runManager.PlayerInstance.GainResource(5);
 			}
 		}
 		if (Input.GetKeyDown(KeyCode.R))
@@ -538,7 +538,7 @@ public class CheatsManager : Manager
 			runManager.CharacterSheet.rawTimeBetweenResourceTicks = 0.1f;
 			runManager.CharacterSheet.AbilityCooldownRatio = 0.1f;
 			runManager.CharacterSheet.AddAttackDamage(1000);
-			runManager.PlayerInstance.GainResource(controlHeld ? runManager.PlayerInstance.Resource.CurrentValue : 200f);
+			runManager.PlayerInstance.GainResource(controlHeld ? runManager.PlayerInstance.Resource.CurrentValue : 200);
 			runManager.CharacterSheet.TimeBetweenAttacks = 0.1f;
 			runManager.CharacterSheet.ReloadTime = 0.1f;
 			runManager.CharacterSheet.ShotsPerBasicAttack = 10;

@@ -61,7 +61,7 @@ public class ColourManager : Manager
 
 	public static string GetColourHex(Color colour)
 	{
-		return "#" + ColorUtility.ToHtmlStringRGB(colour);
+		return "#" + UnityEngine.ColorUtility.ToHtmlStringRGB(colour);
 	}
 
 	public static Color GetRandomBrightColor()

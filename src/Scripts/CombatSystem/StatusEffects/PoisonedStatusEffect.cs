@@ -65,7 +65,7 @@ public class PoisonedStatusEffect : StatusEffect
 	public override Color GetColor()
 	{
 		Color color = Color.white;
-		ColorUtility.TryParseHtmlString("#2DA242", out color);
+		UnityEngine.ColorUtility.TryParseHtmlString("#2DA242", out color);
 		return color;
 	}
 
@@ -93,7 +93,7 @@ public class PoisonedStatusEffect : StatusEffect
 
 	private void Tick()
 	{
-		targetEnemy.TryTakeDamage(currentDotDamage, null, isCrit: false, this);
+		targetEnemy.TryTakeDamage(currentDotDamage, null, self_inflicted: false, this);
 		currentDotDamage--;
 		lastBurnTime = Time.time;
 		if (currentDotDamage <= 0)

@@ -29,12 +29,12 @@ public class ShockedStatusEffect : StatusEffect
 	protected override void Add(EnemyUnit enemy)
 	{
 		base.Add(enemy);
-		enemy.SetStun(isStunned: true);
+		enemy.SetStun(stunned: true);
 	}
 
 	public override void Remove(EnemyUnit enemy)
 	{
 		base.Remove(enemy);
-		enemy.SetStun(isStunned: false);
+		enemy.SetStun(stunned: false);
 	}
 }

@@ -31,12 +31,12 @@ public class WoundedStatusEffect : StatusEffect
 	protected override void Add(EnemyUnit enemy)
 	{
 		base.Add(enemy);
-		enemy.SetWounded(isWounded: true);
+		enemy.SetWounded(wounded: true);
 	}
 
 	public override void Remove(EnemyUnit enemy)
 	{
 		base.Remove(enemy);
-		enemy.SetWounded(isWounded: false);
+		enemy.SetWounded(wounded: false);
 	}
 }

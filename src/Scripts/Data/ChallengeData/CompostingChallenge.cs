@@ -7,7 +7,7 @@ using Random = UnityEngine.Random;
 public class CompostingChallenge : ChallengeData
 {
     public override string ClassReference => typeof(SummonerClass).ToString();
-    public override string IconReference => nameof(Infestation);
+    public override string IconReference => "Infestation";
 
     protected override Talent GenerateChallengeRewardTalent()
     {
@@ -108,7 +108,7 @@ public class CompostingChallenge : ChallengeData
     public float HelperPositionOrthogonalOffset { get => UnityEngine.Random.Range(-0.25f, 0.25f); }
     private Helper helperToSpawn { get => resourcesManager.GetHelperPrefab(HelperToSpawnReference); }
     private EnemyUnit enemyBasis => levelManager.AllEnemyPrefabs.FirstOrDefault(e => e.ReferenceName == EnemyBasisReference);
-    public virtual string HelperToSpawnReference => nameof(FlyHelper);
+    public virtual string HelperToSpawnReference => "FlyHelper";
     public virtual string EnemyBasisReference => nameof(Fly);
 
     protected virtual Helper SpawnHelper(Direction direction, Vector3 position)

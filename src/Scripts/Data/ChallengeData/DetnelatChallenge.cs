@@ -14,7 +14,7 @@ public class DetnelatChallenge : ChallengeData
     private const float SUMMON_ABILITY_USE_PROBABILITY = 1f;
 
     public override string ClassReference => typeof(SummonerClass).ToString();
-    public override string IconReference => nameof(ChangeOfHeart);
+    public override string IconReference => "ChangeOfHeart";
     public override int MasteryCompletionRequirement { get => 5; }
 
     protected override Talent GenerateChallengeRewardTalent()

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 public class ExtinctionChallenge : ChallengeData
 {
     public override string ClassReference => typeof(SummonerClass).ToString();
-    public override string IconReference => nameof(Scythes);
+    public override string IconReference => "Scythes";
 
     public override string SkinReference => typeof(SkullMaskSkin).ToString();
 

@@ -10,7 +10,7 @@ public class GottaSummonAllChallenge : ChallengeData
     private const float CLEAR_RUNES_GRACE_TIME = 1;
 
     public override string ClassReference => typeof(SummonerClass).ToString();
-    public override string IconReference => nameof(SummonOrb);
+    public override string IconReference => "SummonOrb";
     public override string SkinReference => typeof(TrainerSkin).ToString();
     public override int MasteryCompletionRequirement { get => 5; }
 

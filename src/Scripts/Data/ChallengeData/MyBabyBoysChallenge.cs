@@ -7,7 +7,7 @@ using UnityEngine.Events;
 public class MyBabyBoysChallenge : ChallengeData
 {
     public override string ClassReference => typeof(SummonerClass).ToString();
-    public override string IconReference => nameof(SummonSkelebob);
+    public override string IconReference => "SummonSkelebob";
     public override string SkinReference => typeof(SkeletonKingSkin).ToString();
 
     public override int MasteryCompletionRequirement { get => 15; }
@@ -43,7 +43,7 @@ public class MyBabyBoysChallenge : ChallengeData
     private void OnLevelPhaseEntered(LevelPhase level_phase)
     {
 
-        if (level_phase != LevelPhase.Day)
+        if (level_phase != LevelPhase.NightInProgress)
             return;
 
         gameEventsManager.AddTimedEvent(1).OnTimedEventEnded.AddListener(

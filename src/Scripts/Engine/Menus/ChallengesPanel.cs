@@ -224,7 +224,7 @@ public class ChallengesPanel : Panel
 
         if (!challenge_data.Unlocked && !CheatsManager.IgnoreChallengeUnlocks)
         {
-            ChallengeName.text = sq.GetLocalizedValue("General-ChallengeLocked");
+            ChallengeName.text = localizationManager.GetLocalizedValue("General-ChallengeLocked");
             ChallengeDescription.text = challenge_data.ChallengeUnlockDescription;
             return;
         }
@@ -232,7 +232,7 @@ public class ChallengesPanel : Panel
         ChallengeName.text = challenge_data.ChallengeName;
         ChallengeDescription.text = challenge_data.ChallengeDescription;
 
-        string rewardTextBase = sq.GetLocalizedValue("General-RewardX");
+        string rewardTextBase = localizationManager.GetLocalizedValue("General-RewardX");
         ChallengeRewardDescription.text = StringUtility.FormatTextToColour(rewardTextBase, colourManager.GetGeneralAbilityColour()) + challenge_data.ChallengeRewardDescription;
         ChallengeRewardDescription.color = challenge_data.IsCompleted ? Color.white / 2f : Color.white;
         BeginChallengeButton.interactable = true;

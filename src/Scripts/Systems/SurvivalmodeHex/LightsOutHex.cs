@@ -14,7 +14,7 @@ public class LightsOutHex : Hex
 
     private void OnLevelPhaseEntered(LevelPhase level_phase)
     {
-        if (level_phase != LevelPhase.PreDay)
+        if (level_phase != LevelPhase.Countdown)
         {
             return;
         }

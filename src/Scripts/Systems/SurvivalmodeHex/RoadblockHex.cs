@@ -34,7 +34,7 @@ public class RoadblockHex : Hex
             barricades.Clear();
         }
 
-        if (level_phase != LevelPhase.PreDay)
+        if (level_phase != LevelPhase.Countdown)
         {
             return;
         }

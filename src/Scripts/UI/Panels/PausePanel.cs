@@ -83,11 +83,11 @@ public class PausePanel : Panel
             List<string> availableLanguages = new List<string>();
             for(int i = 0; i < 2; i++)
             {
-                string languageName = LocalizationUtility.GetLanguageName((Language)i);
+                string languageName = localizationManager.GetLanguageName((Language)i);
                 availableLanguages.Add(languageName);
             }
             LanguageDropdown.AddOptions(availableLanguages);
-            LanguageDropdown.SetValueWithoutNotify((int)LocalizationUtility.GetLanguage());
+            LanguageDropdown.SetValueWithoutNotify((int)localizationManager.GetLanguage());
 
             LanguageDropdown.onValueChanged.AddListener(OnLanguageChanged);
         }

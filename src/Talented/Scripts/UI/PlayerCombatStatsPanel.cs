@@ -335,7 +335,7 @@ public class PlayerCombatStatsPanel : Panel
 
     public void OnLevelPhaseEntered(LevelPhase level_phase)
     {
-        if (level_phase == LevelPhase.StartGame)
+        if (level_phase == LevelPhase.Countdown)
         {
             if (!wasShownBeforeLastSequenceEnd && !SaveManager.GetAlwaysShowStatsEnabled())
             {

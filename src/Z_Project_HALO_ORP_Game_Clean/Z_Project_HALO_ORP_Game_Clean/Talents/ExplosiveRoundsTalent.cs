@@ -45,7 +45,7 @@ public class ExplosiveRoundsTalent : RoundsTalent
 
 
 
-        Nova nova = Instantiate(ExplosionPrefab).AddComponent<Nova>();
+        Nova nova = Object.Instantiate(ExplosionPrefab).AddComponent<Nova>();
         nova.SetDrawOnTopParticle();
         nova.Fire(attack.transform.position, EXPLOSION_RADIUS, EXPLOSION_EXPANSION_TIME, Mathf.RoundToInt(attack.Damage * AttackDamageScaling), 1, -1f);
     }

@@ -27,7 +27,7 @@ public class InputModeManager : PersistentManager
 
     private void RefreshInputFromGamepadState()
     {
-        InputDevice activeDevice = InputManager.ActiveDevice;
+        InputDevice activeDevice = InControl.InputManager.ActiveDevice;
         bool mouse_moved = false;
 
         if (Vector3.SqrMagnitude(Input.mousePosition - previousMousePosition) > MINIMUM_MOUSE_MOVE)

@@ -202,23 +202,23 @@ public class EndPanel : Panel
 
 		if (runManager.GameMode == GameMode.Waves)
 		{
-			OutcomeText.text = sq.GetLocalizedValue("General-WashedAway");
-			FlavourText.text = sq.GetLocalizedValue("General-WashedAwaySubtext");
+			OutcomeText.text = localizationManager.GetLocalizedValue("General-WashedAway");
+			FlavourText.text = localizationManager.GetLocalizedValue("General-WashedAwaySubtext");
 		}
-		if (runManager.GameMode == GameMode.Nights)
+		if (runManager.GameMode == GameMode.Standard)
 		{
-			OutcomeText.text = sq.GetLocalizedValue("General-Defeat");
+			OutcomeText.text = localizationManager.GetLocalizedValue("General-Defeat");
 			if (levelManager.EndlessModeEnabled)
 			{
-				FlavourText.text = sq.GetLocalizedValue("General-EndlessSubtext");
+				FlavourText.text = localizationManager.GetLocalizedValue("General-EndlessSubtext");
             }
 			else if (endlessNightmareManager.HasComplete)
 			{
-				FlavourText.text = sq.GetLocalizedValue("General-NightmareSubtext");
+				FlavourText.text = localizationManager.GetLocalizedValue("General-NightmareSubtext");
 			}
 			else
 			{
-				FlavourText.text = sq.GetLocalizedValue("General-DefeatSubtext");
+				FlavourText.text = localizationManager.GetLocalizedValue("General-DefeatSubtext");
 			}
 		}
 
@@ -239,8 +239,8 @@ public class EndPanel : Panel
         }
         wasVictory = true;
         Show();
-        OutcomeText.text = sq.GetLocalizedValue("General-Victory");
-        FlavourText.text = sq.GetLocalizedValue("General-VictorySubtext");
+        OutcomeText.text = localizationManager.GetLocalizedValue("General-Victory");
+        FlavourText.text = localizationManager.GetLocalizedValue("General-VictorySubtext");
         gameSequenceManager.OnSequenceEnded.RemoveListener(OnVictorySequenceEnded);
     }
 
@@ -283,11 +283,11 @@ public class EndPanel : Panel
 
 		if (anythingHasUnlocked)
 		{
-            string masteryXUnlocked = sq.GetLocalizedValue("General-MasteryXUnlocked");
+            string masteryXUnlocked = localizationManager.GetLocalizedValue("General-MasteryXUnlocked");
 
             if (runManager.BonusMasteryLevelUnlocked > 0)
             {
-				string bonus = StringUtility.FormatTextToColour(sq.GetLocalizedValue("General-Bonus"), Manager.Get<ColourManager>().GetGeneralAbilityColour());
+				string bonus = StringUtility.FormatTextToColour(localizationManager.GetLocalizedValue("General-Bonus"), Manager.Get<ColourManager>().GetGeneralAbilityColour());
                 BonusMasteryUnlockText.text = bonus + " " + string.Format(masteryXUnlocked, runManager.NextBonusUnlockMasteryLevel.ToString());
             }
 			if (runManager.MasteryLevelUnlocked > 0)
@@ -296,13 +296,13 @@ public class EndPanel : Panel
 			}
 			if (runManager.UnlockedPlayerClass != null)
 			{
-                string classXUnlocked = sq.GetLocalizedValue("General-ClassXUnlocked");
+                string classXUnlocked = localizationManager.GetLocalizedValue("General-ClassXUnlocked");
 				ClassUnlockText.text = string.Format(classXUnlocked, runManager.UnlockedPlayerClass.DisplayName);
 			}
 		}
 		else
 		{
-            MasteryUnlockText.text = sq.GetLocalizedValue("General-NoUnlocks");
+            MasteryUnlockText.text = localizationManager.GetLocalizedValue("General-NoUnlocks");
         }
 
 		MasteryUnlockText.gameObject.SetActive(runManager.MasteryLevelUnlocked >= 0);
@@ -386,24 +386,24 @@ public class EndPanel : Panel
 		{
 			if (challengeManager.ChallengeIsInProgress == true)
 			{
-				string challengeSurvived = sq.GetLocalizedValue("General-ChallengeSurvived");
+				string challengeSurvived = localizationManager.GetLocalizedValue("General-ChallengeSurvived");
 				RunProgressText.text = string.Format(challengeSurvived, challengeManager.CurrentChallenge.ChallengeName);
 			}
 			else
 			{
-				string masteryXSurvived = sq.GetLocalizedValue("General-MasteryXSurvived");
+				string masteryXSurvived = localizationManager.GetLocalizedValue("General-MasteryXSurvived");
 				RunProgressText.text = string.Format(masteryXSurvived, runManager.MasteryLevel);
             }
 		}
 		else if (runManager.GameMode == GameMode.Waves)
 		{
 			int wavesReached = levelManager.NightsSurvived;
-			string waveSurvivedText = sq.GetLocalizedValue("General-WaveX" + ((wavesReached == 1) ? "Survived" : "SurvivedPlural"));
+			string waveSurvivedText = localizationManager.GetLocalizedValue("General-WaveX" + ((wavesReached == 1) ? "Survived" : "SurvivedPlural"));
 			RunProgressText.text = string.Format(waveSurvivedText, wavesReached);
 		}
 		else if (endlessNightmareManager.HasComplete)
 		{
-            string secondsSurvivedText = sq.GetLocalizedValue("General-SecondsXSurvived");
+            string secondsSurvivedText = localizationManager.GetLocalizedValue("General-SecondsXSurvived");
             RunProgressText.text = string.Format(secondsSurvivedText, endlessNightmareManager.TimeElapsed);
 		}
 		else
@@ -411,7 +411,7 @@ public class EndPanel : Panel
 			int nightsReached = levelManager.NightsSurvived;
 			int nightTarget = 20;
 
-			string nightsSurvivedText = sq.GetLocalizedValue("General-NightsXSurvived");
+			string nightsSurvivedText = localizationManager.GetLocalizedValue("General-NightsXSurvived");
             if (nightsReached > nightTarget)
 			{
 				RunProgressText.text = string.Format(nightsSurvivedText, nightsReached);
@@ -462,7 +462,7 @@ public class EndPanel : Panel
 
         if (endlessNightmareManager.HasComplete)
         {
-            ChallengeBonusClassExperienceDescriptor.text = sq.GetLocalizedValue("General-ClassExperience");
+            ChallengeBonusClassExperienceDescriptor.text = localizationManager.GetLocalizedValue("General-ClassExperience");
             AnimateText(ChallengeBonusClassExperienceDescriptor, STANDARD_TEXT_FADE_ANIMATION_DURATION, Color.white);
             AnimateText(ChallengeBonusClassExperienceEarnt, STANDARD_TEXT_FADE_ANIMATION_DURATION, Color.white);
             yield return StartCoroutine(uiManager.AnimateRollingText(ChallengeBonusClassExperienceEarnt, runManager.EndlessNightmareClassExperienceEarnt));
@@ -539,7 +539,7 @@ public class EndPanel : Panel
 		AnimateCanvasGroup(ChallengeGroup, STANDARD_GROUP_FADE_ANIMATION_DURATION);
 		yield return new WaitForSeconds(STANDARD_GROUP_FADE_ANIMATION_DURATION);
 
-		ChallengeCompleteText.text = (wasVictory == true) ? sq.GetLocalizedValue("General-ChallengeComplete") : sq.GetLocalizedValue("General-ChallegneFailed");
+		ChallengeCompleteText.text = (wasVictory == true) ? localizationManager.GetLocalizedValue("General-ChallengeComplete") : localizationManager.GetLocalizedValue("General-ChallegneFailed");
 
 		if (wasVictory == true)
 		{
@@ -554,7 +554,7 @@ public class EndPanel : Panel
 
         if (wasVictory == true && runManager.ChallengeRewardUnlocked)
         {
-            string ChallengeReward = sq.GetLocalizedValue("General-RewardUnlock");
+            string ChallengeReward = localizationManager.GetLocalizedValue("General-RewardUnlock");
             string colouredChallengeRewardText = StringUtility.FormatTextToColour("<b>" + challengeManager.CurrentChallenge.ChallengeRewardDescription + "</b>", Manager.Get<ColourManager>().GetGeneralAbilityColour());
 
 
@@ -615,7 +615,7 @@ public class EndPanel : Panel
 
 		if (endlessNightmareWasUnlocked)
 		{
-			ModeUnlockText.text = sq.GetLocalizedValue("General-NewMode");
+			ModeUnlockText.text = localizationManager.GetLocalizedValue("General-NewMode");
 			uiManager.HighlightText(ModeUnlockText);
 			SaveManager.SetEndlessNightmareSeen(true);
 			yield return new WaitForSeconds(1f);
@@ -650,7 +650,7 @@ public class EndPanel : Panel
 			{
 				NextMasteryButton.gameObject.SetActive(true);
 
-				string nextMasteryButtonText = sq.GetLocalizedValue("General-MasteryX");
+				string nextMasteryButtonText = localizationManager.GetLocalizedValue("General-MasteryX");
 				NextMasteryButtonText.text = string.Format(nextMasteryButtonText, SaveManager.GetPreviouslySelectedMasteryLevel());
 			}
         }

@@ -33,7 +33,7 @@ public class BzzzPack : EnemyPack
         base.OnEnemySpawned(enemy);
 
         enemy.SetScaleMultiplier(0.75f, 0f);
-        enemy.SetBonusHealthRatio(-0.5f, allow_one_if_positive: true);
+        enemy.SetBonusHealthRatio(-0.5f, reset_health: true);
     }
 
 }

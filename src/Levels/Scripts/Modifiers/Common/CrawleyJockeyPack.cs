@@ -40,7 +40,7 @@ public class CrawleyJockeyPack : EnemyPack
 
         enemy.OnUnitDied.AddListener(OnCrawleyDied);
 
-        GameObject rider = Instantiate(resourcesManager.GetAbilityPrefab(crawleyJockeyRider + "Rider" + enemy.CurrentTravelDirection.ToString()));
+        GameObject rider = Object.Instantiate(resourcesManager.GetAbilityPrefab(crawleyJockeyRider + "Rider" + enemy.CurrentTravelDirection.ToString()));
         rider.transform.SetParent(enemy.transform);
         rider.transform.localPosition = Vector3.up * 0.6f;
     }
@@ -59,7 +59,7 @@ public class CrawleyJockeyPack : EnemyPack
         bone_pile_enemy.SetParticleStatus(true);
         float minimum_launch_distance = 0.5f;
         float maximum_launch_distance = 3.5f;
-        Vector3 target_position = bone_pile_enemy.transform.position + (InputManager.DirectionVectors[InputManager.GetOppositeDirection(target_direction)] * Random.Range(minimum_launch_distance, maximum_launch_distance));
+        Vector3 target_position = bone_pile_enemy.transform.position + ((Vector3)InputManager.DirectionVectors[InputManager.GetOppositeDirection(target_direction)] * Random.Range(minimum_launch_distance, maximum_launch_distance));
         float jump_duration = Random.Range(1f, 2f);
         Tween tween = bone_pile_enemy.transform.DOJump(target_position, 1f, 1, jump_duration, false);
         bone_pile_enemy.transform.DORotate(new Vector3(0f, 0f, 720f), 1f, RotateMode.FastBeyond360);

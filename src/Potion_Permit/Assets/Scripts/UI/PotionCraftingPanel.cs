@@ -206,7 +206,7 @@ public class PotionCraftingPanel : Panel
         }
 
 		// Give ingredient back
-		herbResource.ChangeHerbCount(herb, 1, animate: false);
+		herbResource.ChangeHerbCount(herb, 1, report_change: false);
 		recipe_slot.SetRecipeIngredient(HerbType.Length);
 		RefreshCurrentRecipePotion();
 	}
@@ -332,7 +332,7 @@ public class PotionCraftingPanel : Panel
     {
         // Create new potion ability
         List<HerbType> ingredients = GetIngredients();
-        HerbType first_ingredient = ingredients.Count > 0 ? ingredients[0] : HerbType.Empty;
+        HerbType first_ingredient = ingredients.Count > 0 ? ingredients[0] : HerbType.Length;
 
         runManager.AddAbility(currentAbility);
 

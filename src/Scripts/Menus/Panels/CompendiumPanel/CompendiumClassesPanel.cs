@@ -38,14 +38,14 @@ public class CompendiumClassesPanel : Panel
 
         PlayerClass archer = PlayerClass.GetClassOfName("ArcherClass");
         ArcherButton.PlayerClass = archer;
-        ArcherButton.SetObjectDetails(Loc.GetLocalizedValue("Class-Archer-Name"), SaveManager.GetDiscoveredTalentForClass(archer).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(archer).Count);
+        ArcherButton.SetObjectDetails(localizationManager.GetLocalizedValue("Class-Archer-Name"), SaveManager.GetDiscoveredTalentForClass(archer).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(archer).Count);
 
         {
             PlayerClass wizard = PlayerClass.GetClassOfName("WizardClass");
             if (wizard.Unlocked)
             {
                 WizardButton.PlayerClass = wizard;
-                WizardButton.SetObjectDetails(Loc.GetLocalizedValue("Class-Wizard-Name"), SaveManager.GetDiscoveredTalentForClass(wizard).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(wizard).Count);
+                WizardButton.SetObjectDetails(localizationManager.GetLocalizedValue("Class-Wizard-Name"), SaveManager.GetDiscoveredTalentForClass(wizard).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(wizard).Count);
             }
             else
             {
@@ -59,7 +59,7 @@ public class CompendiumClassesPanel : Panel
             if (warrior.Unlocked)
             {
                 WarriorButton.PlayerClass = warrior;
-                WarriorButton.SetObjectDetails(Loc.GetLocalizedValue("Class-Warrior-Name"), SaveManager.GetDiscoveredTalentForClass(warrior).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(warrior).Count);
+                WarriorButton.SetObjectDetails(localizationManager.GetLocalizedValue("Class-Warrior-Name"), SaveManager.GetDiscoveredTalentForClass(warrior).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(warrior).Count);
             }
             else
             {
@@ -73,7 +73,7 @@ public class CompendiumClassesPanel : Panel
             if (summoner.Unlocked)
             {
                 SummonerButton.PlayerClass = summoner;
-                SummonerButton.SetObjectDetails(Loc.GetLocalizedValue("Class-Summoner-Name"), SaveManager.GetDiscoveredTalentForClass(summoner).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(summoner).Count);
+                SummonerButton.SetObjectDetails(localizationManager.GetLocalizedValue("Class-Summoner-Name"), SaveManager.GetDiscoveredTalentForClass(summoner).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(summoner).Count);
             }
             else
             {
@@ -86,7 +86,7 @@ public class CompendiumClassesPanel : Panel
             if (bandit.Unlocked)
             {
                 BanditButton.PlayerClass = bandit;
-                BanditButton.SetObjectDetails(Loc.GetLocalizedValue("Class-Bandit-Name"), SaveManager.GetDiscoveredTalentForClass(bandit).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(bandit).Count);
+                BanditButton.SetObjectDetails(localizationManager.GetLocalizedValue("Class-Bandit-Name"), SaveManager.GetDiscoveredTalentForClass(bandit).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(bandit).Count);
             }
             else
             {
@@ -99,7 +99,7 @@ public class CompendiumClassesPanel : Panel
             if (alchemist.Unlocked)
             {
                 AlchemistButton.PlayerClass = alchemist;
-                AlchemistButton.SetObjectDetails(Loc.GetLocalizedValue("Class-Alchemist-Name"), SaveManager.GetDiscoveredTalentForClass(alchemist).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(alchemist).Count);
+                AlchemistButton.SetObjectDetails(localizationManager.GetLocalizedValue("Class-Alchemist-Name"), SaveManager.GetDiscoveredTalentForClass(alchemist).Count, StatisticsUtility.GetAllTalentAndAbilityTypesForClass(alchemist).Count);
             }
             else
             {
@@ -122,7 +122,7 @@ public class CompendiumClassesPanel : Panel
         {
             var ninja = PlayerClass.GetClassOfName("NinjaClass");
             NinjaButton.PlayerClass = ninja;
-            NinjaButton.SetObjectDetails(Loc.GetLocalizedValue("Class-Ninja-Name"), SaveManager.GetDiscoveredTalentForClass(ninja).Count,
+            NinjaButton.SetObjectDetails(localizationManager.GetLocalizedValue("Class-Ninja-Name"), SaveManager.GetDiscoveredTalentForClass(ninja).Count,
                 StatisticsUtility.GetAllTalentAndAbilityTypesForClass(ninja).Count);
         }
         else

@@ -99,7 +99,7 @@ public class CompendiumCursesPanel : Panel
         if (locked)
         {
             CurseName.text = "???";
-            CurseDescription.text = Loc.GetLocalizedValue("Compendium-CurseUnlock");
+            CurseDescription.text = localizationManager.GetLocalizedValue("Compendium-CurseUnlock");
             CurseImage.color = new Color(0, 0, 0, 0.5f);
         }
         else

@@ -55,7 +55,7 @@ public class CompendiumEliteButton : ButtonStub
         {
             EliteBacking.color = Color.white;
 
-            EliteName.text = Loc.GetLocalizedValue("EliteTrait-" + elite.ToString() + "-Name");
+            EliteName.text = localizationManager.GetLocalizedValue("EliteTrait-" + elite.ToString() + "-Name");
             EliteImage.color = Color.white;
 
             EliteWorldObject.ApplyRecolour(EnemyUnit.EliteTraitColours[EliteTrait]);

@@ -146,7 +146,7 @@ public class MinesAbility : PermanentProjectileAbility
         {
             return;
         }
-        var explosion = Instantiate(ExplosionPrefab);
+        var explosion = Object.Instantiate(ExplosionPrefab);
         var nova = explosion.AddComponent<Nova>();
         nova.Fire(position, EXPLOSION_RADIUS, EXPLOSION_EXPANSION_TIME, BaseDamage);
     }

@@ -72,7 +72,7 @@ public class PrematureBurialTalent : Talent {
 
     void OnLevelPhaseEntered(LevelPhase level_phase)
     {
-        if(level_phase == LevelPhase.Night)
+        if(level_phase == LevelPhase.NightInProgress)
         {
             SummonerClass.SpawnGravestonesInSequence(GRAVESTONES_TO_SPAWN);
         }

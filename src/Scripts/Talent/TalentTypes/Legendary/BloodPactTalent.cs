@@ -31,7 +31,7 @@ public class BloodPactTalent : Talent
 
     void OnLevelPhaseEntered(LevelPhase level_phase)
     {
-        if (level_phase == LevelPhase.Night)
+        if (level_phase == LevelPhase.NightInProgress)
         {
             float realTimeToWait = 1f;
             TimedEvent timedEvent = qn.AddTimedEvent(realTimeToWait);
@@ -51,7 +51,7 @@ public class BloodPactTalent : Talent
         {
             runManager.RemoveMaxHealth(MAX_HP_LOSS_PER_DAY);
 
-            runManager.ApplyPlayerDamageTaken();
+            runManager.ApplyPlayerDamageTaken(true);
         }
     }
 }

@@ -58,7 +58,7 @@ public abstract class AttackEventResponder : MonoBehaviour
 
     private void OnLevelPhaseEntered(LevelPhase level_phase)
     {
-        if(level_phase == LevelPhase.Low)
+        if(level_phase == LevelPhase.NightInProgress)
         {
             if (TargetEventType == AttackEventType.StartOfNight)
             {

@@ -34,7 +34,7 @@ public class StrategiseTalent : Talent
         if (level_phase != LevelPhase.NightInProgress)
             return;
 
-        timedEvent = RealtimeManager.AddTimedEvent(REQUIRED_WAIT_TIME);
+        timedEvent = qn.AddTimedEvent(REQUIRED_WAIT_TIME);
         timedEvent.OnTimedEventEnded.AddListener(OnTimeWaited);
     }
 

@@ -28,7 +28,7 @@ public class TinyQuiverTalent : OnBasicAttackHitTalent
 
     protected override List<StatusEffect> GetStatusEffectsToDisplay()
     {
-        if(runManager == null || runManager.GameMode == GameMode.Story)
+        if(runManager == null || runManager.GameMode == GameMode.Standard)
         {
             List<StatusEffect> temp = new List<StatusEffect>();
             temp.Add(new ShrinkStatusEffect());
@@ -44,7 +44,7 @@ public class TinyQuiverTalent : OnBasicAttackHitTalent
 
     public override void OnBasicAttackHit(Attack attack)
     {
-        if (runManager.GameMode == GameMode.Story)
+        if (runManager.GameMode == GameMode.Standard)
         {
             attack.MostRecentEnemyHit.TryAddStatusEffect(new ShrinkStatusEffect());
         }

@@ -27,10 +27,10 @@ public class ClubCardTalent : Talent
             talent.ManuallyEnterShop = true;
             talentManager.PurchaseTalent(talent);
             runManager.TalentPointsSpent -= talent.Cost;
-            RealtimeManager.AddTimedEvent(0.35f).OnTimedEventEnded.AddListener((TimedEvent) =>
+            qn.AddTimedEvent(0.35f).OnTimedEventEnded.AddListener((TimedEvent) =>
             {
                 talent.TryFocus(-1f, true, true, false);
-                RealtimeManager.AddTimedEvent(1.25f).OnTimedEventEnded.AddListener((timed_event) => talent.EnterShop());
+                qn.AddTimedEvent(1.25f).OnTimedEventEnded.AddListener((timed_event) => talent.EnterShop());
             });
         }
     }

@@ -11,7 +11,7 @@ public class CrescentLeapTalent : Talent
 
     private void OnTimedEventEnded(TimedEvent timed_event)
     {
-        this.runManager.GainExperience(this.runManager.ExperienceForNextLevelUp, sendLevelUpEvent: true);
+        this.runManager.GainExperience(this.runManager.ExperienceForNextLevelUp, invoke_level_up: true);
         this.runManager.CharacterSheet.HasCrescentLeap = true;
 
         this.talentManager.OnTalentPurchased.AddListener(this.OnTalentPurchased);

@@ -38,7 +38,7 @@ public class CriticalEdgeTalent : CriticalHitCountTalent
         {
             Direction directionToShoot = InputManager.GetRandomDirection(previouslyFiredAttackDirections);
             
-            this.playerUnit.ExecuteAttack(direction: directionToShoot, targetableWhenReplacement: true);
+            this.playerUnit.ExecuteAttack(direction: directionToShoot, from_talent: true);
 
             previouslyFiredAttackDirections.Add(directionToShoot);
         }

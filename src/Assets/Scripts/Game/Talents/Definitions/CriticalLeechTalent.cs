@@ -17,6 +17,6 @@ public class CriticalLeechTalent : CriticalHitCountTalent
     {
         base.ProcTalent();
 
-        this.playerUnit.Heal(CriticalLeechTalent.HEALTH_POINTS_TO_RESTORE, ignoreHealthHealingReduction: false);
+        this.playerUnit.Heal(CriticalLeechTalent.HEALTH_POINTS_TO_RESTORE, silently: false);
     }
 }

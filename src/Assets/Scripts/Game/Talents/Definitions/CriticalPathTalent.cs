@@ -17,6 +17,6 @@ public class CriticalPathTalent : CriticalHitCountTalent
 
         var validAbilities = this.runManager.CharacterSheet.AbilityList.Where(a => a.IsUltimateAbility == false && a.CanBeUsedFromExternalSource == true).ToList();
 
-        validAbilities[UnityEngine.Random.Range(0, validAbilities.Count)].Activate(fromPlayer: true);
+        validAbilities[UnityEngine.Random.Range(0, validAbilities.Count)].Activate(from_talent: true);
     }
 }

@@ -21,7 +21,7 @@ public class EpiphanyTalent : Talent
 
         for(int i = 0; i < EpiphanyTalent.LEVELS_TO_GAIN; i++)
         {
-            this.runManager.GainExperience(this.runManager.ExperienceForNextLevelUp, sendLevelUpEvent: true);
+            this.runManager.GainExperience(this.runManager.ExperienceForNextLevelUp, invoke_level_up: true);
         }
 
         this.levelManager.OnNightComplete.RemoveListener(this.ProcTalent);

@@ -21,7 +21,7 @@ public class ShadowStepTalent : Talent
     {
         this.talentPanel = Manager.Get<UIManager>().GetPanel<TalentPanel>();
 
-        this.runManager.GainExperience(this.runManager.ExperienceForNextLevelUp, sendLevelUpEvent: true);
+        this.runManager.GainExperience(this.runManager.ExperienceForNextLevelUp, invoke_level_up: true);
 
         if(this.talentPanel.FocusTween != null)
         {
@@ -45,7 +45,7 @@ public class ShadowStepTalent : Talent
             {
                 Talent searchTalent = this.talentManager.TalentsByPosition[searchPosition];
 
-                searchTalent.TryFocus(-1f, ignoreFocusLevelCheck: true, unlockAllConnections: true);
+                searchTalent.TryFocus(-1f, forced: true, clear_tooltips: true);
 
                 if(searchTalent.Purchased == false)
                 {

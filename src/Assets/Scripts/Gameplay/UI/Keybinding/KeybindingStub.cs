@@ -61,12 +61,12 @@ public class KeybindingStub : Stub
         
         string localisationKey = "Settings-Input-" + localisationKeyName;
         
-        if (sq == null)
+        if (localizationManager == null)
         {
-            sq = Manager.Get<LocalizationManager>();   
+            localizationManager = Manager.Get<LocalizationManager>();   
         }
         
-        return sq.GetLocalizedValue(localisationKey);
+        return localizationManager.GetLocalizedValue(localisationKey);
     }
     
     private void RefreshBinding()

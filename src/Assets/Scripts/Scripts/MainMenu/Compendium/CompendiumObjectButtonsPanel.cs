@@ -24,19 +24,19 @@ public class CompendiumObjectButtonsPanel : Panel
     {
         base.Show();
 
-        TalentsObjectButton.SetObjectDetails(Localisation.GetLocalizedValue("General-Talents"),
+        TalentsObjectButton.SetObjectDetails(localizationManager.GetLocalizedValue("General-Talents"),
             SaveManager.GetDiscoveredTalentCount(),
             StatisticsUtility.GetDiscoverableTalentCount());
-        PortalsObjectButton.SetObjectDetails(Localisation.GetLocalizedValue("General-Portals"),
+        PortalsObjectButton.SetObjectDetails(localizationManager.GetLocalizedValue("General-Portals"),
             SaveManager.GetDiscoveredPortals().Count,
             StatisticsUtility.GetAllPortalTypes().Count);
-        EnemiesObjectButton.SetObjectDetails(Localisation.GetLocalizedValue("General-Enemies"),
+        EnemiesObjectButton.SetObjectDetails(localizationManager.GetLocalizedValue("General-Enemies"),
             SaveManager.GetDiscoveredEnemies().Count,
             StatisticsUtility.GetAllEnemyTypes().Count);
-        ElitesObjectButton.SetObjectDetails(Localisation.GetLocalizedValue("General-Elites"),
+        ElitesObjectButton.SetObjectDetails(localizationManager.GetLocalizedValue("General-Elites"),
             SaveManager.GetDiscoveredElites().Count,
             9);
-        CursesObjectButton.SetObjectDetails(Localisation.GetLocalizedValue("General-Curses"),
+        CursesObjectButton.SetObjectDetails(localizationManager.GetLocalizedValue("General-Curses"),
             SaveManager.GetDiscoveredCurses().Count,
             StatisticsUtility.GetAllCurseTypes().Count);
 
@@ -55,10 +55,10 @@ public class CompendiumObjectButtonsPanel : Panel
         }
         else
         {
-            EnemyPacksObjectButton.SetObjectDetails(Localisation.GetLocalizedValue("General-Waves"),
+            EnemyPacksObjectButton.SetObjectDetails(localizationManager.GetLocalizedValue("General-Waves"),
                 SaveManager.GetDiscoveredEnemyPacks().Count,
                 StatisticsUtility.GetAllEnemyPackTypes().Count);
-            HexesObjectButton.SetObjectDetails(Localisation.GetLocalizedValue("General-Hexes"),
+            HexesObjectButton.SetObjectDetails(localizationManager.GetLocalizedValue("General-Hexes"),
                 SaveManager.GetDiscoveredHexes().Count,
                 StatisticsUtility.GetAllHexTypes().Count);
         }

@@ -106,7 +106,7 @@ public class CompendiumPortalsPanel : Panel
         if (locked)
         {
             PortalName.text = "???";
-            PortalDescription.text = Localisation.GetLocalizedValue("Compendium-PortalUnlock");
+            PortalDescription.text = localizationManager.GetLocalizedValue("Compendium-PortalUnlock");
             PortalImage.color = new Color(0f, 0f, 0f, 0.5f);
         }
         else
@@ -130,21 +130,21 @@ public class CompendiumPortalsPanel : Panel
 
         if(allClasses.Count == foundClasses.Count)
         {
-            AppearsForDescription.text = Localisation.GetLocalizedValue("Compendium-PortalAppearAll");
+            AppearsForDescription.text = localizationManager.GetLocalizedValue("Compendium-PortalAppearAll");
         }
         else if(foundClasses.Count == 1)
         {
-            var template = Localisation.GetLocalizedValue("Compendium-PortalAppearSpecific1");
+            var template = localizationManager.GetLocalizedValue("Compendium-PortalAppearSpecific1");
             AppearsForDescription.text = string.Format(template, foundClasses[0].DisplayName);
         }
         else if (foundClasses.Count == 2)
         {
-            var template = Localisation.GetLocalizedValue("Compendium-PortalAppearSpecific2");
+            var template = localizationManager.GetLocalizedValue("Compendium-PortalAppearSpecific2");
             AppearsForDescription.text = string.Format(template, foundClasses[0].DisplayName, foundClasses[1].DisplayName);
         }
         else if (foundClasses.Count == 3)
         {
-            var template = Localisation.GetLocalizedValue("Compendium-PortalAppearSpecific3");
+            var template = localizationManager.GetLocalizedValue("Compendium-PortalAppearSpecific3");
             AppearsForDescription.text = string.Format(template, foundClasses[0].DisplayName, foundClasses[1].DisplayName, foundClasses[2].DisplayName);
         }
     }

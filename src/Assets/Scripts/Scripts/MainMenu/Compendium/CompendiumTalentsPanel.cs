@@ -130,7 +130,7 @@ public class CompendiumTalentsPanel : Panel
     {
         base.Show();
 
-        string template = Localisation.GetLocalizedValue("General-XTalents");
+        string template = localizationManager.GetLocalizedValue("General-XTalents");
         ClassTalentsDescriptor.text = string.Format(template, TargetClass.DisplayName);
 
         TargetClass.EnsureTraitDiscovery();
@@ -315,7 +315,7 @@ public class CompendiumTalentsPanel : Panel
 
     void RefreshPageControls()
     {
-        var pageTemplate = Localisation.GetLocalizedValue("General-Page");
+        var pageTemplate = localizationManager.GetLocalizedValue("General-Page");
         var pageText = ((currentPageIndex + 1).ToString() + "/" + (maximumPageIndex + 1).ToString());
         PageInfo.text = string.Format(pageTemplate, pageText);
 
@@ -424,11 +424,11 @@ public class CompendiumTalentsPanel : Panel
             TalentName.text = "???";
             if(talent.IsAbilityTalent)
             {
-                TalentDescription.text = Localisation.GetLocalizedValue("Compendium-AbilityUnlock");
+                TalentDescription.text = localizationManager.GetLocalizedValue("Compendium-AbilityUnlock");
             }
             else
             {
-                TalentDescription.text = Localisation.GetLocalizedValue("Compendium-TalentUnlock");
+                TalentDescription.text = localizationManager.GetLocalizedValue("Compendium-TalentUnlock");
             }
             TalentImage.color = new Color(0f, 0f, 0f, 0.5f);
         }
@@ -451,7 +451,7 @@ public class CompendiumTalentsPanel : Panel
         {
             if(blocks[i].Choices.Where((t) => t.Name == talent.GetType().Name).FirstOrDefault() != null)
             {
-                return Localisation.GetLocalizedValue("Compendium-AppearsInCore");
+                return localizationManager.GetLocalizedValue("Compendium-AppearsInCore");
             }
         }
 
@@ -459,7 +459,7 @@ public class CompendiumTalentsPanel : Panel
         for(int i = 0; i < packages.Count; i++)
         {
             TalentPackage package = packages[i];
-            string template = Localisation.GetLocalizedValue("Compendium-AppearsInPackage");
+            string template = localizationManager.GetLocalizedValue("Compendium-AppearsInPackage");
             string packageResult = string.Format(template, package.DisplayName);
             var rarePackageType = package.RareTalentTypes.Where((t) => t.Name == talent.GetType().Name).FirstOrDefault();
             if(rarePackageType != null)
@@ -488,15 +488,15 @@ public class CompendiumTalentsPanel : Panel
             if(ability_gain_talent2.AbilityToGain.SecondIngredient != HerbType.Length)
             {
                 Ability ability = ability_gain_talent2.AbilityToGain;
-                string template = Localisation.GetLocalizedValue("Compendium-CraftedUsing");
-                var firstHerb = Localisation.GetLocalizedValue("General-Herb-" + ability.GetFirstHerbType().ToString());
+                string template = localizationManager.GetLocalizedValue("Compendium-CraftedUsing");
+                var firstHerb = localizationManager.GetLocalizedValue("General-Herb-" + ability.GetFirstHerbType().ToString());
 
-                var secondHerb = Localisation.GetLocalizedValue("General-Herb-" + ability.SecondIngredient.ToString());
+                var secondHerb = localizationManager.GetLocalizedValue("General-Herb-" + ability.SecondIngredient.ToString());
                 return string.Format(template, firstHerb, secondHerb);
             }
             else if(ability_gain_talent2.AbilityToGain.IsUltimateAbility)
             {
-                return Localisation.GetLocalizedValue("Compendium-AppearsInClan");
+                return localizationManager.GetLocalizedValue("Compendium-AppearsInClan");
             }
         }
 
@@ -504,9 +504,9 @@ public class CompendiumTalentsPanel : Panel
 
         if(SpiritClan.AllRewardTypes.Contains(talentType) || BoneClan.AllRewardTypes.Contains(talentType) || BloodClan.AllRewardTypes.Contains(talentType))
         {
-            return Localisation.GetLocalizedValue("Compendium-AppearsInClan");
+            return localizationManager.GetLocalizedValue("Compendium-AppearsInClan");
         }
 
-        return Localisation.GetLocalizedValue("Compendium-AppearsInStandardRun");
+        return localizationManager.GetLocalizedValue("Compendium-AppearsInStandardRun");
     }
 }

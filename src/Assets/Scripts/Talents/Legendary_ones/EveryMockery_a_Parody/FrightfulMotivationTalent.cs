@@ -37,7 +37,7 @@ public class FrightfulMotivationTalent : AttackTagRequirementTalent
 
 	private void OnLevelPhaseEntered(LevelPhase level_phase)
 	{
-		if (level_phase != LevelPhase.NIGHT)
+		if (level_phase != LevelPhase.NightInProgress)
 		{
 			return;
 		}

@@ -55,7 +55,7 @@ public class GraveyardShiftTalent : AttackTagRequirementTalent
 
 	private void OnLevelPhaseEntered(LevelPhase level_phase)
 	{
-		if (level_phase != LevelPhase.NIGHT)
+		if (level_phase != LevelPhase.NightInProgress)
 		{
 			return;
 		}

@@ -81,11 +81,11 @@ public class ComboPanel : Panel
 
         CurrentComboCountText.text = runManager.GetCurrentComboCount().ToString();
         CurrentComboLevelNameText.text = runManager.GetCurrentComboLevelName();
-        ComboInstanceText.text = sq.GetLocalizedValue("General-Kills") + "!";
+        ComboInstanceText.text = localizationManager.GetLocalizedValue("General-Kills") + "!";
 
         float experience_bonus = runManager.GetComboMeterExperienceBonusRatio(runManager.GetCurrentComboLevel());
         int experience_bonus_percent = Mathf.RoundToInt(100.0f * experience_bonus);
-        string bonus_text = sq.GetLocalizedValue("General-BonusXP");
+        string bonus_text = localizationManager.GetLocalizedValue("General-BonusXP");
         ComboExperienceBonusText.text = string.Format(bonus_text, experience_bonus_percent.ToString());
 
         if (level > previousComboLevel)

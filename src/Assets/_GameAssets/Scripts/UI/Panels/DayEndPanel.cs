@@ -31,7 +31,7 @@ public class DayEndPanel : Panel
             return;
         }
 
-        if (runManager.GameMode != GameMode.Training)
+        if (runManager.GameMode != GameMode.Standard)
         {
             return;
         }
@@ -55,9 +55,9 @@ public class DayEndPanel : Panel
     public override void Show()
     {
         base.Show();
-        string talents_text = sq.GetLocalizedValue("General-XTalentPoints");
+        string talents_text = localizationManager.GetLocalizedValue("General-XTalentPoints");
         TalentsGainedText.text = string.Format(talents_text, runManager.TalentPointsRemaining);
-        string night_text = sq.GetLocalizedValue("General-NightXSurvived");
+        string night_text = localizationManager.GetLocalizedValue("General-NightXSurvived");
         NightSurvivedText.text = string.Format(night_text, levelManager.NightsSurvived);
 
         DifficultyBonusPanel0.ShowDifficultyBonus(levelManager.PreviousEnemyDifficultyBonus0, 0);

@@ -67,7 +67,7 @@ public class InfoPanel : Panel
         for (int i = 0; i < max_name_count; ++i)
         {
             string name_key = "Credits-SpecialThanks" + i.ToString();
-            credits_text += sq.GetLocalizedValue(name_key) + "\n\n";
+            credits_text += localizationManager.GetLocalizedValue(name_key) + "\n\n";
         }
         SpecialThanksMessage.text = credits_text;
     }

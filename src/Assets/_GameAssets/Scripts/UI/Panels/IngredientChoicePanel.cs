@@ -49,7 +49,7 @@ public class IngredientChoicePanel : Panel
         {
             return;
         }
-        player_herbs.ChangeHerbCount(chosen_ingredient, 1, allow_growth: true);
+        player_herbs.ChangeHerbCount(chosen_ingredient, 1, report_change: true);
 
         if (nextHerbTypeA != HerbType.Length || nextHerbTypeB != HerbType.Length)
         {

@@ -87,7 +87,7 @@ public class PlayerStatsPanel : Panel
 
 	private string GetResourceName(ResourceType resource_type)
 	{
-		var healthPointsText = sq.GetLocalizedValue("General-HealthPoints");
+		var healthPointsText = localizationManager.GetLocalizedValue("General-HealthPoints");
 		
 		switch (resource_type)
 		{
@@ -96,14 +96,14 @@ public class PlayerStatsPanel : Panel
 			case ResourceType.Resource:
 				return runManager.PlayerInstance.Resource.Name;
 			case ResourceType.Gold:
-				return sq.GetLocalizedValue("Resource-Gold-Name");
+				return localizationManager.GetLocalizedValue("Resource-Gold-Name");
 			case ResourceType.Trophies:
-				return sq.GetLocalizedValue("Resource-Trophies-Name");
+				return localizationManager.GetLocalizedValue("Resource-Trophies-Name");
 			case ResourceType.Bloodthistle:
 			case ResourceType.Bubblebloom:
 			case ResourceType.Cinderoot:
 			case ResourceType.Mageleaf:
-				return sq.GetLocalizedValue($"Resource-Herb-{resource_type.ToString()}");
+				return localizationManager.GetLocalizedValue($"Resource-Herb-{resource_type.ToString()}");
 			default:
 				return "RESOURCE_NAME";
 		}

@@ -30,7 +30,7 @@ public class CursedSteelTalent : OnBasicAttackTriggeredTalent
 
 	private void OnLevelPhaseEntered(LevelPhase phase)
 	{
-		if(phase == LevelPhase.DayInProgress)
+		if(phase == LevelPhase.NightInProgress)
 			AddBuff();
 
 		if(phase == LevelPhase.PostDay) 
@@ -62,7 +62,7 @@ public class CursedSteelTalent : OnBasicAttackTriggeredTalent
 		runManager.CharacterSheet.KnockbackPower += knockbackAdded;
 		doubleKnockbackRemaining = EXTRA_KNOCKBACK_ATTACKS;
 		Transform playerTransform = runManager.PlayerInstance.transform;
-		buffInstance = Instantiate(BuffPrefab, playerTransform);
+		buffInstance = Object.Instantiate(BuffPrefab, playerTransform);
 		buffInstance.transform.position = playerTransform.position;
 		buffActive = true;
 	}
@@ -73,7 +73,7 @@ public class CursedSteelTalent : OnBasicAttackTriggeredTalent
 			return;
 
 		runManager.CharacterSheet.KnockbackPower -= knockbackAdded;
-		Destroy(buffInstance);
+		Object.Destroy(buffInstance);
 		buffActive = false;
 	}
 }

@@ -36,7 +36,7 @@ public class LooseChangeTalent : Talent
 	{
 		get
 		{
-			if(runManager.GameMode != GameMode.PvP)
+			if(runManager.GameMode != GameMode.Waves)
 				return 0;
 			return base.Cost;
 		}

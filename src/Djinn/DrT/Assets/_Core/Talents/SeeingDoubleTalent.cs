@@ -31,7 +31,7 @@ public class SeeingDoubleTalent : OnBasicAttackTriggeredTalent
 
 	private void OnLevelPhaseEntered(LevelPhase phase)
 	{
-		if(phase == LevelPhase.DayInProgress)
+		if(phase == LevelPhase.NightInProgress)
 			AddBuff();
 
 		if(phase == LevelPhase.PostDay) 
@@ -63,7 +63,7 @@ public class SeeingDoubleTalent : OnBasicAttackTriggeredTalent
 		runManager.CharacterSheet.HasTwinStrikes = true;
 		doubleStrikeShotsRemaining = DOUBLE_STRIKE_SHOTS;
 		Transform playerTransform = runManager.PlayerInstance.transform;
-		buffInstance = Instantiate(BuffPrefab, playerTransform);
+		buffInstance = Object.Instantiate(BuffPrefab, playerTransform);
 		buffInstance.transform.position = playerTransform.position;
 		buffActive = true;
 	}
@@ -74,7 +74,7 @@ public class SeeingDoubleTalent : OnBasicAttackTriggeredTalent
 			return;
 
 		runManager.CharacterSheet.HasTwinStrikes = hadTwinStrikes;
-		Destroy(buffInstance);
+		Object.Destroy(buffInstance);
 		buffActive = false;
 	}
 }

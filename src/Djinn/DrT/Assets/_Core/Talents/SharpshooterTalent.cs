@@ -31,7 +31,7 @@ public class SharpshooterTalent : OnBasicAttackHitTalent
 
 	private void OnLevelPhaseEntered(LevelPhase phase)
 	{
-		if(phase == LevelPhase.DayInProgress)
+		if(phase == LevelPhase.NightInProgress)
 			AddBuff();
 
 		if(phase == LevelPhase.PostDay) 
@@ -62,7 +62,7 @@ public class SharpshooterTalent : OnBasicAttackHitTalent
 		runManager.CharacterSheet.CriticalStrikeChance += CRIT_CHANCE_TO_ADD;
 		guarenteedCritsRemaining = GUARENTEED_CRIT_COUNT;
 		Transform playerTransform = runManager.PlayerInstance.transform;
-		buffInstance = Instantiate(BuffPrefab, playerTransform);
+		buffInstance = Object.Instantiate(BuffPrefab, playerTransform);
 		buffInstance.transform.position = playerTransform.position;
 		buffActive = true;
 	}
@@ -73,7 +73,7 @@ public class SharpshooterTalent : OnBasicAttackHitTalent
 			return;
 
 		runManager.CharacterSheet.CriticalStrikeChance -= CRIT_CHANCE_TO_ADD;
-		Destroy(buffInstance);
+		Object.Destroy(buffInstance);
 		buffActive = false;
 	}
 }

@@ -267,18 +267,18 @@ public class TalentPanel : Panel
             {
                 if (inputManager.GetFocusOnMostRecentTalentPressed())
                 {
-                    MostRecentlyPurchasedTalent.TryFocus(force_override:true, no_circling: true);
+                    MostRecentlyPurchasedTalent.TryFocus(forced: true, move_instantly: true);
                 }
             }
 
             if (levelManager.CurrentLevelPhase == LevelPhase.RunOver)
             {
                 TalentsRemainingDisplay.SetActive(false);
-                NextNightButtonText.text = sq.GetLocalizedValue("General-Continue");
+                NextNightButtonText.text = localizationManager.GetLocalizedValue("General-Continue");
             }
             else
             {
-                NextNightButtonText.text = runManager.GameMode == GameMode.ENDLESS ? sq.GetLocalizedValue("General-NextNight") : sq.GetLocalizedValue("General-NextWave");
+                NextNightButtonText.text = runManager.GameMode == GameMode.Standard ? localizationManager.GetLocalizedValue("General-NextNight") : localizationManager.GetLocalizedValue("General-NextWave");
             }
         }
     }
@@ -435,7 +435,7 @@ public class TalentPanel : Panel
         // long-line part AND a corner, where the corner is
         // placed on the outside 
 
-        (Talent item1, Talent item2) talent_pair = from.GetTPieceConnectionPairs().FirstOrDefault(p => p.item1 == to);
+        (Talent item1, Talent item2) talent_pair = from.GetTPieceConnectionPairs().FirstOrDefault(p => p.Item1 == to);
 
         if(talent_pair.item1 != null && talent_pair.item2 != null)
         {

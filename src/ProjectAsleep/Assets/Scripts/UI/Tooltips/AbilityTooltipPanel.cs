@@ -157,7 +157,7 @@ public class AbilityTooltipPanel : Panel
             AbilityTalentPointCost.color = cost > runManager.TalentPointsRemaining ? notEnoughTalentPointsColor : Talent.GetTalentColor(true, TalentRarity.Common, false);
         }
 
-        if (sq.GetLanguage() != language.eng)
+        if (localizationManager.GetLanguage() != Language.EN)
         {
             AbilityTagsBacking.SetActive(false);
             AbilityTags.text = "";

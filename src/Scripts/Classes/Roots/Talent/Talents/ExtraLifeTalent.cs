@@ -40,7 +40,7 @@ public class ExtraLifeTalent : Talent
 
 	protected GameObject GetNovaInstance()
 	{
-		ParticleSystem particleSystem = resourcesManager.GetParticleSystem("MushroomNovaParticles", returnNewInstance: true);
+		ParticleSystem particleSystem = resourcesManager.GetParticleSystem("MushroomNovaParticles", destroy_after_time: true);
 		return particleSystem.gameObject;
 	}
 

@@ -77,7 +77,7 @@ public class FrozenShardTalent : Talent
     public override void ProcTalent()
     {
         base.ProcTalent();
-        Attack prism = this.NinjaClass.SpawnPrismInRandomDirection();
+        Attack prism = NinjaClass.SpawnPrismInRandomDirection();
         prism.OnAttackStruck.AddListener(new UnityEngine.Events.UnityAction<Attack, Attack>(this.OnPrismStruck));
         ParticleSystem particleSystem = this.resourcesManager.GetParticleSystem(this.OrbParticlesReference, false);
         particleSystem.transform.SetParent(prism.transform);

@@ -70,6 +70,6 @@ public class ReconsileTalent : OnAbilityUseTalent
     public override void ProcTalent()
     {
         base.ProcTalent();
-        this.NinjaClass.CreateSoulflameGroup(this.soulflamesToAdd, InputManager.GetRandomDirection(), false);
+        NinjaClass.CreateSoulflameGroup(this.soulflamesToAdd, InputManager.GetRandomDirection(), false);
     }
 }

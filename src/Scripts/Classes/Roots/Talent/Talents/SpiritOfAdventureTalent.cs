@@ -80,7 +80,7 @@ public class SpiritOfAdventureTalent : QuestCompletionTalent
         base.ProcTalent();
         Direction inputDirection = this.inputManager.OverrideDirection != Direction.None ? this.inputManager.OverrideDirection : this.inputManager.CurrentInputDirection;
 
-        this.NinjaClass.CreateSoulflameGroup(this.soulflamesToAdd, inputDirection, false);
+        NinjaClass.CreateSoulflameGroup(this.soulflamesToAdd, inputDirection, false);
         for (int index = 0; index < this.runManager.CharacterSheet.AbilityList.Count; ++index)
             this.runManager.CharacterSheet.AbilityList[index].ResetCooldown();
     }

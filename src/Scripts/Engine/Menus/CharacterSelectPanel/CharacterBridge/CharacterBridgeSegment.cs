@@ -31,7 +31,7 @@ public class CharacterBridgeSegment : MonoBehaviour
 
             if (!player_class.ClassData.ShinySkinEverEquipped)
             {
-                CharacterSkin shinySkin = CharacterSkin.GetCharacterSkinsForClass(player_class).FirstOrDefault(s => s.ReferenceName == "Shiny");
+                CharacterSkin shinySkin = CharacterSkin.GetCharacterSkinsForClass(player_class).FirstOrDefault(s => s.Reference == "ShinySkin");
                 if (shinySkin != null)
                 {
                     SaveManager.SetPreviouslySelectedSkinType(player_class, shinySkin.Reference);

@@ -91,7 +91,7 @@ public class TimeSpeedStub : Panel
 
     private void OnLevelPhaseEntered(LevelPhase level_phase)
     {
-        if (level_phase != LevelPhase.Fight)
+        if (level_phase != LevelPhase.Countdown)
         {
             return;
         }

@@ -108,7 +108,7 @@ public class DiscoverTalentPackageTalent : Talent
             bool found_valid_reroll = false;
 
             //Try and convert from a common to a rare
-            if (talent_to_reroll.Rarity == TalentRarity.Basic && raresAdded < total_rare_talents)
+            if (talent_to_reroll.Rarity == TalentRarity.Common && raresAdded < total_rare_talents)
             {
                 if(TryRerollIntoRareTalent(talent_to_reroll))
                 {
@@ -146,7 +146,7 @@ public class DiscoverTalentPackageTalent : Talent
 
             Talent talent_to_reroll = unpurchased_valid_talents[i];
 
-            if (talent_to_reroll.Rarity == TalentRarity.Basic)
+            if (talent_to_reroll.Rarity == TalentRarity.Common)
             {
                 if (TryRerollIntoEpicOrAbilityTalent(talent_to_reroll))
                 {
@@ -173,7 +173,7 @@ public class DiscoverTalentPackageTalent : Talent
         }
 
         //Ignore talents that are not commons or rares
-        if (t.Rarity != TalentRarity.Basic && t.Rarity != TalentRarity.Rare)
+        if (t.Rarity != TalentRarity.Common && t.Rarity != TalentRarity.Rare)
         {
             return false;
         }

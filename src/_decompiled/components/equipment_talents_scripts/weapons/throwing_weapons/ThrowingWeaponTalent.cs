@@ -7,6 +7,8 @@ public abstract class ThrowingWeaponTalent : Talent
 {
 	protected const float ABSOLUTE_MINIMUM_TIME_BETWEEN_THROWS = 0.25f;
 
+	protected const float ONE_HUNDRED = 100f, ONE_HALF = 0.5f;
+
 	public const float STANDARD_TIME_BETWEEN_THROWING_WEAPONS = 6f;
 
 	private const int NORMAL_ATTACK_DAMAGE = 5;

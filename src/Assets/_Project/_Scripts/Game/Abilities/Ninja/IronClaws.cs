@@ -97,7 +97,7 @@ public class IronClawsAbility : DirectionalAbility
         this.runManager.CharacterSheet.ShotsPerBasicAttack += buffAmount;
 
         // This call needs to be hard-coded as we cannot trust the Layered version to ignore cost, charges and cooldown
-        this.playerUnit.ExecuteAttack(direction, delayExecution: false, triggerPlayerAnimation: true);
+        this.playerUnit.ExecuteAttack(direction, from_talent: false, from_ability: true);
 
         this.runManager.CharacterSheet.ShotsPerBasicAttack -= buffAmount;
 

@@ -113,7 +113,7 @@ public class SummonRandomEnemyAbility : DirectionalAbility
         }
         var spawnPosition = playerPosition + offsetFromPlayer;
 
-        var unit = Instantiate(this.referenceEnemy);
+        var unit = Object.Instantiate(this.referenceEnemy);
         unit.transform.position = spawnPosition;
         unit.SetFacingDirection(direction);
         levelManager.AddEnemy(unit);

@@ -159,7 +159,7 @@ public class VortechTrapAbility : PermanentProjectileAbility
 
     protected override List<StatusEffect> GetStatusEffectsToDisplay()
     {
-        if (this.runManager == null || this.runManager.GameMode == GameMode.Story)
+        if (this.runManager == null || this.runManager.GameMode == GameMode.Standard)
         {
             var ret = new List<StatusEffect>();
             ret.Add(new ShrinkStatusEffect());
@@ -224,7 +224,7 @@ public class VortechTrapAbility : PermanentProjectileAbility
         if (enemy != null)
         {
             // This one is NOT an ability so do not pass true!
-            if (this.runManager.GameMode == GameMode.Story)
+            if (this.runManager.GameMode == GameMode.Standard)
             {
                 enemy.TryAddStatusEffect(new ShrinkStatusEffect());
             }

@@ -52,7 +52,7 @@ public class BarricadesAppearDifficultyBonus : EnemyDifficultyBonus
             }
             barricades.Clear();
         }
-        if (level_phase != LevelPhase.PreDay)
+        if (level_phase != LevelPhase.Countdown)
             return;
         for (int i = 0; i < barricadeSpawnNights.Count; i++)
         {

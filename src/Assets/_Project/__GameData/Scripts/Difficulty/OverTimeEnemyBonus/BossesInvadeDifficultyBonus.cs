@@ -50,7 +50,7 @@ public class BossesInvadeDifficultyBonus : EnemyDifficultyBonus
     {
         if (endlessNightmareManager.InProgress)
             return;
-        if (level_phase != LevelPhase.PreDay)
+        if (level_phase != LevelPhase.Countdown)
             return;
         int bosses_to_spawn = GetBossesToSpawn();
         if (bosses_to_spawn == 0)

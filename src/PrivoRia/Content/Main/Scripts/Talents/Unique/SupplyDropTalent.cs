@@ -141,7 +141,7 @@ public class SupplyDropTalent : Talent
 
     public Bullet SpawnSupplyCrateInRandomDirection()
     {
-        Direction direction = UnityEngine.Random.value < 0.5f ? Direction.Left : Direction.Right;
+        Direction direction = UnityEngine.Random.value < 0.5f ? Direction.West : Direction.East;
         return SpawnSupplyCrateAtOffset(direction);
     }
 
@@ -169,7 +169,7 @@ public class SupplyDropTalent : Talent
         GameObject prism_object = GameObject.Instantiate(PrismPrefab);
 
         Bullet supply_crate = prism_object.AddComponent<Bullet>();
-        supply_crate.Fire(direction, (Vector2)position, 10f, 0.00001f);
+        supply_crate.Fire(direction, (Vector2)position, 10f, 0.00001f, 0);
 
         supply_crate.SetDieOnNightEnd();
         supply_crate.EnableMaxPiercing();

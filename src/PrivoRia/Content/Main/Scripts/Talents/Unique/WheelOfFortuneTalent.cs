@@ -282,7 +282,7 @@ public class WheelOfFortuneTalent : Talent
     {
         
 
-        for (int i = 0; i < (int)Direction.Length; i++)
+        for (int i = 0; i < (int)Direction.None; i++)
         {
             Bullet spawnedBullet = null;
 

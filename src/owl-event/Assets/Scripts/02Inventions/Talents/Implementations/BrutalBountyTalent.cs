@@ -61,7 +61,7 @@ public class BrutalBountyTalent : BountyTalent
         }
         runManager.CharacterSheet.AttackDamage += ATTACK_DAMAGE_INCREASE;
         runManager.CharacterSheet.BulletSize += BULLET_SIZE_INCREASE;
-        buffTimedEvent = TimedEventManager.AddTimedEvent(ATTACK_DAMAGE_DURATION);
+        buffTimedEvent = qn.AddTimedEvent(ATTACK_DAMAGE_DURATION);
         buffTimedEvent.OnTimedEventEnded.AddListener((timed_event) =>
         {
             runManager.CharacterSheet.AttackDamage -= ATTACK_DAMAGE_INCREASE;

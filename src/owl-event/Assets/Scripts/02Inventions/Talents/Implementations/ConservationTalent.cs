@@ -46,7 +46,7 @@ public class ConservationTalent : OnAbilityUseTalent
             return;
         }
 
-        TimedEvent extra_ability_event = TimedEventManager.AddTimedEvent(0.5f);
+        TimedEvent extra_ability_event = qn.AddTimedEvent(0.5f);
         extra_ability_event.OnTimedEventEnded.AddListener((timed_event) => 
         {
             Direction direction_last_used = projectile_ability.MostRecentlyUsedDirection;

@@ -59,7 +59,7 @@ public class SavageBountyTalent : BountyTalent
         }
         timeBetweenAttacksRemoved = runManager.CharacterSheet.TimeBetweenAttacks * ATTACK_SPEED_INCREASE_RATIO;
         runManager.CharacterSheet.TimeBetweenAttacks -= timeBetweenAttacksRemoved;
-        buffTimedEvent = TimedEventManager.AddTimedEvent(BUFF_DURATION);
+        buffTimedEvent = qn.AddTimedEvent(BUFF_DURATION);
         buffTimedEvent.OnTimedEventEnded.AddListener((timed_event) =>
         {
             runManager.CharacterSheet.TimeBetweenAttacks += timeBetweenAttacksRemoved;

@@ -66,7 +66,7 @@ public class SparkQuiverTalent : OnBasicAttackFiredTalent
             return;
         }
 
-        TimedEvent delayed_attack_timed_event = TimedEventManager.AddTimedEvent(AttackDelay);
+        TimedEvent delayed_attack_timed_event = qn.AddTimedEvent(AttackDelay);
         delayed_attack_timed_event.OnTimedEventEnded.AddListener((timed_event) =>
         {
             FireDelayedBonusAttack(original_attack);

@@ -20,7 +20,7 @@ public class GlyphOfProtectionTalent : Talent
 
     private void OnLevelPhaseEntered(LevelPhase phase)
     {
-        if (phase == LevelPhase.Day)
+        if (phase == LevelPhase.NightInProgress)
             AddBuff();
 
         if (phase == LevelPhase.PostDay)
@@ -39,7 +39,7 @@ public class GlyphOfProtectionTalent : Talent
 
         runManager.CharacterSheet.IsInvincible = true;
         runManager.OnPlayerDamageTaken.AddListener(OnPlayerDamageTaken);
-        shieldInstance = Instantiate(ShieldPrefab);
+        shieldInstance = Object.Instantiate(ShieldPrefab);
         var transform = runManager.PlayerInstance.transform;
         shieldInstance.transform.position = transform.position;
         shieldInstance.transform.SetParent(transform);
@@ -54,7 +54,7 @@ public class GlyphOfProtectionTalent : Talent
 
         runManager.CharacterSheet.IsInvincible = false;
         runManager.OnPlayerDamageTaken.RemoveListener(OnPlayerDamageTaken);
-        Destroy(shieldInstance);
+        Object.Destroy(shieldInstance);
         buffActive = false;
     }
 

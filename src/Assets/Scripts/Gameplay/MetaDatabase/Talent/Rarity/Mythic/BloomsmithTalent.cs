@@ -125,7 +125,7 @@ public class BloomsmithTalent : OnAbilityUseTalent
         Direction direction = InputManager.GetRandomDirection();
         Vector3 position = runManager.PlayerFlooredPosition + (Vector3)(InputManager.DirectionVectors[direction] * PositionForwardOffset) + (Vector3)(InputManager.OrthogonalVectors[direction] * PositionOrthogonalOffset);
 
-        bullet.Fire(direction, position, 10f, 0.00001f);
+        bullet.Fire(direction, position, 10f, 0.00001f, 0);
         bullet.SetDieOnNightEnd();
         bullet.SetPiercing(HitsToTake);
         bullet.SetBonusDamage(Damage - bullet.Damage);

@@ -6,7 +6,7 @@ public class FlameWarChallenge : ChallengeData
 	private const float CHROMATIC_CHANCE_PER_NIGHT = 0.05f;
 	
 	public override string ClassReference => nameof(NinjaClass);
-	public override string IconReference => nameof(HeartOfFlame);
+	public override string IconReference => "HeartOfFlame";
 	protected override Talent GenerateChallengeRewardTalent()
 	{
 		return new EternalEmbersTalent();

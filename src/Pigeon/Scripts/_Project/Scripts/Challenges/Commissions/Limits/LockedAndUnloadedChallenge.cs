@@ -8,7 +8,7 @@ public class LockedAndUnloadedChallenge : ChallengeData
 	private const int BASE_CLIP_SIZE = 35;
 
 	public override string ClassReference => nameof(NinjaClass);
-	public override string IconReference => nameof(Napsack);
+	public override string IconReference => "Napsack";
 	public override string SkinReference => typeof(HoodedSkin).ToString();
 	public override int MasteryCompletionRequirement => 25;
 

@@ -6,7 +6,7 @@ public class MoreThanEyesChallenge : ChallengeData
 	private const float VISION_RANGE_RATIO = 0.75f;
 
 	public override string ClassReference => nameof(NinjaClass);
-	public override string IconReference => nameof(ThirdEye);
+	public override string IconReference => "ThirdEye";
 	public override string SkinReference => typeof(BlindfoldSkin).ToString();
 	public override int MasteryCompletionRequirement => 5;
 	protected override List<string> GetPositiveLines()

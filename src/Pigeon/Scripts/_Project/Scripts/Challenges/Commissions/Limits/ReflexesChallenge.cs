@@ -9,7 +9,7 @@ public class ReflexesChallenge : ChallengeData
 	private const int NIGHTS_TO_SURVIVE = 1;
 	
 	public override string ClassReference => nameof(NinjaClass);
-	public override string IconReference => nameof(MasterAssassin);
+	public override string IconReference => "MasterAssassin";
 	public override string SkinReference => typeof(CyberSkin).ToString();
 	public override int MasteryCompletionRequirement => 15;
 	protected override List<string> GetPositiveLines()

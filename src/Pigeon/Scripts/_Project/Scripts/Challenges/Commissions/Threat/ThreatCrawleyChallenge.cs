@@ -15,7 +15,7 @@ public class ThreatCrawleyChallenge : BossFightChallengeData
 
 	public override string ClassReference => nameof(BanditClass);
 	
-	public override List<(System.Type talent_type, int pool_size)> AddedTalentTypes
+	public override List<(System.Type, int)> AddedTalentTypes
 	{
 		get
 		{
@@ -54,7 +54,7 @@ public class ThreatCrawleyChallenge : BossFightChallengeData
 		return new RegularPatronTalent();
 	}
 	
-	public override string BossEnemyReference => nameof(Crawley);	
+	public override string BossEnemyReference => "Crawley";	
 	public override int MasteryCompletionRequirement => 10;
 	public override int BossEnemyHealthOverride => 1500;
 	public override float BossEnemyMovementSpeedOverride => 0;
@@ -68,7 +68,7 @@ public class ThreatCrawleyChallenge : BossFightChallengeData
 		get
 		{
 			List<string> added_enemy_references = new List<string>();
-			added_enemy_references.Add(nameof(Crawley));
+			added_enemy_references.Add("Crawley");
 			
 			return added_enemy_references;
 		}

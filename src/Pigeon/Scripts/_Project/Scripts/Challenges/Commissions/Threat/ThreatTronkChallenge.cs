@@ -11,7 +11,7 @@ public class ThreatTronkChallenge : BossFightChallengeData
 
 	public override string ClassReference => nameof(BanditClass);
 
-	public override List<(System.Type talent_type, int pool_size)> AddedTalentTypes
+	public override List<(System.Type, int)> AddedTalentTypes
 	{
 		get
 		{

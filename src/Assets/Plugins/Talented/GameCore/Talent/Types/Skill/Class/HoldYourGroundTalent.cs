@@ -26,7 +26,7 @@ public class HoldYourGroundTalent : OnParryTalent
 
     private void OnLevelPhaseEntered(LevelPhase phase)
     {
-        if (phase == LevelPhase.Day)
+        if (phase == LevelPhase.NightInProgress)
             AddBuff();
 
         if (phase == LevelPhase.PostDay)
@@ -61,7 +61,7 @@ public class HoldYourGroundTalent : OnParryTalent
         runManager.CharacterSheet.ParryIsGuarenteed = true;
         parriesRemaining = ATTACKS_TO_PARRY;
         var transform = runManager.PlayerInstance.transform;
-        buffInstance = Instantiate(BuffPrefab, transform);
+        buffInstance = Object.Instantiate(BuffPrefab, transform);
         buffInstance.transform.position = transform.position;
         buffInstance.transform.localScale *= 1.5f;
         buffActive = true;
@@ -73,7 +73,7 @@ public class HoldYourGroundTalent : OnParryTalent
             return;
 
         runManager.CharacterSheet.ParryIsGuarenteed = false;
-        Destroy(buffInstance);
+        Object.Destroy(buffInstance);
         buffActive = false;
     }
 

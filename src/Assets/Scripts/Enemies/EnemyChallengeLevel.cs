@@ -1,0 +1,4 @@
+public enum EnemyChallengeLevel
+{
+    None, Starter, Easy, Medium, Hard
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CharacterImage
+{
+    public string Reference;
+    public Sprite Image;
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ParticleObject
+{
+    public string Reference;
+    public ParticleSystem System;
+}

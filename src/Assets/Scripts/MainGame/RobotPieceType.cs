@@ -1,0 +1,4 @@
+public enum RobotPieceType
+{
+    Face, ArmL, ArmR, Chest, LegL, LegR
+}

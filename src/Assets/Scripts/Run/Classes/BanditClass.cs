@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class BanditClass : PlayerClass
+{
+    private const string GHOST_PISTOL_PREFAB_REFERENCE = "GhostPistol";
+    private const int SHOTS_PER_CLIP = 6;
+    private const float RELOAD_TIME = 2f;
+
+    protected override int UnlockMasteryRequirement => 9;
+    public override bool HasTalentShops => true;
+
+    protected override void SetUpCharacterSheet(CharacterSheet character_sheet)
+    {
+        character_sheet.ShotsPerClip = SHOTS_PER_CLIP;
+        character_sheet.RawReloadTime = RELOAD_TIME;
+    }
+
+    protected override string AmmoReference => "PistolBullet";
+    protected override Type ResourceType => typeof(Gold);
+    protected override List<CombatStat> ClassPrimaryStats => new List<CombatStat> { CombatStat.ReloadTime, CombatStat.ShotsPerBasicAttack };
+
+    protected override List<ClassTraitBlock> TraitBlocks => new List<ClassTraitBlock>
+    {
+        new ClassTraitBlock(typeof(CoinFlipGainTalent), typeof(VanishingPowderGainTalent)),
+        new ClassTraitBlock(typeof(BigShotTalent), typeof(SpreadShotTalent)),
+        new ClassTraitBlock(typeof(RapidHandsTalent), typeof(NotoriousSpreeTalent))
+    };
+
+    protected override List<Type> TalentPackageTypes => new List<Type>
+    {
+        typeof(ShopItemsPackage), typeof(LuckPackage), typeof(SecondSpreePackage), typeof(BanditAbilitiesPackage),
+        typeof(SpreePackage), typeof(BanditComboPackage), typeof(BanditCritPackage), typeof(ShopUpgradePackage),
+        typeof(RoundsPackage), typeof(ConfusedPackage)
+    };
+
+    protected override List<Type> RelicTypes => new List<Type> { typeof(CommonBanditRelic), typeof(RareBanditRelic), typeof(EpicBanditRelic), typeof(LegendaryBanditRelic), typeof(MythicBanditRelic) };
+
+    public override Dictionary<Type, int> PoolSizeByCommonTalent => new Dictionary<Type, int>
+    {
+        { typeof(DamageUpTalent), 3 },
+        { typeof(CritUpTalent), 2 },
+        { typeof(LuckUpTalent), 2 },
+        { typeof(ReloadSpeedUpTalent), 2 },
+        { typeof(HealthUpTalent), 2 },
+        { typeof(SideHustleTalent), 1 },
+        { typeof(ExperienceTomeTalent), 1 },
+        { typeof(CashOutTalent), 1 }
+    };
+
+    public override List<Type> BaseRareTalents => GeneralRareTalents.Concat(new List<Type>
+    {
+        typeof(BargainHuntTalent), typeof(BigBlindTalent), typeof(BigSpenderTalent), typeof(BladedRoundsTalent),
+        typeof(DeepPocketsTalent), typeof(DiversifyTalent), typeof(DividendTalent), typeof(FireworkRoundsTalent),
+        typeof(HaggleTalent), typeof(KnawledgeTalent), typeof(SnipingSpreeTalent)
+    }).ToList();
+
+    public override List<Type> BaseEpicTalents => GeneralEpicTalents.Concat(new List<Type>
+    {
+        typeof(BlackFridayTalent), typeof(ExpertiseTalent), typeof(GoldenShotTalent), typeof(JazzHandsTalent),
+        typeof(LightningRoundsTalent), typeof(MarketResearchTalent), typeof(MarketingTalent),
+        typeof(NewHotnessTalent), typeof(PromotionTalent), typeof(RollWithItTalent), typeof(SavageSpreeTalent),
+        typeof(TaxationTalent)
+    }).ToList();
+
+    public override List<Type> BaseLegendaryTalents => GeneralLegendaryTalents.Concat(new List<Type>
+    {
+        typeof(BoomaroundsTalent), typeof(CashBackTalent), typeof(DiamondRoundsTalent), typeof(ExecutiveBonusTalent),
+        typeof(InsiderTradingTalent), typeof(MonopolyTalent), typeof(RegularPatronTalent)
+    }).ToList();
+
+    public override List<Type> BaseMythicTalents => new List<Type>
+    {
+        typeof(WheelOfFortuneTalent)
+    };
+
+    public override List<Type> BaseAbilities => new List<Type>
+    {
+        typeof(BottomsUpAbility), typeof(CoinFlipAbility), typeof(ExcavateAbility), typeof(FaultyShrinkRayAbility),
+        typeof(MarketSurgeAbility), typeof(MiningOperationAbility), typeof(PistolsAtDawnAbility),
+        typeof(PowderKegAbility), typeof(QuickDrawAbility), typeof(VanishingPowderAbility)
+    };
+
+    public static void CreateGhostPistol(Direction direction)
+    {
+        CharacterSheet sheet = Run.CharacterSheet;
+        Bullet ghost_pistol = FireClassProjectile(GHOST_PISTOL_PREFAB_REFERENCE, GhostPistolGameplayElement.ATTACK_TAG, direction, PlayerPosition,
+            sheet.Range, sheet.ProjectileSpeed, sheet.AttackDamage);
+
+        // A ghost pistol fires its ammo through the lane, one enemy a shot
+        if (ghost_pistol != null)
+        {
+            ghost_pistol.SetPiercing(sheet.GhostPistolAmmo - 1);
+        }
+    }
+
+    public static void CreateGhostPistolGroup(int count, Direction direction)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            CreateGhostPistol(direction);
+        }
+    }
+
+    public static void CreateGhostPistolInCurrentDirection() => CreateGhostPistol(Manager.Get<InputManager>().CurrentInputDirection);
+}

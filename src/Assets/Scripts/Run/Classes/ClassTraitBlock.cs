@@ -1,0 +1,6 @@
+using System;
+
+public class ClassTraitBlock : TraitBlock
+{
+    public ClassTraitBlock(params Type[] choices) : base(choices) { }
+}

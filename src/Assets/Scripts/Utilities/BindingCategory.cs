@@ -1,0 +1,4 @@
+public enum BindingCategory
+{
+    Combat, TalentTree, Utilities, Length
+}

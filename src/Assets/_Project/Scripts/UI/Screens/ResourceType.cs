@@ -1,0 +1,4 @@
+public enum ResourceType
+{
+    HealthPoints, Resource, Gold, Trophies, Bloodthistle, Bubblebloom, Cinderoot, Mageleaf
+}

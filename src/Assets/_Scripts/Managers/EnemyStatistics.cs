@@ -1,0 +1,6 @@
+public struct EnemyStatistics
+{
+    public string EnemyName;
+    public int Deaths;
+    public int Hits;
+}

@@ -1,0 +1,6 @@
+public struct TalentStatistics
+{
+    public string TalentName;
+    public int Count;
+    public int ProcCount;
+}

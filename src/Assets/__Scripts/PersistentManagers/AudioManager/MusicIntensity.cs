@@ -1,0 +1,4 @@
+public enum MusicIntensity
+{
+    None, Low, Medium, High, Menus, RunEnd, FinalDay, EndlessNightmare
+}

@@ -1,0 +1,4 @@
+public enum PitchLevel
+{
+    VeryLow, Low, Medium, High, VeryHigh
+}

@@ -1,0 +1,4 @@
+public enum DLCType
+{
+    WaveOfShadows, SupporterPack, Count
+}

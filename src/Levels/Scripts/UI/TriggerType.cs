@@ -1,0 +1,4 @@
+public enum TriggerType
+{
+    Awake, OnPanelShown, Manual
+}

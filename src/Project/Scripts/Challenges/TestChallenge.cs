@@ -1,0 +1,7 @@
+/// <summary>
+/// A challenge for testing loadouts: kept out of the challenge list
+/// </summary>
+public abstract class TestChallenge : ChallengeData
+{
+    public override bool IsHidden => true;
+}

@@ -1,0 +1,4 @@
+public enum ShaderKeyword
+{
+    ColorChange, GlowOn, GhostOn, HologramOn, ShineOn, HitEffect
+}

@@ -1,0 +1,4 @@
+public enum RuleType
+{
+    Neutral, Positive, Negative
+}

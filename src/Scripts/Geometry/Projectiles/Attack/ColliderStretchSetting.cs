@@ -1,0 +1,4 @@
+public enum ColliderStretchSetting
+{
+    None, General, General_With_Reset, ForDirection
+}

@@ -1,0 +1,4 @@
+public enum LevelPhase
+{
+    Uninitialised, Countdown, NightInProgress, WaitingForEnd, PostDay, RunOver
+}

@@ -1,0 +1,5 @@
+// In increasing speed: LevelManager steps through them by value.
+public enum SpeedType
+{
+    Normal, Fast, VeryFast, ExtremelyFast
+}

@@ -1,0 +1,5 @@
+public class ZombieSkin : CharacterSkin
+{
+    // Worn during ZombiesChallenge only: completing it does not unlock the skin
+    protected override bool UnlockedByChallenge => false;
+}

@@ -1,0 +1,4 @@
+public enum StatDisplayStyle
+{
+    Integer, Float, Percentage_Unclamped, Percentage_Clamped, Multiplier, Seconds
+}

@@ -1,0 +1,4 @@
+public enum AttackEventType
+{
+    Delay, StartOfNight
+}
