@@ -42,16 +42,18 @@ public static class Program
         return 0;
     }
 
-    private static void SetKey(string name, bool down)
+    public static void SetKey(string name, bool down)
     {
         KeyCode key = Enum.Parse<KeyCode>(name, true);
         if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6) Input.SetMouseButton(key - KeyCode.Mouse0, down);
         else Input.SetKey(key, down);
     }
 
-    private static void Click(string name)
+    public static void Click(string name)
     {
-        GameObject target = GameObject.Find(name);
+        // As Unity's raycast: only an object that no hidden panel's CanvasGroup blocks
+        GameObject target = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+            .FirstOrDefault(o => o.name == name && !IsBlocked(o.transform));
         if (target == null)
         {
             Console.WriteLine("Nothing active is named " + name);
@@ -63,14 +65,38 @@ public static class Program
         }
     }
 
+    private static bool IsBlocked(Transform transform)
+    {
+        for (; transform != null; transform = transform.parent)
+        {
+            CanvasGroup group = transform.GetComponent<CanvasGroup>();
+            if (group != null && !group.blocksRaycasts) return true;
+        }
+        return false;
+    }
+
+    private static bool IsShown(Panel panel)
+    {
+        for (Transform transform = panel.transform; transform != null; transform = transform.parent)
+        {
+            Panel outer = transform.GetComponent<Panel>();
+            if (outer != null && !outer.Shown) return false;
+        }
+        return true;
+    }
+
     private static void Show()
     {
         Scene scene = SceneManager.GetActiveScene();
         Console.WriteLine($"Scene: {scene.name} ({scene.buildIndex})");
-        foreach (Panel panel in UnityEngine.Object.FindObjectsOfType<Panel>().Where(p => p.gameObject.activeInHierarchy && p.Shown))
+        // What the screen shows of the lanes: the enemies walking in, by lane, and the nearest one's distance
+        var lanes = UnityEngine.Object.FindObjectsOfType<EnemyUnit>().Select(e => (Vector2)e.transform.position)
+            .GroupBy(p => Mathf.Abs(p.x) > Mathf.Abs(p.y) ? (p.x > 0 ? "East" : "West") : (p.y > 0 ? "North" : "South"));
+        foreach (var lane in lanes) Console.WriteLine($"Enemies {lane.Key}: {lane.Count()}, nearest at {lane.Min(p => p.magnitude):0.0}");
+        foreach (Panel panel in UnityEngine.Object.FindObjectsOfType<Panel>().Where(IsShown))
         {
             Console.WriteLine($"Panel: {panel.name}");
-            foreach (TMP_Text text in panel.GetComponentsInChildren<TMP_Text>())
+            foreach (TMP_Text text in panel.GetComponentsInChildren<TMP_Text>().Where(t => t.GetComponentInParent<Panel>() == panel))
             {
                 if (!string.IsNullOrWhiteSpace(text.text)) Console.WriteLine($"  {text.name}: {text.text}");
             }

@@ -41,17 +41,6 @@ public class SaveManager : Manager
 	private static DeviceSettingsData Device { get { if (deviceSettingsData == null) LoadSaveDataAndDeviceSettings(); return deviceSettingsData; } }
 	private static PlayerSettingsData Settings => Data.SettingsData;
 
-	protected override void Awake()
-	{
-		base.Awake();
-
-		// The data folder only changes between test runs; reload so each start reads its own files
-		if (dataDirectory != Application.persistentDataPath)
-		{
-			LoadSaveDataAndDeviceSettings();
-		}
-	}
-
 	/// <summary>
 	/// Reads both files from Application.persistentDataPath, using fresh defaults for a missing or unreadable file
 	/// </summary>

@@ -1,9 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Cinemachine;
+using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.Experimental.Rendering.Universal;
+using UnityEngine.UI;
 
 // The InGame scene (build index 3): what its scene file would hold.
 public static class InGameScene
 {
+    private static readonly Type[] MANAGERS =
+    {
+        typeof(SaveManager), typeof(TimeManager), typeof(GameEventsManager), typeof(ColourManager), typeof(FontManager),
+        typeof(ShaderManager), typeof(ResourcesManager), typeof(TransitionManager), typeof(UIManager), typeof(InputManager),
+        typeof(StatisticsManager), typeof(CombatManager), typeof(LevelManager), typeof(TalentManager), typeof(RunManager),
+        typeof(MasteryManager), typeof(LootManager), typeof(WavesModeManager), typeof(EndlessNightmareManager),
+        typeof(GameSequenceManager), typeof(EnvironmentManager), typeof(CameraManager), typeof(CheatsManager),
+    };
+
+    private static readonly Type[] PANELS =
+    {
+        typeof(CountdownPanel), typeof(TimeClockPanel), typeof(DayTimePanel), typeof(ComboPanel), typeof(PlayerStatsPanel),
+        typeof(PlayerCombatStatsPanel), typeof(PlayerAbilityPanel), typeof(PlayerEnhancementsPanel), typeof(PlayerEventsPanel),
+        typeof(RunProgressPanel), typeof(WaveProgressPanel), typeof(QuestPanel), typeof(DifficultyBonusPanel),
+        typeof(UnitOverlayPanel), typeof(TimeSpeedStub), typeof(TalentPanel), typeof(TalentShopPanel), typeof(TalentPackageChoicePanel),
+        typeof(TalentChoicePanel), typeof(CoreTalentsGainedPanel), typeof(IngredientChoicePanel), typeof(PotionCraftingPanel),
+        typeof(ClanPanel), typeof(TalentPointerOverlayPanel), typeof(TalentTreeGamepadInstructionPanel), typeof(DayEndPanel),
+        typeof(WavesEndPanel), typeof(EndPanel), typeof(StatisticsPanel), typeof(RunInfoPanel), typeof(PausePanel),
+        typeof(CompendiumPanel), typeof(CompendiumTalentsPanel), typeof(CompendiumClassesPanel), typeof(CompendiumPortalsPanel),
+        typeof(CompendiumEnemiesPanel), typeof(CompendiumCursesPanel), typeof(CompendiumElitesPanel), typeof(CompendiumEnemyPacksPanel),
+        typeof(CompendiumHexesPanel), typeof(CompendiumObjectButtonsPanel), typeof(BindingPopupPanel),
+        typeof(ConfirmationPopupPanel), typeof(NotificationPopupPanel), typeof(InputPopupPanel), typeof(FloatingTextPanel),
+        typeof(TalentTooltipPanel), typeof(AbilityTooltipPanel), typeof(AdditionalInfoTooltipPanel), typeof(CombatStatTooltip),
+        typeof(EnemyPackTooltipPanel), typeof(EnhancementTooltipStub), typeof(HexTooltipPanel), typeof(MasteryLevelTooltip),
+        typeof(RelicTooltipPanel), typeof(ResourceTooltipPanel), typeof(ResourceDescriptionStub), typeof(TalentPackageTooltip),
+        typeof(SlowFadePanel),
+    };
+
     public static void Setup()
     {
+        ResourcesData resources_data = GameAssets.ResourcesData; // built live: it reads the game's types, which find the persistent managers
+        SceneBuilder.Build("InGame", root =>
+        {
+            GameObject camera_object = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera_object.transform.SetParent(root.transform, false);
+            Camera camera = camera_object.AddComponent<Camera>();
+            SceneBuilder.Add<CinemachineVirtualCamera>(root, "CM vcam").gameObject.AddComponent<CinemachineBasicMultiChannelPerlin>();
+            SceneBuilder.Add<EventSystem>(root, "EventSystem");
+
+            GameObject game_manager = SceneBuilder.Add<Transform>(root, "GameManager").gameObject;
+            foreach (Type type in MANAGERS) game_manager.AddComponent(type);
+            game_manager.GetComponent<ResourcesManager>().ResourcesData = resources_data;
+            game_manager.GetComponent<ColourManager>().Colours = new[]
+            {
+                ("NiceGreen", new Color(0.4f, 0.85f, 0.4f)), ("NiceRed", new Color(0.9f, 0.35f, 0.35f)), ("NiceCyan", new Color(0.4f, 0.85f, 0.9f)),
+                ("GeneralAbilities", new Color(0.55f, 0.7f, 1f)), ("NiceWhite", new Color(0.95f, 0.95f, 0.9f)), ("Completion", new Color(1f, 0.85f, 0.3f)),
+            }.Select(c => new ReferencedColour { ReferenceName = c.Item1, Colour = c.Item2 }).ToList();
+            game_manager.GetComponent<InputManager>().MainCamera = camera;
+            game_manager.GetComponent<CameraManager>().MainCamera = camera;
+            game_manager.GetComponent<CameraManager>().CameraShakeVirtualCamera = root.GetComponentInChildren<CinemachineVirtualCamera>(true);
+
+            SetLevel(root, game_manager.GetComponent<LevelManager>(), game_manager.GetComponent<EnvironmentManager>());
+            SetLoot(game_manager.GetComponent<LootManager>());
+
+            GameObject player = SceneBuilder.Add<PlayerUnit>(root, "Player").gameObject;
+            player.AddComponent<Animator>();
+            player.AddComponent<CircleCollider2D>();
+            player.AddComponent<SpriteRenderer>();
+            player.AddComponent<Rigidbody2D>().isKinematic = true;
+            player.AddComponent<AllIn1SpriteShader.AllIn1Shader>();
+
+            Canvas canvas = SceneBuilder.Add<Canvas>(root, "Canvas");
+            canvas.gameObject.AddComponent<CanvasScaler>();
+            UIManager ui_manager = game_manager.GetComponent<UIManager>();
+            ui_manager.Canvas = canvas;
+            ui_manager.CameraToScale = camera;
+            ui_manager.MainArea = SceneBuilder.Add<CanvasGroup>(canvas.gameObject, "MainArea");
+            foreach (Type type in PANELS) SceneBuilder.Add<RectTransform>(ui_manager.MainArea.gameObject, type.Name).gameObject.AddComponent(type);
+            SetPanels(root);
+        });
+    }
+
+    private static void SetPanels(GameObject root)
+    {
+        SceneBuilder.LeaveEmpty(root.GetComponentInChildren<PausePanel>(true), nameof(PausePanel.EnterPanel));
+        TalentPanel talent_panel = root.GetComponentInChildren<TalentPanel>(true);
+        talent_panel.TalentStubPrefab = Prefab<TreeTalentStub>(typeof(CanvasGroup));
+        talent_panel.ShortTPiece = Connector<TPieceTalentConnector>();
+        talent_panel.ShortDirect = talent_panel.ShortXPiece = talent_panel.ShortCorner = talent_panel.LongDirect = Connector<TalentConnector>();
+        talent_panel.DebuggingTalentTilePlacements = false;
+        talent_panel.TalentScrollRect = SceneBuilder.Add<ScrollRect>(talent_panel.gameObject, "TalentScrollRect");
+        talent_panel.contentPanel = talent_panel.TalentScrollRect.content = SceneBuilder.Add<RectTransform>(talent_panel.TalentScrollRect.gameObject, "Content");
+        Button next_night = Button(talent_panel.gameObject, "NextNightButton", talent_panel.OnOkPressed);
+        talent_panel.NextNightButton = next_night.gameObject;
+        talent_panel.NextNightButtonText = next_night.GetComponentInChildren<TMP_Text>();
+        DayEndPanel day_end_panel = root.GetComponentInChildren<DayEndPanel>(true);
+        Button(day_end_panel.gameObject, "DayEndContinueButton", day_end_panel.OnContinuePressed);
+        ConfirmationPopupPanel confirmation_panel = root.GetComponentInChildren<ConfirmationPopupPanel>(true);
+        Button(confirmation_panel.gameObject, "ConfirmButton", confirmation_panel.ConfirmPressed);
+        Button(confirmation_panel.gameObject, "CancelButton", confirmation_panel.CancelPressed);
+        TalentPackageChoicePanel package_panel = root.GetComponentInChildren<TalentPackageChoicePanel>(true);
+        TalentChoicePanel talent_choice_panel = root.GetComponentInChildren<TalentChoicePanel>(true);
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject package_parent = SceneBuilder.Add<RectTransform>(package_panel.gameObject, "TalentPackage" + i).gameObject;
+            TalentPackageStub package_stub = SceneBuilder.Add<TalentPackageStub>(package_parent, "TalentPackageStub" + i);
+            Button(package_parent, "ChoosePackageButton" + i, package_stub.OnChooseClicked);
+            Button(package_parent, "RerollPackageButton" + i, package_stub.OnRerollClicked);
+            package_panel.TalentPackageStubParents.Add(package_parent);
+            package_panel.TalentPackageStubs.Add(package_stub);
+            ClassLevelTalentChoiceStub choice_stub = SceneBuilder.Add<ClassLevelTalentChoiceStub>(talent_choice_panel.gameObject, "TalentChoice" + i);
+            choice_stub.ChooseButton = Button(choice_stub.gameObject, "ChooseTalentButton" + i, choice_stub.OnChosen);
+            choice_stub.TreeTalentStub = TalentStub(choice_stub.gameObject, "TreeTalentStub");
+            talent_choice_panel.ChoiceOptions.Add(choice_stub);
+        }
+        PotionCraftingPanel potion_panel = root.GetComponentInChildren<PotionCraftingPanel>(true);
+        potion_panel.PotionAbilityStub = TalentStub(potion_panel.gameObject, "PotionAbilityStub");
+        CoreTalentsGainedPanel core_talents_panel = root.GetComponentInChildren<CoreTalentsGainedPanel>(true);
+        Button(core_talents_panel.gameObject, "CoreTalentsOkButton", core_talents_panel.OnOkPressed);
+        PausePanel pause_panel = root.GetComponentInChildren<PausePanel>(true);
+        Button(pause_panel.gameObject, "ContinueButton", pause_panel.OnContinuePressed);
+        pause_panel.MainMenuButton = Button(pause_panel.gameObject, "MainMenuButton", pause_panel.OnMainMenuPressed).gameObject;
+        pause_panel.InputPanel = SceneBuilder.Add<RectTransform>(pause_panel.gameObject, "InputPanel").gameObject;
+        pause_panel.RebindingPanel = SceneBuilder.Add<RebindingPanel>(pause_panel.InputPanel, "RebindingPanel");
+        pause_panel.InputPanel.SetActive(false);
+        pause_panel.RunInfoButton = Button(pause_panel.gameObject, "RunInfoButton", pause_panel.gameObject.AddComponent<InGamePausePanelBehaviour>().OnRunInfoButtonPressed).gameObject;
+        StatisticsPanel statistics_panel = root.GetComponentInChildren<StatisticsPanel>(true);
+        statistics_panel.SeperatorPrefab = statistics_panel.TalentHeaderPrefab = statistics_panel.EnemyHeaderPrefab = Prefab<StatEntry>();
+        statistics_panel.TalentStatEntryPrefab = statistics_panel.TotalTalentStatEntryPrefab = Prefab<TalentStatEntry>();
+        statistics_panel.EnemyStatEntryPrefab = statistics_panel.TotalEnemyStatEntryPrefab = Prefab<EnemyStatEntry>();
+        root.GetComponentInChildren<UnitOverlayPanel>(true).HealthBarPanelPrefab = Prefab<HealthBarPanel>();
+        root.GetComponentInChildren<FloatingTextPanel>(true).FloatingTextPrefab = Prefab<TextMeshProUGUI>();
+        ClanPanel clan_panel = root.GetComponentInChildren<ClanPanel>(true);
+        clan_panel.DonateButtonBinding = SceneBuilder.Add<Image>(clan_panel.gameObject, "DonateButtonBinding").gameObject.AddComponent<GamepadIconStub>();
+        clan_panel.Donate5ButtonBinding = SceneBuilder.Add<Image>(clan_panel.gameObject, "Donate5ButtonBinding").gameObject.AddComponent<GamepadIconStub>();
+        clan_panel.NextRewardStub = TalentStub(clan_panel.gameObject, "NextRewardStub");
+        List<Sprite> bar_sprites = Enumerable.Range(0, 10).Select(i => new Sprite { name = "Bar" + i }).ToList();
+        root.GetComponentInChildren<DayTimePanel>(true).BarSprites = root.GetComponentInChildren<PlayerStatsPanel>(true).BarSprites = bar_sprites;
+        EndPanel end_panel = root.GetComponentInChildren<EndPanel>(true);
+        end_panel.OkButton = Button(end_panel.gameObject, "OkButton", end_panel.OnOkPressed).gameObject;
+        end_panel.RetryButton = Button(end_panel.gameObject, "RetryButton", end_panel.OnRetryPressed).gameObject;
+        end_panel.NextMasteryButton = Button(end_panel.gameObject, "NextMasteryButton", end_panel.OnNextMasteryPressed).gameObject;
+        end_panel.NextMasteryButtonText = end_panel.NextMasteryButton.GetComponentInChildren<TMP_Text>();
+        end_panel.ClassProgressStub = SceneBuilder.Add<ClassProgressStub>(end_panel.gameObject, "ClassProgressStub");
+        end_panel.ClassProgressStub.gameObject.AddComponent<CanvasGroup>();
+        end_panel.StatisticsButtonsParent = SceneBuilder.Add<CanvasGroup>(end_panel.gameObject, "StatisticsButtonsParent").gameObject;
+        end_panel.OverviewTabButton = Button(end_panel.StatisticsButtonsParent, "OverviewTabButton", end_panel.OnOverviewPressed).gameObject.AddComponent<CanvasGroup>();
+        end_panel.StatisticsTabButton = Button(end_panel.StatisticsButtonsParent, "StatisticsTabButton", end_panel.OnStatisticsPressed).gameObject.AddComponent<CanvasGroup>();
+        end_panel.ClassProgressStub.ClassExperienceBar = SceneBuilder.Add<Slider>(end_panel.ClassProgressStub.gameObject, "ClassExperienceBar");
+        end_panel.ClassProgressStub.ClassExperienceBar.gameObject.AddComponent<CanvasGroup>();
+    }
+
+    // A connector prefab with one line image in each of its line lists
+    private static T Connector<T>() where T : TalentConnector
+    {
+        return SceneBuilder.Prefab(typeof(T).Name, prefab =>
+        {
+            T connector = prefab.AddComponent<RectTransform>().gameObject.AddComponent<T>();
+            foreach (FieldInfo field in typeof(T).GetFields().Where(f => f.FieldType == typeof(List<Image>)))
+            {
+                ((List<Image>)field.GetValue(connector)).Add(SceneBuilder.Add<Image>(prefab, field.Name));
+            }
+        }).GetComponent<T>();
+    }
+
+    private static TreeTalentStub TalentStub(GameObject parent, string name)
+    {
+        TreeTalentStub stub = SceneBuilder.Add<TreeTalentStub>(parent, name);
+        stub.gameObject.AddComponent<CanvasGroup>();
+        return stub;
+    }
+
+    private static Button Button(GameObject parent, string name, UnityAction on_click)
+    {
+        Button button = SceneBuilder.Add<Button>(parent, name);
+        button.gameObject.AddComponent<Image>();
+        SceneBuilder.Add<TextMeshProUGUI>(button.gameObject, name + "Text");
+        button.onClick.AddListener(on_click);
+        return button;
+    }
+
+    private static T Prefab<T>(params Type[] also) where T : Component
+    {
+        return SceneBuilder.Prefab(typeof(T).Name, prefab =>
+        {
+            prefab.AddComponent<RectTransform>();
+            foreach (Type type in also) prefab.AddComponent(type);
+            prefab.AddComponent<T>();
+        }).GetComponent<T>();
+    }
+
+    private static void SetLevel(GameObject root, LevelManager level_manager, EnvironmentManager environment_manager)
+    {
+        foreach (Direction direction in new[] { Direction.North, Direction.East, Direction.South, Direction.West })
+        {
+            Spawnpoint spawnpoint = SceneBuilder.Add<Spawnpoint>(root, direction + "Spawnpoint");
+            spawnpoint.transform.position = (Vector3)InputManager.DirectionVectors[direction] * LevelManager.GetLaneDistanceForDirection(direction);
+            spawnpoint.FaceDirection = (Direction)(((int)direction + 2) % 4);
+            level_manager.Spawnpoints.Add(spawnpoint);
+            foreach (List<Light2D> lights in new[] { environment_manager.EasyLaneLights, environment_manager.HardLaneLights, environment_manager.EternalNightmareLaneLights, environment_manager.EndlessModeLaneLights })
+            {
+                lights.Add(SceneBuilder.Add<Light2D>(spawnpoint.gameObject, "LaneLight"));
+            }
+        }
+        // The Standard roster: the starters spawn from night 1, the Easy, Medium and Hard ones are unlocked by the curses of
+        // nights 2, 6, 11 and 16 (LevelManager.EnemyAdditionsByDay), the rest only come from other enemies, packs and challenges
+        foreach (EnemyUnit enemy in GameAssets.EnemyPrefabs)
+        {
+            List<EnemySpawn> roster = enemy.ChallengeLevel == EnemyChallengeLevel.Starter ? level_manager.CurrentEnemies
+                : enemy.ChallengeLevel == EnemyChallengeLevel.None ? level_manager.NonUnlockableEnemies : level_manager.UnlockableEnemies;
+            roster.Add(new EnemySpawn { Enemy = enemy });
+        }
+        level_manager.MegaBlobPrefab = (Blob)GameAssets.GetEnemyPrefab(typeof(Blob));
+        level_manager.LilBlobPrefab = (LilBlob)GameAssets.GetEnemyPrefab(typeof(LilBlob));
+        level_manager.TreedleTwinPrefab = (TreedleTwin)GameAssets.GetEnemyPrefab(typeof(TreedleTwin));
+        level_manager.SkelebobPrefab = (Skelebob)GameAssets.GetEnemyPrefab(typeof(Skelebob));
+        level_manager.SkullPrefab = (Skull)GameAssets.GetEnemyPrefab(typeof(Skull));
+        level_manager.FlyPrefab = (Fly)GameAssets.GetEnemyPrefab(typeof(Fly));
+        level_manager.ApplePrefab = (Apple)GameAssets.GetEnemyPrefab(typeof(Apple));
+        level_manager.MonchPrefab = (Monch)GameAssets.GetEnemyPrefab(typeof(Monch));
+        level_manager.BarricadePrefab = (Barricade)GameAssets.GetEnemyPrefab(typeof(Barricade));
+    }
+
+    private static void SetLoot(LootManager loot_manager)
+    {
+        foreach (FieldInfo field in typeof(LootManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(LootObject).IsAssignableFrom(f.FieldType)))
+        {
+            field.SetValue(loot_manager, GameAssets.GetLootPrefab(field.FieldType).GetComponent(field.FieldType));
+        }
     }
 }

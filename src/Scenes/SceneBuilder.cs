@@ -19,6 +19,10 @@ public static class SceneBuilder
         { typeof(Graphic), typeof(Image) }, { typeof(MaskableGraphic), typeof(Image) }, { typeof(TMP_Text), typeof(TextMeshProUGUI) },
         { typeof(Selectable), typeof(Button) }, { typeof(Collider2D), typeof(CircleCollider2D) }, { typeof(Renderer), typeof(SpriteRenderer) },
     };
+    private static readonly HashSet<(object, string)> leftEmpty = new HashSet<(object, string)>();
+
+    // A reference that the scene leaves unassigned (Unity keeps it null)
+    public static void LeaveEmpty(Component component, string field_name) => leftEmpty.Add((component, field_name));
 
     public static GameObject Build(string name, Action<GameObject> build)
     {
@@ -27,14 +31,15 @@ public static class SceneBuilder
         return live;
     }
 
-    public static GameObject Prefab(string name, Action<GameObject> build)
+    // fill_depth -1: only plain values (strings, lists, events, serializable classes), object references left null as in a prefab
+    public static GameObject Prefab(string name, Action<GameObject> build, int fill_depth = FILL_DEPTH)
     {
         return Engine.Prefab(name, root =>
         {
             build(root);
             foreach (Component component in root.GetComponentsInChildren<Component>(true))
             {
-                Fill(root, component, FILL_DEPTH);
+                Fill(root, component, fill_depth);
             }
         });
     }
@@ -58,7 +63,7 @@ public static class SceneBuilder
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField)))) continue;
+                if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField))) || leftEmpty.Contains((target, field.Name))) continue;
                 object value = field.GetValue(target);
                 if (value is UnityEngine.Object unity_object ? unity_object != null : value != null) continue;
                 value = CreateValue(root, target as Component, field.FieldType, field.Name, depth);
@@ -70,6 +75,7 @@ public static class SceneBuilder
     private static object CreateValue(GameObject root, Component owner, Type type, string name, int depth)
     {
         if (type == typeof(string)) return "";
+        if (depth < 0 && typeof(UnityEngine.Object).IsAssignableFrom(type)) return null;
         if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
         if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
         if (typeof(UnityEventBase).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);

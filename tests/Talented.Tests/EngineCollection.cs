@@ -19,6 +19,7 @@ public static class TestGame
     {
         string data_dir = Path.Combine(Path.GetTempPath(), "talented-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("TALENTED_DATA_DIR", data_dir);
+        SaveManager.LoadSaveDataAndDeviceSettings();
         Engine.Reset();
         SceneManager.SetBuildList(BuildScenes.List);
         SceneManager.LoadScene(0);

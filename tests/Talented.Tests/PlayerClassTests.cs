@@ -8,8 +8,6 @@ using Xunit;
 [Collection("Engine")]
 public class PlayerClassTests
 {
-    public static IEnumerable<object[]> ClassReferences => PlayerClass.Classes.Select(c => new object[] { c.ReferenceName });
-
     private static readonly TalentRarity[] POOL_RARITIES = { TalentRarity.Common, TalentRarity.Rare, TalentRarity.Epic, TalentRarity.Legendary, TalentRarity.Mythic };
 
     // Everything a class's tree may draw a talent from before any package is discovered
@@ -35,24 +33,33 @@ public class PlayerClassTests
         }
     }
 
-    [Theory]
-    [MemberData(nameof(ClassReferences))]
-    public void RunDataDrawsEveryRarityFromTheClassPools(string class_reference)
+    [Fact]
+    public void EachClassGetsATalentTreeBuiltFromItsOwnPools()
     {
-        TestGame.Start();
-        PlayerClass.RegenerateAllRunData();
-        PlayerClass player_class = PlayerClass.GetClassOfName(class_reference);
-        player_class.GenerateNewRunData();
-        List<Type> pools = GetClassPools(player_class);
-
-        Assert.Subset(new HashSet<Type>(pools), new HashSet<Type>(player_class.RunData.RareTypes.Concat(player_class.RunData.EpicTypes)));
-
-        foreach (TalentRarity rarity in POOL_RARITIES)
+        foreach (string class_reference in PlayerClass.Classes.Select(c => c.ReferenceName).ToList())
         {
-            Type type = player_class.GetRandomTalentType(rarity);
-            Assert.NotNull(type);
-            Assert.Contains(type, pools);
-            Assert.Equal(rarity, ((Talent)Activator.CreateInstance(type)).Rarity);
+            TestGame.Start();
+            Engine.Frame();
+            SaveManager.SetPreviouslySelectedClassType(class_reference);
+            PlayerClass.RegenerateAllRunData();
+            SceneManager.LoadScene("InGame");
+
+            for (int i = 0; i < 30 && (Manager.Get<TalentManager>() == null || !Manager.Get<TalentManager>().Initialised); i++)
+            {
+                Engine.Frame();
+            }
+
+            TalentManager talent_manager = Manager.Get<TalentManager>();
+            PlayerClass player_class = Manager.Get<RunManager>().CharacterClass;
+            Assert.True(talent_manager.Initialised);
+            Assert.Equal(class_reference, player_class.ReferenceName);
+
+            List<Type> pools = GetClassPools(player_class);
+            List<Talent> pool_talents = talent_manager.TalentsByPosition.Values
+                .Where(t => POOL_RARITIES.Contains(t.Rarity) && !(t is AbilityGainTalent)).ToList();
+
+            Assert.NotEmpty(pool_talents);
+            Assert.All(pool_talents, t => Assert.Contains(t.GetType(), pools));
         }
     }
 }

@@ -16,6 +16,9 @@ public abstract class PlayerClass
     private const int CHOICE_COUNT = 3;
     private const int ACTIVE_PACKAGE_COUNT = 3;
     private const float LANE_OBJECT_RANGE = 100f;
+    private const string ORBITAL_REFERENCE = "Orb";
+    // The attack damage that talents describe when there is no run (ThrowingWeaponTalent scales from it too)
+    private const int NORMAL_ATTACK_DAMAGE = 5;
 
     protected static List<Type> GeneralRareTalents => new List<Type>
     {
@@ -86,7 +89,7 @@ public abstract class PlayerClass
     public virtual ComboType ComboType => ComboType.Kills;
     public bool CanGetRandomLegendary => RunData.LegendaryTypes.Count > 0;
 
-    public virtual Type TalentStructureType => typeof(TreeTalentStructure);
+    public virtual Type TalentStructureType => typeof(TileTalentStructure);
     public virtual List<Type> PortalTypes => GeneralPortalTypes;
     public List<Type> WavesModePortalBans => new List<Type> { typeof(MetallicPortalTalent), typeof(PrestigiousPortalTalent), typeof(ValorousPortalTalent) };
 
@@ -122,7 +125,7 @@ public abstract class PlayerClass
             {
                 characterSheet = new CharacterSheet();
                 characterSheet.ResourceType = ResourceType;
-                characterSheet.AttackDamage = 1;
+                characterSheet.AttackDamage = NORMAL_ATTACK_DAMAGE;
                 SetUpCharacterSheet(characterSheet);
             }
 
@@ -131,6 +134,11 @@ public abstract class PlayerClass
             if (characterSheet.CurrentAmmo == null && resources_manager != null)
             {
                 characterSheet.CurrentAmmo = GetAmmoPrefab(resources_manager);
+            }
+
+            if (characterSheet.CurrentOrbital == null && resources_manager != null)
+            {
+                characterSheet.CurrentOrbital = resources_manager.GetAbilityPrefab(ORBITAL_REFERENCE).GetComponent<Attack>();
             }
 
             return characterSheet;
@@ -200,11 +208,8 @@ public abstract class PlayerClass
             Talent trait = ClassTraitBlocks[i].GetChoiceTalents[ChosenTraitIndex(i)];
             CharacterSheet.AddedTraits.Add(trait);
 
-            // The first block's ability is learnt as the talent tree's default talent
-            if (i > 0)
-            {
-                run_manager.AddTalentForFree(trait);
-            }
+            // Every chosen trait is learnt for free; the first block's ability also becomes the talent tree's default talent
+            run_manager.AddTalentForFree(trait);
         }
     }
 

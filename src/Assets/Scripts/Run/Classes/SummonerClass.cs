@@ -15,7 +15,6 @@ public class SummonerClass : PlayerClass
     public override bool HasStrikableAttacks => true;
     public override int MaximumHelperCount => 30;
     public override ComboType ComboType => ComboType.Sacrifices;
-    public override Type TalentStructureType => typeof(TileTalentStructure);
 
     // Basic attacks summon a snail helper rather than firing a projectile
     protected override Attack GetAmmoPrefab(ResourcesManager resources_manager) => resources_manager.GetHelperPrefab(AmmoReference);

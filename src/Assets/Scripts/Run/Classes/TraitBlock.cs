@@ -19,8 +19,9 @@ public class TraitBlock
         {
             if (choiceTalents == null)
             {
-                choiceTalents = Choices.Select(t => (Talent)Activator.CreateInstance(t)).ToList();
-                choiceTalents.ForEach(t => t.Initialise(-1));
+                List<Talent> talents = Choices.Select(t => (Talent)Activator.CreateInstance(t)).ToList();
+                talents.ForEach(t => t.Initialise(-1));
+                choiceTalents = talents;
             }
             return choiceTalents;
         }

@@ -9,7 +9,6 @@ public class WarriorClass : PlayerClass
     public override bool StretchedBasicAttacks => true;
     public override bool StretchedBasicAttackCollider => true;
     public override bool ShouldAnimateAttacksWhileBlinded => true;
-    public override Type TalentStructureType => typeof(BoxTalentStructure);
 
     protected override string AmmoReference => "Slash";
     protected override Type ResourceType => typeof(Rage);
