@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 // The start: does Unity's part. Gives the build list, loads scene 0, then runs 60 frames a second of game time as
 // the player's typed commands ask (see README).
@@ -29,6 +30,7 @@ public static class Program
                     case "hold": SetKey(argument, true); Engine.Frame(); break;
                     case "release": SetKey(argument, false); Engine.Frame(); break;
                     case "click": Click(argument); Engine.Frame(); break;
+                    case "set": Set(argument); Engine.Frame(); break;
                     case "show": Show(); break;
                     case "quit": return 0;
                     default: Console.WriteLine("Unknown command: " + words[0]); break;
@@ -49,20 +51,37 @@ public static class Program
         else Input.SetKey(key, down);
     }
 
-    public static void Click(string name)
+    // As Unity's raycast: only an object that no hidden panel's CanvasGroup blocks
+    private static GameObject FindTarget(string name)
     {
-        // As Unity's raycast: only an object that no hidden panel's CanvasGroup blocks
         GameObject target = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
             .FirstOrDefault(o => o.name == name && !IsBlocked(o.transform));
-        if (target == null)
-        {
-            Console.WriteLine("Nothing active is named " + name);
-            return;
-        }
+        if (target == null) Console.WriteLine("Nothing active is named " + name);
+        return target;
+    }
+
+    public static void Click(string name)
+    {
+        GameObject target = FindTarget(name);
+        if (target == null) return;
         foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
         {
-            handler.OnPointerClick(new PointerEventData(EventSystem.current));
+            // As Unity's event system: an exception in a handler is logged, and the game goes on
+            try { handler.OnPointerClick(new PointerEventData(EventSystem.current)); }
+            catch (Exception e) { Debug.LogException(e); }
         }
+    }
+
+    // Drags a slider to a value, or picks a dropdown's option by its index
+    public static void Set(string argument)
+    {
+        string[] words = argument.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        GameObject target = words.Length == 2 ? FindTarget(words[0]) : null;
+        if (target == null) return;
+        Slider slider = target.GetComponent<Slider>();
+        if (slider != null) slider.value = float.Parse(words[1], CultureInfo.InvariantCulture);
+        TMP_Dropdown dropdown = target.GetComponent<TMP_Dropdown>();
+        if (dropdown != null) dropdown.value = int.Parse(words[1], CultureInfo.InvariantCulture);
     }
 
     private static bool IsBlocked(Transform transform)
@@ -96,9 +115,17 @@ public static class Program
         foreach (Panel panel in UnityEngine.Object.FindObjectsOfType<Panel>().Where(IsShown))
         {
             Console.WriteLine($"Panel: {panel.name}");
-            foreach (TMP_Text text in panel.GetComponentsInChildren<TMP_Text>().Where(t => t.GetComponentInParent<Panel>() == panel))
+            foreach (Component element in panel.GetComponentsInChildren<Component>().Where(c => c.GetComponentInParent<Panel>() == panel))
             {
-                if (!string.IsNullOrWhiteSpace(text.text)) Console.WriteLine($"  {text.name}: {text.text}");
+                string shown = element switch
+                {
+                    TMP_Text text => string.IsNullOrWhiteSpace(text.text) ? null : text.text,
+                    Toggle toggle => toggle.isOn ? "on" : "off",
+                    Slider slider => slider.value.ToString("0.##", CultureInfo.InvariantCulture),
+                    TMP_Dropdown dropdown => $"{dropdown.value} of {dropdown.options.Count}",
+                    _ => null,
+                };
+                if (shown != null) Console.WriteLine($"  {element.name}: {shown}");
             }
         }
     }

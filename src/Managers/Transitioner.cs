@@ -5,6 +5,7 @@ using UnityEngine.Events;
 /// <summary>
 /// A screen cover that TransitionManager fades in (out of the scene) and back out (into it); its CanvasGroup is the cover
 /// </summary>
+[RequireComponent(typeof(CanvasGroup))]
 public class Transitioner : MonoBehaviour
 {
     public float Duration = 0.5f;

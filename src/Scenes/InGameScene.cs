@@ -76,12 +76,14 @@ public static class InGameScene
 
             Canvas canvas = SceneBuilder.Add<Canvas>(root, "Canvas");
             canvas.gameObject.AddComponent<CanvasScaler>();
+            canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f); // an overlay canvas's root sits at the screen's centre
             UIManager ui_manager = game_manager.GetComponent<UIManager>();
             ui_manager.Canvas = canvas;
             ui_manager.CameraToScale = camera;
             ui_manager.MainArea = SceneBuilder.Add<CanvasGroup>(canvas.gameObject, "MainArea");
             foreach (Type type in PANELS) SceneBuilder.Add<RectTransform>(ui_manager.MainArea.gameObject, type.Name).gameObject.AddComponent(type);
             SetPanels(root);
+            SetModePanels(root);
         });
     }
 
@@ -94,7 +96,8 @@ public static class InGameScene
         talent_panel.ShortDirect = talent_panel.ShortXPiece = talent_panel.ShortCorner = talent_panel.LongDirect = Connector<TalentConnector>();
         talent_panel.DebuggingTalentTilePlacements = false;
         talent_panel.TalentScrollRect = SceneBuilder.Add<ScrollRect>(talent_panel.gameObject, "TalentScrollRect");
-        talent_panel.contentPanel = talent_panel.TalentScrollRect.content = SceneBuilder.Add<RectTransform>(talent_panel.TalentScrollRect.gameObject, "Content");
+        talent_panel.TalentScrollRect.viewport = SceneBuilder.Add<RectTransform>(talent_panel.TalentScrollRect.gameObject, "Viewport");
+        talent_panel.contentPanel = talent_panel.TalentScrollRect.content = SceneBuilder.Add<RectTransform>(talent_panel.TalentScrollRect.viewport.gameObject, "Content");
         Button next_night = Button(talent_panel.gameObject, "NextNightButton", talent_panel.OnOkPressed);
         talent_panel.NextNightButton = next_night.gameObject;
         talent_panel.NextNightButtonText = next_night.GetComponentInChildren<TMP_Text>();
@@ -104,6 +107,7 @@ public static class InGameScene
         Button(confirmation_panel.gameObject, "ConfirmButton", confirmation_panel.ConfirmPressed);
         Button(confirmation_panel.gameObject, "CancelButton", confirmation_panel.CancelPressed);
         TalentPackageChoicePanel package_panel = root.GetComponentInChildren<TalentPackageChoicePanel>(true);
+        package_panel.RespondToTalentPackageDiscovery = true;
         TalentChoicePanel talent_choice_panel = root.GetComponentInChildren<TalentChoicePanel>(true);
         for (int i = 0; i < 3; i++)
         {
@@ -118,8 +122,33 @@ public static class InGameScene
             choice_stub.TreeTalentStub = TalentStub(choice_stub.gameObject, "TreeTalentStub");
             talent_choice_panel.ChoiceOptions.Add(choice_stub);
         }
+        TalentShopPanel shop_panel = root.GetComponentInChildren<TalentShopPanel>(true);
+        for (int i = 0; i < 4; i++)
+        {
+            TalentShopStub shop_stub = SceneBuilder.Add<TalentShopStub>(shop_panel.gameObject, "TalentShopStub" + i);
+            shop_stub.TalentStub = TalentStub(shop_stub.gameObject, "ShopTalent" + i);
+            shop_stub.BuyButton = Button(shop_stub.gameObject, "BuyButton" + i, shop_stub.OnBuyButtonPressed);
+            shop_stub.LockButton = Button(shop_stub.gameObject, "LockButton" + i, shop_stub.OnToggleLockButtonPressed);
+            shop_panel.TalentShopStubs.Add(shop_stub);
+        }
+        shop_panel.RerollButton = Button(shop_panel.gameObject, "ShopRerollButton", shop_panel.OnRerollPressed);
+        Button(shop_panel.gameObject, "ShopExitButton", shop_panel.OnExitPressed);
         PotionCraftingPanel potion_panel = root.GetComponentInChildren<PotionCraftingPanel>(true);
         potion_panel.PotionAbilityStub = TalentStub(potion_panel.gameObject, "PotionAbilityStub");
+        potion_panel.CraftingIngredientStubs = new List<CraftingIngredientStub>();
+        potion_panel.RecipeSlots = new List<CraftingRecipeStub>();
+        for (HerbType herb = 0; herb < HerbType.Length; herb++)
+        {
+            CraftingIngredientStub ingredient_stub = SceneBuilder.Add<CraftingIngredientStub>(potion_panel.gameObject, herb + "Ingredient");
+            Button(ingredient_stub.gameObject, herb + "Button", ingredient_stub.OnCraftingIngredientButtonClicked);
+            potion_panel.CraftingIngredientStubs.Add(ingredient_stub);
+            CraftingRecipeStub recipe_slot = SceneBuilder.Add<CraftingRecipeStub>(potion_panel.gameObject, "RecipeSlot" + (int)herb);
+            recipe_slot.SlotNumber = (int)herb;
+            Button(recipe_slot.gameObject, "RecipeSlotButton" + (int)herb, recipe_slot.OnCraftingStubButtonClicked);
+            potion_panel.RecipeSlots.Add(recipe_slot);
+        }
+        potion_panel.CraftingButton = Button(potion_panel.gameObject, "CraftButton", potion_panel.OnCraftPressed);
+        Button(potion_panel.gameObject, "PotionExitButton", potion_panel.OnExitPressed);
         CoreTalentsGainedPanel core_talents_panel = root.GetComponentInChildren<CoreTalentsGainedPanel>(true);
         Button(core_talents_panel.gameObject, "CoreTalentsOkButton", core_talents_panel.OnOkPressed);
         PausePanel pause_panel = root.GetComponentInChildren<PausePanel>(true);
@@ -139,6 +168,15 @@ public static class InGameScene
         clan_panel.DonateButtonBinding = SceneBuilder.Add<Image>(clan_panel.gameObject, "DonateButtonBinding").gameObject.AddComponent<GamepadIconStub>();
         clan_panel.Donate5ButtonBinding = SceneBuilder.Add<Image>(clan_panel.gameObject, "Donate5ButtonBinding").gameObject.AddComponent<GamepadIconStub>();
         clan_panel.NextRewardStub = TalentStub(clan_panel.gameObject, "NextRewardStub");
+        for (int i = 0; i < 10; i++) clan_panel.TalentRewardStubs.Add(TalentStub(clan_panel.gameObject, "ClanRewardStub" + i));
+        clan_panel.DonateButton = Button(clan_panel.gameObject, "DonateButton", clan_panel.DonateTrophy);
+        clan_panel.DonateFiveButton = Button(clan_panel.gameObject, "DonateFiveButton", clan_panel.DonateFiveTrophies);
+        Button(clan_panel.gameObject, "SkipClanButton", clan_panel.OnClanSkipped);
+        IngredientChoicePanel ingredient_panel = root.GetComponentInChildren<IngredientChoicePanel>(true);
+        ingredient_panel.IngredientChoiceStubA = SceneBuilder.Add<IngredientChoiceStub>(ingredient_panel.gameObject, "IngredientChoiceStubA");
+        ingredient_panel.IngredientChoiceStubB = SceneBuilder.Add<IngredientChoiceStub>(ingredient_panel.gameObject, "IngredientChoiceStubB");
+        Button(ingredient_panel.IngredientChoiceStubA.gameObject, "ChooseIngredientButtonA", ingredient_panel.IngredientChoiceStubA.OnChooseButtonClicked);
+        Button(ingredient_panel.IngredientChoiceStubB.gameObject, "ChooseIngredientButtonB", ingredient_panel.IngredientChoiceStubB.OnChooseButtonClicked);
         List<Sprite> bar_sprites = Enumerable.Range(0, 10).Select(i => new Sprite { name = "Bar" + i }).ToList();
         root.GetComponentInChildren<DayTimePanel>(true).BarSprites = root.GetComponentInChildren<PlayerStatsPanel>(true).BarSprites = bar_sprites;
         EndPanel end_panel = root.GetComponentInChildren<EndPanel>(true);
@@ -224,6 +262,47 @@ public static class InGameScene
         level_manager.ApplePrefab = (Apple)GameAssets.GetEnemyPrefab(typeof(Apple));
         level_manager.MonchPrefab = (Monch)GameAssets.GetEnemyPrefab(typeof(Monch));
         level_manager.BarricadePrefab = (Barricade)GameAssets.GetEnemyPrefab(typeof(Barricade));
+    }
+
+    // Waves mode's wave progress and end panels, the night's curses, and the EndPanel's ways into Endless and Endless Nightmare
+    private static void SetModePanels(GameObject root)
+    {
+        WaveProgressPanel progress_panel = root.GetComponentInChildren<WaveProgressPanel>(true);
+        WavesEndPanel waves_end_panel = root.GetComponentInChildren<WavesEndPanel>(true);
+        for (int i = 0; i < WavesModeManager.PACKS_PER_WAVE; i++)
+        {
+            progress_panel.WaveIcons.Add(SceneBuilder.Add<Image>(progress_panel.gameObject, "WaveIcon" + i));
+            progress_panel.WaveCompletionIcons.Add(SceneBuilder.Add<Image>(progress_panel.gameObject, "WaveCompletionIcon" + i));
+            progress_panel.WaveBackingIcons.Add(SceneBuilder.Add<Image>(progress_panel.gameObject, "WaveBackingIcon" + i));
+            progress_panel.WaveBackingIcons[i].gameObject.AddComponent<ButtonStub>();
+            waves_end_panel.EnemyPackStubs.Add(SceneBuilder.Add<EnemyPackStub>(waves_end_panel.gameObject, "EnemyPackStub" + i));
+        }
+        foreach (int wave in WavesModeManager.WaveHexThresholdsByRarity.Values)
+        {
+            waves_end_panel.HexStubs.Add(SceneBuilder.Add<HexStub>(waves_end_panel.gameObject, "HexStub" + wave));
+            waves_end_panel.HexStubs[waves_end_panel.HexStubs.Count - 1].gameObject.AddComponent<CanvasGroup>();
+        }
+        Button(waves_end_panel.gameObject, "WavesEndContinueButton", waves_end_panel.OnContinuePressed);
+        DayEndPanel day_end_panel = root.GetComponentInChildren<DayEndPanel>(true); // the night's two new curses, each on its own stub
+        day_end_panel.DifficultyBonusPanel0 = SceneBuilder.Add<DifficultyBonusPanel>(day_end_panel.gameObject, "NightCursePanel0");
+        day_end_panel.DifficultyBonusPanel1 = SceneBuilder.Add<DifficultyBonusPanel>(day_end_panel.gameObject, "NightCursePanel1");
+        EndPanel end_panel = root.GetComponentInChildren<EndPanel>(true);
+        end_panel.EndlessNightmareButton = Button(end_panel.gameObject, "EndlessNightmareButton", end_panel.OnEndlessModeSelectionPressed).gameObject;
+        end_panel.EndlessModeSelectPanel = SceneBuilder.Add<Panel>(end_panel.gameObject, "EndlessModeSelectPanel");
+        Button(end_panel.EndlessModeSelectPanel.gameObject, "EndlessModeButton", end_panel.OnEndlessModePressed);
+        Button(end_panel.EndlessModeSelectPanel.gameObject, "EndlessNightmareModeButton", end_panel.OnEndlessNightmarePressed);
+        // The class level-up choice after a run is the EndPanel's own (not the in-run one that answers package discoveries)
+        end_panel.TalentPackageChoicePanel = SceneBuilder.Add<TalentPackageChoicePanel>(end_panel.gameObject, "EndTalentPackageChoicePanel");
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject package_parent = SceneBuilder.Add<RectTransform>(end_panel.TalentPackageChoicePanel.gameObject, "EndTalentPackage" + i).gameObject;
+            TalentPackageStub package_stub = SceneBuilder.Add<TalentPackageStub>(package_parent, "EndTalentPackageStub" + i);
+            Button(package_parent, "EndChoosePackageButton" + i, package_stub.OnChooseClicked);
+            end_panel.TalentPackageChoicePanel.TalentPackageStubParents.Add(package_parent);
+            end_panel.TalentPackageChoicePanel.TalentPackageStubs.Add(package_stub);
+        }
+        end_panel.EternalNightmarePanel = SceneBuilder.Add<Panel>(end_panel.gameObject, "EternalNightmarePanel");
+        Button(end_panel.EternalNightmarePanel.gameObject, "EternalNightmareOkButton", end_panel.EternalNightmarePanel.Hide);
     }
 
     private static void SetLoot(LootManager loot_manager)

@@ -19,7 +19,7 @@ namespace InControl
             if (value == this.value) return;
             lastValue = this.value;
             this.value = value;
-            changedFrame = Time.frameCount;
+            changedFrame = Engine.inFrame ? Time.frameCount : Time.frameCount + 1; // between frames: as Input.SetKey, from the next frame
         }
     }
 

@@ -14,6 +14,9 @@ public class ArcherClass : PlayerClass
     public override bool Unlocked => true;
     public override bool HasTalentShops => IsSupplyChainChallenge;
 
+    // The archer's abilities cost nothing and run on their own charges (its Charges resource stays hidden)
+    protected override void SetUpCharacterSheet(CharacterSheet character_sheet) => character_sheet.AbsoluteMinimumAbilityCost = 0;
+
     protected override string AmmoReference => "Arrow";
     protected override Type ResourceType => typeof(Charges);
     protected override List<CombatStat> ClassPrimaryStats => new List<CombatStat> { CombatStat.Knockback, CombatStat.CooldownReduction };

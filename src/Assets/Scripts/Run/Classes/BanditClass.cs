@@ -16,6 +16,7 @@ public class BanditClass : PlayerClass
     {
         character_sheet.ShotsPerClip = SHOTS_PER_CLIP;
         character_sheet.RawReloadTime = RELOAD_TIME;
+        character_sheet.InitialMaxResourcePoints = Gold.MAXIMUM_GOLD; // gold is not capped (50-gold talents, shops)
     }
 
     protected override string AmmoReference => "PistolBullet";

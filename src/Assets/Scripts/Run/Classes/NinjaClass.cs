@@ -19,7 +19,12 @@ public class NinjaClass : PlayerClass
     public override bool UnlockTalentsInsteadOfPackagesFromClassLevels => true;
     public override List<Type> PortalTypes => base.PortalTypes.Concat(new List<Type> { typeof(ValorousPortalTalent) }).ToList();
 
-    protected override void SetUpCharacterSheet(CharacterSheet character_sheet) => character_sheet.ShotsPerClip = SHOTS_PER_CLIP;
+    // The ninja's abilities cost nothing (its Trophies go to the clans)
+    protected override void SetUpCharacterSheet(CharacterSheet character_sheet)
+    {
+        character_sheet.ShotsPerClip = SHOTS_PER_CLIP;
+        character_sheet.AbsoluteMinimumAbilityCost = 0;
+    }
 
     public override List<Type> GetAllClassLevelTalentUnlocks() => new List<Type>
     {

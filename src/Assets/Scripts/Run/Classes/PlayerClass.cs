@@ -125,6 +125,7 @@ public abstract class PlayerClass
             {
                 characterSheet = new CharacterSheet();
                 characterSheet.ResourceType = ResourceType;
+                characterSheet.LuckGrantsGold = ResourceType == typeof(Gold); // only gold classes are given coins by luck ("A class other than Bandit got a gold coin!")
                 characterSheet.AttackDamage = NORMAL_ATTACK_DAMAGE;
                 SetUpCharacterSheet(characterSheet);
             }
@@ -197,6 +198,7 @@ public abstract class PlayerClass
     public void ApplyClassTraits()
     {
         RunManager run_manager = Manager.Get<RunManager>();
+        classTraitBlocks = null; // the run's own trait talents: those the run setup showed were made in the menu, outside any run
 
         for (int i = 0; i < ClassTraitBlocks.Count; i++)
         {

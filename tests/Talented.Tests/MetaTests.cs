@@ -1,0 +1,206 @@
+using System.Linq;
+using System.Reflection;
+using Steamworks;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("Engine")]
+public class MetaTests
+{
+    // From scene 0 to the main menu's enter panel; set_up changes the save before the menu reads it
+    private static void StartAtMainMenu(System.Action set_up = null)
+    {
+        TestGame.Start();
+        set_up?.Invoke();
+        Engine.RunSeconds(3f);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    // A new start of the program on the same save folder: the saves are read again and the input actions built anew
+    private static void Restart()
+    {
+        SaveManager.LoadSaveDataAndDeviceSettings();
+        typeof(InputManager).GetField("talentedActionSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Engine.Reset();
+        SceneManager.SetBuildList(BuildScenes.List);
+        SceneManager.LoadScene(0);
+        Engine.RunSeconds(3f);
+    }
+
+    private static void Click(string name)
+    {
+        Program.Click(name);
+        Engine.RunSeconds(0.25f);
+    }
+
+    private static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Frame();
+        Input.SetKey(key, false);
+        Engine.Frame();
+    }
+
+    private static string Text(string name) => Object.FindObjectsOfType<TMP_Text>().First(t => t.name == name).text;
+
+    private static void RunUntil(System.Func<bool> done, float seconds)
+    {
+        for (int frame = 0; frame < seconds * 60 && !done(); frame++) Engine.Frame();
+    }
+
+    private static void RunUntilInGame()
+    {
+        RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 3f);
+        Engine.Frame();
+        Assert.Equal("InGame", SceneManager.GetActiveScene().name);
+    }
+
+    // Survives to the last night and ends it, as RunTests does
+    private static void WinRun()
+    {
+        LevelManager level_manager = Manager.Get<LevelManager>();
+        RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
+        level_manager.NightsSurvived = level_manager.NightsPerRun - 1;
+        level_manager.SkipNight();
+        RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.RunOver, 5f);
+        Assert.True(Manager.Get<RunManager>().RunMarkedComplete);
+    }
+
+    [Fact]
+    public void AWonChallengeIsRecordedAndUnlocksItsRewardTalent()
+    {
+        StartAtMainMenu(() => SaveManager.GetClassData("ArcherClass").SetMasteryBeaten(5));
+        Assert.False(new MassacreTalent().IsUnlocked);
+
+        Click("ChallengesButton");
+        Assert.Equal("Chainsaw", Text("ChallengeName"));
+        Click("Challenge3");
+        Assert.Equal("Challenge Locked", Object.FindObjectsOfType<ChallengesPanel>().Single().ChallengeName.text);
+        Click("Challenge1");
+        Click("BeginChallengeButton");
+        RunUntilInGame();
+
+        RunManager run_manager = Manager.Get<RunManager>();
+        Assert.IsType<ChainsawChallenge>(Manager.Get<ChallengeManager>().CurrentChallenge);
+        Assert.IsType<ArcherClass>(run_manager.CharacterClass);
+        Assert.Equal(0, run_manager.MasteryLevel);
+        Assert.Equal(-0.2f, Manager.Get<LevelManager>().CurrentEnemyBonusSpeedRatio, 3);
+        int class_experience = run_manager.CharacterClass.ClassData.Experience;
+        WinRun();
+
+        Assert.Contains("ChainsawChallenge", SaveManager.GetChallengesCompleted());
+        Assert.True(new MassacreTalent().IsUnlocked);
+        Assert.True(run_manager.CharacterClass.ClassData.Experience > class_experience);
+        PlayerAchievementAndStatisticsData statistics = SaveManager.GetCurrentStatisticsData();
+        Assert.Equal(1, statistics.ChallengesComplete);
+        Assert.False(statistics.WHITE_BELT);
+        Assert.Equal(5, SaveManager.GetClassData("ArcherClass").HighestMasteryBeaten);
+
+        Restart();
+        Click("ChallengesButton");
+        Assert.True(Object.FindObjectsOfType<ChallengesPanel>().Single().ChallengeCompletedText.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void WinningARunUnlocksAClassAndGainsExperienceAndAFlawlessOneItsAchievementsButNotInSlowMode()
+    {
+        StartAtMainMenu();
+        PersistentManager.Get<AchievementsManager>().ResetAllAchievements();
+        Click("SettingsButton");
+        Click("SlowModeToggle");
+        Assert.True(SaveManager.GetSlowModeEnabled());
+        SceneManager.LoadScene("InGame");
+        RunUntilInGame();
+        Assert.False(PlayerClass.GetClassOfName("WizardClass").Unlocked);
+        WinRun();
+        Engine.RunSeconds(3f);
+        Assert.False(SaveManager.GetCurrentStatisticsData().FLAWLESS);
+        Assert.False(SteamUserStats.GetAchievement("FLAWLESS", out bool slow_flawless) && slow_flawless);
+        Assert.IsType<WizardClass>(Manager.Get<RunManager>().UnlockedPlayerClass);
+        Assert.True(PlayerClass.GetClassOfName("WizardClass").Unlocked);
+        Assert.True(SaveManager.GetClassData("ArcherClass").Experience > 0);
+
+        SceneManager.LoadScene("MainMenu");
+        Engine.RunSeconds(3f);
+        Click("SettingsButton");
+        // The last run's LevelManager still listens to the slow mode change and throws; Unity's event system logs that
+        try { Program.Click("SlowModeToggle"); } catch (System.NullReferenceException e) { Debug.LogException(e); }
+        Assert.False(SaveManager.GetSlowModeEnabled());
+        SceneManager.LoadScene("InGame");
+        RunUntilInGame();
+        WinRun();
+        Assert.Equal(0, Manager.Get<StatisticsManager>().RunTotalHitsTaken);
+        Engine.RunSeconds(3f);
+
+        PlayerAchievementAndStatisticsData statistics = SaveManager.GetCurrentStatisticsData();
+        Assert.True(statistics.FLAWLESS);
+        Assert.True(statistics.WHITE_BELT);
+        Assert.True(SteamUserStats.GetAchievement("FLAWLESS", out bool flawless) && flawless);
+        Assert.True(SteamUserStats.GetAchievement("WHITE_BELT", out bool white_belt) && white_belt);
+    }
+
+    [Fact]
+    public void AReboundKeyDrivesItsActionAndSurvivesANewStart()
+    {
+        StartAtMainMenu();
+        Click("SettingsButton");
+        Click("InputTab");
+        Assert.Equal("Attack Up", Text("Keybinding1Action"));
+        Click("Keybinding1Button0");
+        Press(KeyCode.U);
+        Assert.Equal("[U]", Text("Keybinding1Key0"));
+
+        Restart();
+        SceneManager.LoadScene("InGame");
+        RunUntilInGame();
+        InputManager input_manager = Manager.Get<InputManager>();
+        Input.SetKey(KeyCode.U, true);
+        Engine.Frame();
+        Assert.True(input_manager.UpPressed);
+        Input.SetKey(KeyCode.U, false);
+        Input.SetKey(KeyCode.W, true);
+        Engine.Frame();
+        Assert.False(input_manager.UpPressed);
+        Input.SetKey(KeyCode.W, false);
+
+        InputManager.TalentedActionSet.ResetToDefaults();
+        Input.SetKey(KeyCode.W, true);
+        Engine.Frame();
+        Assert.True(input_manager.UpPressed);
+    }
+
+    [Fact]
+    public void AnEnemyKilledInARunShowsInTheCompendium()
+    {
+        StartAtMainMenu();
+        SceneManager.LoadScene("InGame");
+        RunUntilInGame();
+        LevelManager level_manager = Manager.Get<LevelManager>();
+        RunManager run_manager = Manager.Get<RunManager>();
+        KeyCode[] attack_keys = { KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.LeftArrow };
+        for (int frame = 0; frame < 30 * 60 && run_manager.Kills == 0; frame++)
+        {
+            // Holds the attack key of the nearest enemy's lane, as a player would
+            EnemyUnit nearest = level_manager.GetClosestEnemyToPlayer();
+            Vector3 position = nearest != null ? nearest.transform.position : Vector3.zero;
+            int lane = nearest == null ? -1 : Mathf.Abs(position.x) > Mathf.Abs(position.y) ? (position.x > 0 ? 1 : 3) : (position.y > 0 ? 0 : 2);
+            for (int i = 0; i < attack_keys.Length; i++) Input.SetKey(attack_keys[i], i == lane);
+            Engine.Frame();
+        }
+        foreach (KeyCode key in attack_keys) Input.SetKey(key, false);
+        Assert.Single(SaveManager.GetDiscoveredEnemies());
+        string enemy_type = SaveManager.GetDiscoveredEnemies()[0];
+
+        SceneManager.LoadScene("MainMenu");
+        Engine.RunSeconds(3f);
+        Click("CompendiumButton");
+        Click("EnemiesObjectButton");
+
+        CompendiumEnemyButton[] buttons = Object.FindObjectsOfType<CompendiumEnemyButton>();
+        CompendiumEnemyButton discovered = buttons.Single(b => b.EnemyUnit.GetType().ToString() == enemy_type);
+        Assert.Equal(discovered.EnemyUnit.Name, discovered.EnemyName.text);
+        Assert.All(buttons.Where(b => b != discovered), b => Assert.Equal("???", b.EnemyName.text));
+    }
+}

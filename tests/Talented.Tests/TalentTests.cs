@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("Engine")]
+public class TalentTests : IDisposable
+{
+    // The classes keep their run's sheet and pools in static state: leave fresh ones for the next test, as a new game would
+    public void Dispose() => PlayerClass.RegenerateAllRunData();
+
+    // A seeded Standard run of the class, at the first night's talent tree with the points of the levels gained
+    private static RunManager StartAtTalentTree(string class_name, int levels_gained, int class_level = 1)
+    {
+        TestGame.Start();
+        Engine.Frame();
+        PlayerClass.RegenerateAllRunData(); // as the main menu does before a run
+        PlayerClass player_class = PlayerClass.GetClassOfName(class_name);
+        player_class.ClassData.AddExperience(PlayerClass.LevelExperienceBoundaries.Take(class_level - 1).Sum()); // a player who has played the class before
+        player_class.ClassData.GetTalentPackageIDs(player_class, true);
+        SaveManager.SetPreviouslySelectedClassType(class_name);
+        SaveManager.SetPreviouslySelectedGameMode(GameMode.Standard);
+        SceneManager.LoadScene("InGame");
+        RunManager run_manager = Manager.Get<RunManager>();
+        run_manager.RunSeed = RunManager.SMALLEST_SEED;
+        LevelManager level_manager = Manager.Get<LevelManager>();
+        RunFor(() => level_manager.LivingEnemyUnits.Count > 0, 10f);
+        for (int i = 0; i < levels_gained; i++) run_manager.GainExperience(run_manager.ExperienceForNextLevelUp, true);
+        level_manager.SkipNight();
+        TalentPanel talent_panel = Manager.Get<UIManager>().GetPanel<TalentPanel>();
+        RunFor(() => talent_panel.Shown && talent_panel.CanAcceptInput, 10f);
+        Assert.True(talent_panel.Shown);
+        return run_manager;
+    }
+
+    private static void RunFor(Func<bool> done, float seconds)
+    {
+        for (int frame = 0; frame < seconds * 60 && !done(); frame++) Engine.Frame();
+    }
+
+    // The shortest way along the tree's connections from what is bought to the first talent that matches
+    private static List<Talent> PathTo(Func<Talent, bool> target)
+    {
+        Dictionary<Talent, Talent> previous = new Dictionary<Talent, Talent>();
+        Queue<Talent> queue = new Queue<Talent>(Manager.Get<TalentManager>().TalentsByPosition.Values.Where(t => t.Purchased));
+        foreach (Talent talent in queue) previous[talent] = null;
+        while (queue.Count > 0)
+        {
+            Talent talent = queue.Dequeue();
+            if (target(talent) && !talent.Purchased)
+            {
+                List<Talent> path = new List<Talent>();
+                for (; previous[talent] != null; talent = previous[talent]) path.Insert(0, talent);
+                return path;
+            }
+            foreach (Talent next in talent.Connections.Where(c => !previous.ContainsKey(c)))
+            {
+                previous[next] = talent;
+                queue.Enqueue(next);
+            }
+        }
+        return null;
+    }
+
+    private static void BuyAlong(List<Talent> path)
+    {
+        TalentManager talent_manager = Manager.Get<TalentManager>();
+        foreach (Vector2 position in path.Select(t => t.Position).ToList()) // (a talent may be rerolled on the way)
+        {
+            Assert.True(talent_manager.TryPurchaseTalent(talent_manager.TalentsByPosition[position]), talent_manager.TalentsByPosition[position].GetIndexedName());
+        }
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void ClickingAStatTalentWithAPointRaisesItsStat()
+    {
+        RunManager run_manager = StartAtTalentTree("ArcherClass", 1);
+        Talent range_up = Assert.Single(PathTo(t => t is RangeUpTalent));
+        float range = run_manager.CharacterSheet.BaseRange;
+        Assert.Equal(1, run_manager.TalentPointsRemaining);
+
+        Program.Click(range_up.GetIndexedName()); // the talent's stub on the tree
+        Engine.Frame();
+
+        Assert.True(range_up.Purchased);
+        Assert.Equal(0, run_manager.TalentPointsRemaining);
+        Assert.Equal(range + RangeUpTalent.ATTACK_RANGE_INCREASE, run_manager.CharacterSheet.BaseRange, 3);
+    }
+
+    [Fact]
+    public void AnAbilityTalentGivesAnAbilityThatItsKeyFires()
+    {
+        RunManager run_manager = StartAtTalentTree("ArcherClass", 9);
+        List<Talent> path = PathTo(t => t is AbilityGainTalent);
+        BuyAlong(path);
+        Ability ability = ((AbilityGainTalent)path.Last()).AbilityToGain;
+        int slot = Array.IndexOf(run_manager.CharacterSheet.Abilities, ability);
+        Assert.True(slot > 0);
+
+        Program.Click("NextNightButton");
+        LevelManager level_manager = Manager.Get<LevelManager>();
+        RunFor(() => level_manager.CombatInProgress, 10f);
+        int charges = ability.ChargesRemaining;
+        Program.SetKey("Alpha" + (slot + 1), true);
+        Engine.Frame();
+        Program.SetKey("Alpha" + (slot + 1), false);
+
+        Assert.True(ability.AbilityIsOnCooldown);
+        Assert.Equal(charges - 1, ability.ChargesRemaining);
+    }
+
+    [Fact]
+    public void TheShopBuysLocksAndRerollsForGold()
+    {
+        RunManager run_manager = StartAtTalentTree("BanditClass", 15);
+        run_manager.PlayerInstance.GainResource(300);
+        BuyAlong(PathTo(t => t is CashOutTalent)); // learning Cash Out enters the shop
+        TalentShopPanel shop_panel = Manager.Get<UIManager>().GetPanel<TalentShopPanel>();
+        RunFor(() => shop_panel.CanAcceptInput, 3f);
+        TalentShopContents shop = run_manager.TalentShopContents;
+        Talent bought = shop.Talents[0], locked = shop.Talents[1], rerolled = shop.Talents[2];
+        int gold = run_manager.PlayerInstance.Resource.CurrentValue, cost = shop.GetCostForTalent(bought);
+
+        Program.Click("BuyButton0");
+        Assert.True(bought.Purchased);
+        Assert.Contains(bought, run_manager.CharacterSheet.PurchasedTalents);
+        Assert.True(run_manager.PlayerInstance.Resource.CurrentValue <= gold - cost);
+        Assert.Null(shop.Talents[0]);
+        gold = run_manager.PlayerInstance.Resource.CurrentValue;
+
+        Program.Click("LockButton1");
+        Program.Click("ShopRerollButton");
+
+        Assert.Equal(gold - 5, run_manager.PlayerInstance.Resource.CurrentValue);
+        Assert.Same(locked, shop.Talents[1]);
+        Assert.DoesNotContain(rerolled, shop.Talents);
+        Assert.NotNull(shop.Talents[0]);
+        Assert.True(shop.Talents[0].IsShopOrCraftingTalent);
+    }
+
+    [Fact]
+    public void APortalTakesThePlayerToANewTree()
+    {
+        RunManager run_manager = StartAtTalentTree("ArcherClass", 70);
+        TalentManager talent_manager = Manager.Get<TalentManager>();
+        List<Talent> path = PathTo(t => t.IsPortal);
+        BuyAlong(path);
+        RunFor(() => talent_manager.CurrentTalentStructure.DefaultTalent is ExitPortalTalent, 3f);
+
+        Assert.DoesNotContain(path.Last(), talent_manager.TalentsByIndex.Values);
+        Assert.True(talent_manager.CurrentTalentStructure.DefaultTalent.Purchased);
+        Assert.Contains(talent_manager.CurrentTalentStructure.DefaultTalent, talent_manager.TalentsByPosition.Values);
+        Assert.True(talent_manager.TalentsByPosition.Count > 100);
+        Assert.Contains(path.Last(), run_manager.CharacterSheet.PurchasedTalents);
+    }
+
+    [Fact]
+    public void ADiscoveredPackageCanBeRerolledAndChosenAndItsTalentsJoinThePools()
+    {
+        RunManager run_manager = StartAtTalentTree("ArcherClass", 16, 10);
+        PlayerClassRunData run_data = run_manager.CharacterClass.RunData;
+        BuyAlong(PathTo(t => t is DiscoverTalentPackageTalent));
+        TalentPackageChoicePanel package_panel = Manager.Get<UIManager>().GetPanel<TalentPackageChoicePanel>();
+        RunFor(() => package_panel.CanAcceptInput, 3f);
+        TalentPackage rerolled = run_data.NextTalentPackageChoice[1];
+        Program.Click("RerollPackageButton1");
+        Assert.NotSame(rerolled, run_data.NextTalentPackageChoice[1]);
+        Assert.DoesNotContain(rerolled, run_data.NextTalentPackageChoice);
+        TalentPackage package = run_data.NextTalentPackageChoice[0];
+        Assert.DoesNotContain(package, run_data.ActiveTalentPackages);
+
+        Program.Click("ChoosePackageButton0");
+
+        Assert.Contains(package, run_data.ActiveTalentPackages);
+        Assert.Subset(run_data.RareTypes.ToHashSet(), package.RareTalentTypes.Where(t => ((Talent)Activator.CreateInstance(t)).IsUnlocked).ToHashSet());
+        Assert.Subset(run_data.AbilityTypes.ToHashSet(), package.AbilityTypes.ToHashSet());
+    }
+}
