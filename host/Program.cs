@@ -44,8 +44,17 @@ public static class Program
         return 0;
     }
 
+    private static InControl.InputDevice gamepad;
+
+    // A KeyCode name, or a controller button's name (InControl's InputControlType: Action1, DPadUp, ...), which plugs in a controller
     public static void SetKey(string name, bool down)
     {
+        if (!Enum.IsDefined(typeof(KeyCode), name) && Enum.TryParse(name, true, out InControl.InputControlType control))
+        {
+            if (gamepad == null) InControl.InputManager.AttachDevice(gamepad = new InControl.InputDevice { DeviceClass = InControl.InputDeviceClass.Controller });
+            gamepad.GetControl(control).UpdateWithValue(down ? 1f : 0f);
+            return;
+        }
         KeyCode key = Enum.Parse<KeyCode>(name, true);
         if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6) Input.SetMouseButton(key - KeyCode.Mouse0, down);
         else Input.SetKey(key, down);
@@ -63,7 +72,11 @@ public static class Program
     public static void Click(string name)
     {
         GameObject target = FindTarget(name);
-        if (target == null) return;
+        if (target != null) Click(target);
+    }
+
+    public static void Click(GameObject target)
+    {
         foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
         {
             // As Unity's event system: an exception in a handler is logged, and the game goes on
@@ -123,6 +136,7 @@ public static class Program
                     Toggle toggle => toggle.isOn ? "on" : "off",
                     Slider slider => slider.value.ToString("0.##", CultureInfo.InvariantCulture),
                     TMP_Dropdown dropdown => $"{dropdown.value} of {dropdown.options.Count}",
+                    TreeTalentStub stub when stub.TargetTalent != null => stub.TargetTalent.GetDisplayName() + (stub.TargetTalent.Purchased ? " (learnt)" : stub.TargetTalent.CanBePurchased ? " (can learn)" : ""),
                     _ => null,
                 };
                 if (shown != null) Console.WriteLine($"  {element.name}: {shown}");

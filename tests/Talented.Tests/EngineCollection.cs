@@ -12,16 +12,77 @@ public class EngineCollection
 {
 }
 
-// Starts the game as the host does, with its save files in a fresh temporary folder.
+// Starts the game as the host does, with its save files in a fresh temporary folder, and plays it as the player does.
 public static class TestGame
 {
-    public static void Start()
+    private static readonly KeyCode[] ATTACK_KEYS = { KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.LeftArrow };
+
+    public static void Start(Action set_up = null)
     {
         string data_dir = Path.Combine(Path.GetTempPath(), "talented-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("TALENTED_DATA_DIR", data_dir);
         SaveManager.LoadSaveDataAndDeviceSettings();
         Engine.Reset();
+        PlayerClass.RegenerateAllRunData();
         SceneManager.SetBuildList(BuildScenes.List);
         SceneManager.LoadScene(0);
+        set_up?.Invoke();
+    }
+
+    // A seeded run of the class and mode, started as the menu starts it (the save names the class, mode and mastery level)
+    public static LevelManager StartRun(string class_reference, GameMode game_mode = GameMode.Standard, int mastery_level = 0, Action set_up = null)
+    {
+        Start(set_up);
+        Engine.Frame();
+        SaveManager.SetPreviouslySelectedClassType(class_reference);
+        SaveManager.SetPreviouslySelectedGameMode(game_mode);
+        SaveManager.SetHighestMasteryLevelUnlocked(mastery_level);
+        SaveManager.SetPreviouslySelectedMasteryLevel(mastery_level);
+        SceneManager.LoadScene("InGame");
+        Manager.Get<RunManager>().RunSeed = RunManager.SMALLEST_SEED;
+        Engine.Frame();
+        return Manager.Get<LevelManager>();
+    }
+
+    // Runs frames until done or the time is up; aiming, it holds the attack key of the nearest enemy's lane
+    public static void RunUntil(Func<bool> done, float seconds, bool aim = false)
+    {
+        for (int frame = 0; frame < seconds * 60 && !done(); frame++)
+        {
+            EnemyUnit nearest = aim ? Manager.Get<LevelManager>().GetClosestEnemyToPlayer() : null;
+            Vector3 position = nearest != null ? nearest.transform.position : Vector3.zero;
+            Direction lane = nearest == null ? Direction.None : Mathf.Abs(position.x) > Mathf.Abs(position.y)
+                ? (position.x > 0 ? Direction.East : Direction.West) : (position.y > 0 ? Direction.North : Direction.South);
+            if (aim) for (int i = 0; i < ATTACK_KEYS.Length; i++) Input.SetKey(ATTACK_KEYS[i], (int)lane == i);
+            Engine.Frame();
+        }
+    }
+
+    public static void RunUntilInGame()
+    {
+        RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 3f);
+        Engine.Frame();
+        Assert.Equal("InGame", SceneManager.GetActiveScene().name);
+    }
+
+    // As the host's `click`, then a quarter second
+    public static void Click(string name)
+    {
+        Program.Click(name);
+        Engine.RunSeconds(0.25f);
+    }
+
+    public static void Click(GameObject target)
+    {
+        Program.Click(target);
+        Engine.RunSeconds(0.25f);
+    }
+
+    public static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Frame();
+        Input.SetKey(key, false);
+        Engine.Frame();
     }
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -13,45 +12,9 @@ public class MenuTests
         TestGame.Start();
         Engine.RunSeconds(3f);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-        Press(KeyCode.Return);
+        TestGame.Press(KeyCode.Return);
         Engine.RunSeconds(1.5f);
         Assert.True(Find<CharacterSelectPanel>().Shown);
-    }
-
-    private static void Press(KeyCode key)
-    {
-        Input.SetKey(key, true);
-        Engine.Frame();
-        Input.SetKey(key, false);
-    }
-
-    // As the host's `click NAME`: the active object of that name that no hidden panel blocks, then a quarter second
-    private static void Click(string name)
-    {
-        GameObject target = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
-            .First(o => o.name == name && !IsBlocked(o.transform));
-        foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
-        {
-            handler.OnPointerClick(new PointerEventData(EventSystem.current));
-        }
-        Engine.RunSeconds(0.25f);
-    }
-
-    // Runs frames until the InGame scene is loaded (or 3 s have passed), then one more for its first update
-    private static void RunUntilInGame()
-    {
-        for (int i = 0; i < 180 && SceneManager.GetActiveScene().name != "InGame"; i++) Engine.Frame();
-        Engine.Frame();
-    }
-
-    private static bool IsBlocked(Transform transform)
-    {
-        for (; transform != null; transform = transform.parent)
-        {
-            CanvasGroup group = transform.GetComponent<CanvasGroup>();
-            if (group != null && !group.blocksRaycasts) return true;
-        }
-        return false;
     }
 
     private static T Find<T>() where T : Object
@@ -65,9 +28,9 @@ public class MenuTests
         StartAtCharacterSelect();
         SaveManager.SetHighestMasteryLevelCompleted(0);
 
-        Click("RightButton");
-        Click("BeginRunButton");
-        RunUntilInGame();
+        TestGame.Click("RightButton");
+        TestGame.Click("BeginRunButton");
+        TestGame.RunUntilInGame();
 
         Assert.Equal("InGame", SceneManager.GetActiveScene().name);
         Assert.Equal(GameState.InGame, Manager.Get<GameFlowManager>().CurrentGameState);
@@ -81,8 +44,8 @@ public class MenuTests
     {
         StartAtCharacterSelect();
 
-        Click("RightButton");
-        Click("BeginRunButton");
+        TestGame.Click("RightButton");
+        TestGame.Click("BeginRunButton");
         Engine.RunSeconds(1.5f);
 
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
@@ -95,7 +58,7 @@ public class MenuTests
     {
         StartAtCharacterSelect();
 
-        Click("LeftButton");
+        TestGame.Click("LeftButton");
 
         Assert.Equal(PlayerClass.GetClassOfName("AlchemistClass").UnlockDescription, Find<PlayerClassStub>().ClassDescription.text);
     }
@@ -107,16 +70,16 @@ public class MenuTests
         SaveManager.SetHighestMasteryLevelCompleted(1);
         SaveManager.SetHighestMasteryLevelUnlocked(2);
 
-        Click("RightButton");
-        Click("BeginRunButton");
+        TestGame.Click("RightButton");
+        TestGame.Click("BeginRunButton");
         Engine.RunSeconds(1f);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Assert.True(Find<RunSetupPanel>().Shown);
 
-        Click("NextMasteryLevelButton");
+        TestGame.Click("NextMasteryLevelButton");
         Assert.Equal(1, SaveManager.GetPreviouslySelectedMasteryLevel());
-        Click("BeginButton");
-        RunUntilInGame();
+        TestGame.Click("BeginButton");
+        TestGame.RunUntilInGame();
 
         Assert.Equal("InGame", SceneManager.GetActiveScene().name);
         Assert.IsType<WizardClass>(Manager.Get<RunManager>().CharacterClass);

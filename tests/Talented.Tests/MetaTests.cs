@@ -29,42 +29,16 @@ public class MetaTests
         Engine.RunSeconds(3f);
     }
 
-    private static void Click(string name)
-    {
-        Program.Click(name);
-        Engine.RunSeconds(0.25f);
-    }
-
-    private static void Press(KeyCode key)
-    {
-        Input.SetKey(key, true);
-        Engine.Frame();
-        Input.SetKey(key, false);
-        Engine.Frame();
-    }
-
     private static string Text(string name) => Object.FindObjectsOfType<TMP_Text>().First(t => t.name == name).text;
-
-    private static void RunUntil(System.Func<bool> done, float seconds)
-    {
-        for (int frame = 0; frame < seconds * 60 && !done(); frame++) Engine.Frame();
-    }
-
-    private static void RunUntilInGame()
-    {
-        RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 3f);
-        Engine.Frame();
-        Assert.Equal("InGame", SceneManager.GetActiveScene().name);
-    }
 
     // Survives to the last night and ends it, as RunTests does
     private static void WinRun()
     {
         LevelManager level_manager = Manager.Get<LevelManager>();
-        RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
+        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
         level_manager.NightsSurvived = level_manager.NightsPerRun - 1;
         level_manager.SkipNight();
-        RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.RunOver, 5f);
+        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.RunOver, 5f);
         Assert.True(Manager.Get<RunManager>().RunMarkedComplete);
     }
 
@@ -74,13 +48,13 @@ public class MetaTests
         StartAtMainMenu(() => SaveManager.GetClassData("ArcherClass").SetMasteryBeaten(5));
         Assert.False(new MassacreTalent().IsUnlocked);
 
-        Click("ChallengesButton");
+        TestGame.Click("ChallengesButton");
         Assert.Equal("Chainsaw", Text("ChallengeName"));
-        Click("Challenge3");
+        TestGame.Click("Challenge3");
         Assert.Equal("Challenge Locked", Object.FindObjectsOfType<ChallengesPanel>().Single().ChallengeName.text);
-        Click("Challenge1");
-        Click("BeginChallengeButton");
-        RunUntilInGame();
+        TestGame.Click("Challenge1");
+        TestGame.Click("BeginChallengeButton");
+        TestGame.RunUntilInGame();
 
         RunManager run_manager = Manager.Get<RunManager>();
         Assert.IsType<ChainsawChallenge>(Manager.Get<ChallengeManager>().CurrentChallenge);
@@ -99,7 +73,7 @@ public class MetaTests
         Assert.Equal(5, SaveManager.GetClassData("ArcherClass").HighestMasteryBeaten);
 
         Restart();
-        Click("ChallengesButton");
+        TestGame.Click("ChallengesButton");
         Assert.True(Object.FindObjectsOfType<ChallengesPanel>().Single().ChallengeCompletedText.gameObject.activeSelf);
     }
 
@@ -108,11 +82,11 @@ public class MetaTests
     {
         StartAtMainMenu();
         PersistentManager.Get<AchievementsManager>().ResetAllAchievements();
-        Click("SettingsButton");
-        Click("SlowModeToggle");
+        TestGame.Click("SettingsButton");
+        TestGame.Click("SlowModeToggle");
         Assert.True(SaveManager.GetSlowModeEnabled());
         SceneManager.LoadScene("InGame");
-        RunUntilInGame();
+        TestGame.RunUntilInGame();
         Assert.False(PlayerClass.GetClassOfName("WizardClass").Unlocked);
         WinRun();
         Engine.RunSeconds(3f);
@@ -124,12 +98,12 @@ public class MetaTests
 
         SceneManager.LoadScene("MainMenu");
         Engine.RunSeconds(3f);
-        Click("SettingsButton");
+        TestGame.Click("SettingsButton");
         // The last run's LevelManager still listens to the slow mode change and throws; Unity's event system logs that
         try { Program.Click("SlowModeToggle"); } catch (System.NullReferenceException e) { Debug.LogException(e); }
         Assert.False(SaveManager.GetSlowModeEnabled());
         SceneManager.LoadScene("InGame");
-        RunUntilInGame();
+        TestGame.RunUntilInGame();
         WinRun();
         Assert.Equal(0, Manager.Get<StatisticsManager>().RunTotalHitsTaken);
         Engine.RunSeconds(3f);
@@ -145,16 +119,16 @@ public class MetaTests
     public void AReboundKeyDrivesItsActionAndSurvivesANewStart()
     {
         StartAtMainMenu();
-        Click("SettingsButton");
-        Click("InputTab");
+        TestGame.Click("SettingsButton");
+        TestGame.Click("InputTab");
         Assert.Equal("Attack Up", Text("Keybinding1Action"));
-        Click("Keybinding1Button0");
-        Press(KeyCode.U);
+        TestGame.Click("Keybinding1Button0");
+        TestGame.Press(KeyCode.U);
         Assert.Equal("[U]", Text("Keybinding1Key0"));
 
         Restart();
         SceneManager.LoadScene("InGame");
-        RunUntilInGame();
+        TestGame.RunUntilInGame();
         InputManager input_manager = Manager.Get<InputManager>();
         Input.SetKey(KeyCode.U, true);
         Engine.Frame();
@@ -176,7 +150,7 @@ public class MetaTests
     {
         StartAtMainMenu();
         SceneManager.LoadScene("InGame");
-        RunUntilInGame();
+        TestGame.RunUntilInGame();
         LevelManager level_manager = Manager.Get<LevelManager>();
         RunManager run_manager = Manager.Get<RunManager>();
         KeyCode[] attack_keys = { KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.LeftArrow };
@@ -195,8 +169,8 @@ public class MetaTests
 
         SceneManager.LoadScene("MainMenu");
         Engine.RunSeconds(3f);
-        Click("CompendiumButton");
-        Click("EnemiesObjectButton");
+        TestGame.Click("CompendiumButton");
+        TestGame.Click("EnemiesObjectButton");
 
         CompendiumEnemyButton[] buttons = Object.FindObjectsOfType<CompendiumEnemyButton>();
         CompendiumEnemyButton discovered = buttons.Single(b => b.EnemyUnit.GetType().ToString() == enemy_type);

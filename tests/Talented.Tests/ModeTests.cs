@@ -8,55 +8,16 @@ using Xunit;
 [Collection("Engine")]
 public class ModeTests
 {
-    private static readonly KeyCode[] ATTACK_KEYS = { KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.LeftArrow };
-
-    // A seeded run of the given mode, started as the menu starts it (the save names the class, mode and mastery level)
-    private static LevelManager StartRun(GameMode game_mode, int mastery_level = 0, System.Action set_up = null)
-    {
-        TestGame.Start();
-        set_up?.Invoke();
-        Engine.Frame();
-        SaveManager.SetPreviouslySelectedClassType("ArcherClass");
-        SaveManager.SetPreviouslySelectedGameMode(game_mode);
-        SaveManager.SetHighestMasteryLevelUnlocked(mastery_level);
-        SaveManager.SetPreviouslySelectedMasteryLevel(mastery_level);
-        SceneManager.LoadScene("InGame");
-        Manager.Get<RunManager>().RunSeed = RunManager.SMALLEST_SEED;
-        Engine.Frame();
-        return Manager.Get<LevelManager>();
-    }
-
-    // Holds the attack key of the lane of the nearest enemy, as a player would
-    private static void RunUntil(System.Func<bool> done, float seconds, bool aim = false)
-    {
-        LevelManager level_manager = Manager.Get<LevelManager>();
-        for (int frame = 0; frame < seconds * 60 && !done(); frame++)
-        {
-            EnemyUnit nearest = aim ? level_manager.GetClosestEnemyToPlayer() : null;
-            Vector3 position = nearest != null ? nearest.transform.position : Vector3.zero;
-            Direction lane = nearest == null ? Direction.None : Mathf.Abs(position.x) > Mathf.Abs(position.y)
-                ? (position.x > 0 ? Direction.East : Direction.West) : (position.y > 0 ? Direction.North : Direction.South);
-            for (int i = 0; i < ATTACK_KEYS.Length; i++) Input.SetKey(ATTACK_KEYS[i], (int)lane == i);
-            Engine.Frame();
-        }
-    }
-
-    private static void Click(string name)
-    {
-        Program.Click(name);
-        Engine.RunSeconds(0.25f);
-    }
-
     // Survives night 20 of a Standard run and waits for the EndPanel's buttons, choosing a package if the class levels up
     private static EndPanel WinStandardRun(LevelManager level_manager)
     {
-        RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
+        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
         level_manager.NightsSurvived = LevelManager.STANDARD_NIGHTS_PER_RUN - 1;
         level_manager.SkipNight();
         EndPanel end_panel = Manager.Get<UIManager>().GetPanel<EndPanel>();
-        RunUntil(() => end_panel.TalentPackageChoicePanel.Shown || end_panel.Shown && end_panel.OkButton.activeInHierarchy, 30f);
-        if (end_panel.TalentPackageChoicePanel.Shown) Click("EndChoosePackageButton0");
-        RunUntil(() => end_panel.Shown && end_panel.OkButton.activeInHierarchy, 30f);
+        TestGame.RunUntil(() => end_panel.TalentPackageChoicePanel.Shown || end_panel.Shown && end_panel.OkButton.activeInHierarchy, 30f);
+        if (end_panel.TalentPackageChoicePanel.Shown) TestGame.Click("EndChoosePackageButton0");
+        TestGame.RunUntil(() => end_panel.Shown && end_panel.OkButton.activeInHierarchy, 30f);
         return end_panel;
     }
 
@@ -88,9 +49,9 @@ public class ModeTests
             InControl.InputManager.DetachDevice(gamepad);
         }
         Assert.True(Object.FindObjectsOfType<RunSetupPanel>().Single().Shown);
-        Click("Relic5");
-        Click("BeginButton");
-        RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 3f);
+        TestGame.Click("Relic5");
+        TestGame.Click("BeginButton");
+        TestGame.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 3f);
         Engine.Frame();
 
         Assert.Equal(GameMode.Waves, Manager.Get<RunManager>().GameMode);
@@ -102,7 +63,7 @@ public class ModeTests
     [Fact]
     public void AWaveSpawnsItsPacksAndCompletingItAddsAHexAndMovesToTheNextWave()
     {
-        LevelManager level_manager = StartRun(GameMode.Waves, 0, () =>
+        LevelManager level_manager = TestGame.StartRun("ArcherClass", GameMode.Waves, 0, () =>
         {
             SaveManager.GetClassData("Archer").SetWavesSurvived(50);
             SaveManager.ToggleRelicEnabled(PlayerClass.GetClassOfName("ArcherClass").GetRelics(false)[4]); // the Mythic relic: hexes come early
@@ -115,7 +76,7 @@ public class ModeTests
         waves_manager.OnEnemySpawned.AddListener(enemies_spawned.Add);
         WavesEndPanel waves_end_panel = Manager.Get<UIManager>().GetPanel<WavesEndPanel>();
 
-        RunUntil(() => waves_end_panel.Shown, 120f, true);
+        TestGame.RunUntil(() => waves_end_panel.Shown, 120f, true);
 
         Assert.Equal(new[] { 0, 1, 2, 3, 4 }, packs_spawned);
         Assert.True(enemies_spawned.Count >= WavesModeManager.PACKS_PER_WAVE);
@@ -129,13 +90,13 @@ public class ModeTests
         Assert.Equal("Wave 1 Survived!", waves_end_panel.WaveSurvivedText.text);
         Assert.Contains(waves_manager.CurrentPendingEnemyPacks[0].Name, waves_end_panel.EnemyPackStubs[0].EnemyPackName.text);
 
-        Click("WavesEndContinueButton");
+        TestGame.Click("WavesEndContinueButton");
         packs_spawned.Clear();
         TalentPanel talent_panel = Manager.Get<UIManager>().GetPanel<TalentPanel>();
-        RunUntil(() => talent_panel.CanAcceptInput, 5f);
-        Click("NextNightButton");
-        if (Manager.Get<UIManager>().GetPanel<ConfirmationPopupPanel>().Shown) Click("ConfirmButton"); // unspent talent points
-        RunUntil(() => packs_spawned.Count > 0, 10f, true);
+        TestGame.RunUntil(() => talent_panel.CanAcceptInput, 5f);
+        TestGame.Click("NextNightButton");
+        if (Manager.Get<UIManager>().GetPanel<ConfirmationPopupPanel>().Shown) TestGame.Click("ConfirmButton"); // unspent talent points
+        TestGame.RunUntil(() => packs_spawned.Count > 0, 10f, true);
 
         Assert.True(waves_end_panel.Hidden);
         Assert.Equal(LevelPhase.NightInProgress, level_manager.CurrentLevelPhase);
@@ -148,9 +109,9 @@ public class ModeTests
     [InlineData(true, 1)]
     public void AVictoryUnlocksTheNextMasteryLevel(bool take_hits, int mastery_unlocked)
     {
-        LevelManager level_manager = StartRun(GameMode.Standard);
+        LevelManager level_manager = TestGame.StartRun("ArcherClass", GameMode.Standard);
         StatisticsManager statistics_manager = Manager.Get<StatisticsManager>();
-        if (take_hits) RunUntil(() => statistics_manager.RunTotalHitsTaken > 4, 60f);
+        if (take_hits) TestGame.RunUntil(() => statistics_manager.RunTotalHitsTaken > 4, 60f);
 
         EndPanel end_panel = WinStandardRun(level_manager);
 
@@ -160,7 +121,7 @@ public class ModeTests
         Assert.True(end_panel.NextMasteryButton.activeInHierarchy);
         Assert.Equal("Mastery " + mastery_unlocked, end_panel.NextMasteryButtonText.text);
 
-        Click("NextMasteryButton");
+        TestGame.Click("NextMasteryButton");
         Engine.Frame();
 
         Assert.Equal(mastery_unlocked, Manager.Get<RunManager>().MasteryLevel);
@@ -169,8 +130,8 @@ public class ModeTests
     [Fact]
     public void AChosenMasteryLevelAddsItsCursesWhichScaleAfterEachNightBesideTheNightsRandomCurse()
     {
-        LevelManager level_manager = StartRun(GameMode.Standard, 2);
-        RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
+        LevelManager level_manager = TestGame.StartRun("ArcherClass", GameMode.Standard, 2);
+        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
         float time_per_day = level_manager.TimePerDay;
 
         Assert.Equal(2, Manager.Get<RunManager>().MasteryLevel);
@@ -178,7 +139,7 @@ public class ModeTests
         Assert.All(level_manager.EnemyDifficultyBonuses, bonus => Assert.True(bonus.AddedByMastery));
 
         level_manager.SkipNight();
-        RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.PostDay, 5f);
+        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.PostDay, 5f);
 
         // Mastery 1 lengthens each night by a second (beside the standard 1.5 s), mastery 2 adds 1% elite chance each night
         Assert.Equal(time_per_day + 1.5f + 1f, level_manager.TimePerDay, 3);
@@ -188,7 +149,7 @@ public class ModeTests
         Assert.False(level_manager.EnemyDifficultyBonuses[2].AddedByMastery);
 
         DayEndPanel day_end_panel = Manager.Get<UIManager>().GetPanel<DayEndPanel>();
-        RunUntil(() => day_end_panel.Shown, 10f);
+        TestGame.RunUntil(() => day_end_panel.Shown, 10f);
         Assert.Equal(level_manager.EnemyDifficultyBonuses[2].Name, day_end_panel.DifficultyBonusPanel0.BonusName.text);
     }
 
@@ -197,18 +158,18 @@ public class ModeTests
     [InlineData("EndlessNightmareModeButton")]
     public void AfterAVictoryTheRunContinuesPastNightTwenty(string mode_button)
     {
-        LevelManager level_manager = StartRun(GameMode.Standard);
+        LevelManager level_manager = TestGame.StartRun("ArcherClass", GameMode.Standard);
         SaveManager.SetEndlessNightmareSeen(true);
         int locked_enemies = level_manager.LockedEnemies.Count;
         EndPanel end_panel = WinStandardRun(level_manager);
 
-        Click("EndlessNightmareButton");
-        Click(mode_button);
+        TestGame.Click("EndlessNightmareButton");
+        TestGame.Click(mode_button);
         TalentPanel talent_panel = Manager.Get<UIManager>().GetPanel<TalentPanel>();
-        RunUntil(() => talent_panel.CanAcceptInput, 10f);
-        Click("NextNightButton");
-        if (Manager.Get<UIManager>().GetPanel<ConfirmationPopupPanel>().Shown) Click("ConfirmButton");
-        RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
+        TestGame.RunUntil(() => talent_panel.CanAcceptInput, 10f);
+        TestGame.Click("NextNightButton");
+        if (Manager.Get<UIManager>().GetPanel<ConfirmationPopupPanel>().Shown) TestGame.Click("ConfirmButton");
+        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
 
         Assert.True(end_panel.Hidden);
         Assert.False(Manager.Get<RunManager>().PlayerInstance.Dead);
@@ -219,7 +180,7 @@ public class ModeTests
             Assert.True(locked_enemies > 0 && level_manager.LockedEnemies.Count == 0); // night 21's curse brings every enemy
 
             level_manager.SkipNight();
-            RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.PostDay, 20f, true); // what splits from the slain is fought off
+            TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.PostDay, 20f, true); // what splits from the slain is fought off
 
             Assert.Equal(22, level_manager.CurrentNight);
             Assert.Equal(21, SaveManager.GetClassData("Archer").MostNightsSurvivedInEndlessMode);
@@ -228,7 +189,7 @@ public class ModeTests
         {
             // The nightmare never ends by time: it is survived in seconds, kept in the save
             Assert.True(Manager.Get<EndlessNightmareManager>().InProgress);
-            RunUntil(() => Manager.Get<RunManager>().PlayerInstance.Dead, 120f);
+            TestGame.RunUntil(() => Manager.Get<RunManager>().PlayerInstance.Dead, 120f);
 
             Assert.True(Manager.Get<RunManager>().PlayerInstance.Dead);
             Assert.True(SaveManager.GetClassData("Archer").LongestEndlessNightmareSurvived > 0);

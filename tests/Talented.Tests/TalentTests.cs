@@ -6,11 +6,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("Engine")]
-public class TalentTests : IDisposable
+public class TalentTests
 {
-    // The classes keep their run's sheet and pools in static state: leave fresh ones for the next test, as a new game would
-    public void Dispose() => PlayerClass.RegenerateAllRunData();
-
     // A seeded Standard run of the class, at the first night's talent tree with the points of the levels gained
     private static RunManager StartAtTalentTree(string class_name, int levels_gained, int class_level = 1)
     {
@@ -26,18 +23,13 @@ public class TalentTests : IDisposable
         RunManager run_manager = Manager.Get<RunManager>();
         run_manager.RunSeed = RunManager.SMALLEST_SEED;
         LevelManager level_manager = Manager.Get<LevelManager>();
-        RunFor(() => level_manager.LivingEnemyUnits.Count > 0, 10f);
+        TestGame.RunUntil(() => level_manager.LivingEnemyUnits.Count > 0, 10f);
         for (int i = 0; i < levels_gained; i++) run_manager.GainExperience(run_manager.ExperienceForNextLevelUp, true);
         level_manager.SkipNight();
         TalentPanel talent_panel = Manager.Get<UIManager>().GetPanel<TalentPanel>();
-        RunFor(() => talent_panel.Shown && talent_panel.CanAcceptInput, 10f);
+        TestGame.RunUntil(() => talent_panel.Shown && talent_panel.CanAcceptInput, 10f);
         Assert.True(talent_panel.Shown);
         return run_manager;
-    }
-
-    private static void RunFor(Func<bool> done, float seconds)
-    {
-        for (int frame = 0; frame < seconds * 60 && !done(); frame++) Engine.Frame();
     }
 
     // The shortest way along the tree's connections from what is bought to the first talent that matches
@@ -102,7 +94,7 @@ public class TalentTests : IDisposable
 
         Program.Click("NextNightButton");
         LevelManager level_manager = Manager.Get<LevelManager>();
-        RunFor(() => level_manager.CombatInProgress, 10f);
+        TestGame.RunUntil(() => level_manager.CombatInProgress, 10f);
         int charges = ability.ChargesRemaining;
         Program.SetKey("Alpha" + (slot + 1), true);
         Engine.Frame();
@@ -119,7 +111,7 @@ public class TalentTests : IDisposable
         run_manager.PlayerInstance.GainResource(300);
         BuyAlong(PathTo(t => t is CashOutTalent)); // learning Cash Out enters the shop
         TalentShopPanel shop_panel = Manager.Get<UIManager>().GetPanel<TalentShopPanel>();
-        RunFor(() => shop_panel.CanAcceptInput, 3f);
+        TestGame.RunUntil(() => shop_panel.CanAcceptInput, 3f);
         TalentShopContents shop = run_manager.TalentShopContents;
         Talent bought = shop.Talents[0], locked = shop.Talents[1], rerolled = shop.Talents[2];
         int gold = run_manager.PlayerInstance.Resource.CurrentValue, cost = shop.GetCostForTalent(bought);
@@ -148,7 +140,7 @@ public class TalentTests : IDisposable
         TalentManager talent_manager = Manager.Get<TalentManager>();
         List<Talent> path = PathTo(t => t.IsPortal);
         BuyAlong(path);
-        RunFor(() => talent_manager.CurrentTalentStructure.DefaultTalent is ExitPortalTalent, 3f);
+        TestGame.RunUntil(() => talent_manager.CurrentTalentStructure.DefaultTalent is ExitPortalTalent, 3f);
 
         Assert.DoesNotContain(path.Last(), talent_manager.TalentsByIndex.Values);
         Assert.True(talent_manager.CurrentTalentStructure.DefaultTalent.Purchased);
@@ -164,7 +156,7 @@ public class TalentTests : IDisposable
         PlayerClassRunData run_data = run_manager.CharacterClass.RunData;
         BuyAlong(PathTo(t => t is DiscoverTalentPackageTalent));
         TalentPackageChoicePanel package_panel = Manager.Get<UIManager>().GetPanel<TalentPackageChoicePanel>();
-        RunFor(() => package_panel.CanAcceptInput, 3f);
+        TestGame.RunUntil(() => package_panel.CanAcceptInput, 3f);
         TalentPackage rerolled = run_data.NextTalentPackageChoice[1];
         Program.Click("RerollPackageButton1");
         Assert.NotSame(rerolled, run_data.NextTalentPackageChoice[1]);
