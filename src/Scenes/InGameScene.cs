@@ -153,6 +153,7 @@ public static class InGameScene
         Button(core_talents_panel.gameObject, "CoreTalentsOkButton", core_talents_panel.OnOkPressed);
         PausePanel pause_panel = root.GetComponentInChildren<PausePanel>(true);
         Button(pause_panel.gameObject, "ContinueButton", pause_panel.OnContinuePressed);
+        MainMenuScene.AddMultiplierSliders(pause_panel);
         pause_panel.MainMenuButton = Button(pause_panel.gameObject, "MainMenuButton", pause_panel.OnMainMenuPressed).gameObject;
         pause_panel.InputPanel = SceneBuilder.Add<RectTransform>(pause_panel.gameObject, "InputPanel").gameObject;
         pause_panel.RebindingPanel = SceneBuilder.Add<RebindingPanel>(pause_panel.InputPanel, "RebindingPanel");

@@ -187,6 +187,7 @@ public static class MainMenuScene
             settings_behaviour.EnterPanel = enter;
             settings_behaviour.ResetDataButton = Button(settings.gameObject, "ResetDataButton", "Reset Data", settings_behaviour.OnResetDataPressed).gameObject;
             Button(settings.gameObject, "ContinueButton", "Continue", settings.OnContinuePressed);
+            AddMultiplierSliders(settings);
             settings.GraphicsPanelTab = Tab(settings.gameObject, "GraphicsTab", "Graphics", settings.OnGraphicsPanelShown);
             settings.GameplayPanelTab = Tab(settings.gameObject, "GameplayTab", "Gameplay", settings.OnGameplayPanelShown);
             settings.InputPanelTab = Tab(settings.gameObject, "InputTab", "Input", settings.OnInputPanelShown);
@@ -264,6 +265,18 @@ public static class MainMenuScene
             objects.HexesObjectButton = ObjectButton(objects, "HexesObjectButton", compendium.OnHexesPressed);
             Button(compendium.gameObject, "CompendiumBackButton", "Back", compendium.Hide);
         });
+    }
+
+    // The settings' zoom speed and damage number size are multipliers of 1 (PlayerSettingsData), dragged from half to double
+    public static void AddMultiplierSliders(PausePanel settings)
+    {
+        settings.ZoomSpeedSlider = SceneBuilder.Add<Slider>(settings.gameObject, nameof(PausePanel.ZoomSpeedSlider));
+        settings.DamageNumberSizeSlider = SceneBuilder.Add<Slider>(settings.gameObject, nameof(PausePanel.DamageNumberSizeSlider));
+        foreach (Slider slider in new[] { settings.ZoomSpeedSlider, settings.DamageNumberSizeSlider })
+        {
+            slider.minValue = 0.5f;
+            slider.maxValue = 2f;
+        }
     }
 
     private static ReferencedColour Colour(string reference_name, Color colour)
