@@ -155,14 +155,15 @@ public static class InGameScene
         Button(pause_panel.gameObject, "ContinueButton", pause_panel.OnContinuePressed);
         MainMenuScene.AddMultiplierSliders(pause_panel);
         pause_panel.MainMenuButton = Button(pause_panel.gameObject, "MainMenuButton", pause_panel.OnMainMenuPressed).gameObject;
-        pause_panel.InputPanel = SceneBuilder.Add<RectTransform>(pause_panel.gameObject, "InputPanel").gameObject;
-        pause_panel.RebindingPanel = SceneBuilder.Add<RebindingPanel>(pause_panel.InputPanel, "RebindingPanel");
-        pause_panel.InputPanel.SetActive(false);
+        MainMenuScene.AddTabsAndRebinding(pause_panel);
         pause_panel.RunInfoButton = Button(pause_panel.gameObject, "RunInfoButton", pause_panel.gameObject.AddComponent<InGamePausePanelBehaviour>().OnRunInfoButtonPressed).gameObject;
         StatisticsPanel statistics_panel = root.GetComponentInChildren<StatisticsPanel>(true);
         statistics_panel.SeperatorPrefab = statistics_panel.TalentHeaderPrefab = statistics_panel.EnemyHeaderPrefab = Prefab<StatEntry>();
         statistics_panel.TalentStatEntryPrefab = statistics_panel.TotalTalentStatEntryPrefab = Prefab<TalentStatEntry>();
         statistics_panel.EnemyStatEntryPrefab = statistics_panel.TotalEnemyStatEntryPrefab = Prefab<EnemyStatEntry>();
+        statistics_panel.TalentsChartButton = Button(statistics_panel.gameObject, "TalentsChartButton", statistics_panel.OnTalentsChartShown).gameObject.AddComponent<CanvasGroup>();
+        statistics_panel.EnemiesChartButton = Button(statistics_panel.gameObject, "EnemiesChartButton", statistics_panel.OnEnemyChartShown).gameObject.AddComponent<CanvasGroup>();
+        Button(statistics_panel.gameObject, "ShowTalentTreeButton", statistics_panel.OnShowTalentTreePressed);
         root.GetComponentInChildren<UnitOverlayPanel>(true).HealthBarPanelPrefab = Prefab<HealthBarPanel>();
         root.GetComponentInChildren<FloatingTextPanel>(true).FloatingTextPrefab = Prefab<TextMeshProUGUI>();
         ClanPanel clan_panel = root.GetComponentInChildren<ClanPanel>(true);
@@ -180,6 +181,36 @@ public static class InGameScene
         Button(ingredient_panel.IngredientChoiceStubB.gameObject, "ChooseIngredientButtonB", ingredient_panel.IngredientChoiceStubB.OnChooseButtonClicked);
         List<Sprite> bar_sprites = Enumerable.Range(0, 10).Select(i => new Sprite { name = "Bar" + i }).ToList();
         root.GetComponentInChildren<DayTimePanel>(true).BarSprites = root.GetComponentInChildren<PlayerStatsPanel>(true).BarSprites = bar_sprites;
+        PlayerAbilityPanel ability_panel = root.GetComponentInChildren<PlayerAbilityPanel>(true); // the HUD's ability slots
+        for (int i = 0; i < 5; i++)
+        {
+            AbilityStub ability_stub = SceneBuilder.Add<Button>(ability_panel.gameObject, "AbilitySlot" + i).gameObject.AddComponent<AbilityStub>();
+            ability_stub.GetComponent<Button>().onClick.AddListener(ability_stub.OnAbilityIconPressed);
+            ability_stub.ChargesStub = SceneBuilder.Add<RectTransform>(ability_stub.gameObject, "ChargesStub").gameObject;
+            ability_stub.ChargesRemainingDisplay = SceneBuilder.Add<TextMeshProUGUI>(ability_stub.ChargesStub, "ChargesRemainingDisplay");
+            ability_panel.AbilityStubs.Add(ability_stub);
+        }
+        RunInfoPanel run_info = root.GetComponentInChildren<RunInfoPanel>(true); // its tabs, and a page of enemies, curses and talents
+        run_info.Enemies = SceneBuilder.Add<RectTransform>(run_info.gameObject, "Enemies").gameObject;
+        run_info.EnemyBonuses = SceneBuilder.Add<RectTransform>(run_info.gameObject, "EnemyBonuses").gameObject;
+        run_info.Talents = SceneBuilder.Add<RectTransform>(run_info.gameObject, "Talents").gameObject;
+        for (int i = 0; i < 12; i++)
+        {
+            SceneBuilder.Add<EnemyStub>(run_info.Enemies, "EnemyStub" + i);
+            SceneBuilder.Add<DifficultyBonusPanel>(run_info.EnemyBonuses, "RunCursePanel" + i);
+            SceneBuilder.Add<TalentTooltipPanel>(run_info.Talents, "RunTalentPanel" + i);
+        }
+        run_info.EnemiesTabButton = Button(run_info.gameObject, "EnemiesTabButton", run_info.OnEnemiesTabPressed).gameObject.AddComponent<CanvasGroup>();
+        run_info.EnemyBonussesTabButton = Button(run_info.gameObject, "CursesTabButton", run_info.OnEnemyDifficultyBonusTabPressed).gameObject.AddComponent<CanvasGroup>();
+        run_info.TalentTabButton = Button(run_info.gameObject, "TalentsTabButton", run_info.OnTalentsTabPressed).gameObject.AddComponent<CanvasGroup>();
+        run_info.StatsTabButton = Button(run_info.gameObject, "StatsTabButton", run_info.OnStatsTabPressed).gameObject.AddComponent<CanvasGroup>();
+        run_info.ChallengeTabButton = Button(run_info.gameObject, "ChallengeTabButton", run_info.OnChallengeTabPressed).gameObject.AddComponent<CanvasGroup>();
+        run_info.HexesTabButton = Button(run_info.gameObject, "HexesTabButton", run_info.OnHexesTabPressed).gameObject.AddComponent<CanvasGroup>();
+        run_info.RelicsTabButton = Button(run_info.gameObject, "RelicsTabButton", run_info.OnRelicsTabPressed).gameObject.AddComponent<CanvasGroup>();
+        run_info.ShowNextTalentsButton = Button(run_info.gameObject, "NextTalentsButton", run_info.OnShowNextTalentsPressed);
+        run_info.ShowPreviousTalentsButton = Button(run_info.gameObject, "PreviousTalentsButton", run_info.OnShowPreviousTalentsPressed);
+        run_info.ShowNextCursesButton = Button(run_info.gameObject, "NextCursesButton", run_info.OnShowNextCursesPressed);
+        run_info.ShowPreviousCursesButton = Button(run_info.gameObject, "PreviousCursesButton", run_info.OnShowPreviousCursesPressed);
         EndPanel end_panel = root.GetComponentInChildren<EndPanel>(true);
         end_panel.OkButton = Button(end_panel.gameObject, "OkButton", end_panel.OnOkPressed).gameObject;
         end_panel.RetryButton = Button(end_panel.gameObject, "RetryButton", end_panel.OnRetryPressed).gameObject;

@@ -96,6 +96,22 @@ public static class MainMenuScene
             {
                 select.characterBridgeSegments.Add(SceneBuilder.Add<CharacterBridgeSegment>(select.ScrollView.content.gameObject, "CharacterBridgeSegment" + (i + 1)));
             }
+            // The class's records sit in the achievements panel, each under its own stub with a header
+            PlayerClassStub class_stub = select.PlayerClassStub = SceneBuilder.Add<PlayerClassStub>(select.gameObject, "PlayerClassStub");
+            GameObject achievements = (class_stub.ClassAchievementsParent = SceneBuilder.Add<Panel>(class_stub.gameObject, "ClassAchievementsParent")).gameObject;
+            class_stub.ClassLevelHeader = Text(achievements, "ClassLevelHeader", "Class Level");
+            class_stub.ClassLevel = Text(achievements, "ClassLevel", "");
+            TMP_Text Record(string name, string header, out GameObject stub, out TMP_Text header_text)
+            {
+                stub = Child(achievements, "Class" + name + "Stub");
+                header_text = Text(stub, "Class" + name + "Header", header);
+                return Text(stub, "Class" + name, "");
+            }
+            class_stub.ClassMastery = Record("Mastery", "Mastery", out class_stub.ClassMasteryStub, out class_stub.ClassMasteryHeader);
+            class_stub.ClassChallenges = Record("Challenges", "Challenges", out class_stub.ClassChallengesStub, out class_stub.ClassChallengesHeader);
+            class_stub.ClassNightmare = Record("Nightmare", "Endless Nightmare", out class_stub.ClassNightmareStub, out class_stub.ClassNightmareHeader);
+            class_stub.ClassEndlessNights = Record("EndlessNights", "Endless", out class_stub.ClassEndlessStub, out class_stub.ClassEndlessHeader);
+            class_stub.ClassWaves = Record("Waves", "Waves", out class_stub.ClassWavesStub, out class_stub.ClassWavesHeader);
             select.LeftButton = Button(select.gameObject, "LeftButton", "<", select.OnLeftPressed);
             select.RightButton = Button(select.gameObject, "RightButton", ">", select.OnRightPressed);
             select.SingleModeButton = Child(select.gameObject, "SingleModeButton");
@@ -165,6 +181,7 @@ public static class MainMenuScene
             challenges.FadePanel = fade;
             challenges.BeginChallengeButton = Button(challenges.gameObject, "BeginChallengeButton", "Begin", challenges.BeginChallenge);
             Button(challenges.gameObject, "ChallengesBackButton", "Back", challenges.Hide);
+            challenges.ChallengeCompletedText = Text(challenges.gameObject, "ChallengeCompletedText", "Completed");
             for (int i = 0; i < PlayerClass.Classes.Count; i++)
             {
                 ClassButton class_button = SceneBuilder.Add<ClassButton>(challenges.gameObject, "ChallengeClass" + PlayerClass.Classes[i].ReferenceName.Replace("Class", ""));
@@ -188,29 +205,7 @@ public static class MainMenuScene
             settings_behaviour.ResetDataButton = Button(settings.gameObject, "ResetDataButton", "Reset Data", settings_behaviour.OnResetDataPressed).gameObject;
             Button(settings.gameObject, "ContinueButton", "Continue", settings.OnContinuePressed);
             AddMultiplierSliders(settings);
-            settings.GraphicsPanelTab = Tab(settings.gameObject, "GraphicsTab", "Graphics", settings.OnGraphicsPanelShown);
-            settings.GameplayPanelTab = Tab(settings.gameObject, "GameplayTab", "Gameplay", settings.OnGameplayPanelShown);
-            settings.InputPanelTab = Tab(settings.gameObject, "InputTab", "Input", settings.OnInputPanelShown);
-            settings.AudioPanelTab = Tab(settings.gameObject, "AudioTab", "Audio", settings.OnAudioPanelShown);
-            settings.InputPanel = Child(settings.gameObject, "InputPanel");
-            settings.RebindingPanel = SceneBuilder.Add<RebindingPanel>(settings.InputPanel, "RebindingPanel");
-            RebindingPanel rebinding = settings.RebindingPanel;
-            rebinding.ResetToDefaultsButton = Button(rebinding.gameObject, "ResetKeybindingsButton", "Reset Keybindings", rebinding.ResetAllBindingsPressed);
-            Button(rebinding.gameObject, "NextBindingCategoryButton", ">", rebinding.OnNextCategoryPressed);
-            Button(rebinding.gameObject, "PreviousBindingCategoryButton", "<", rebinding.OnPreviousCategoryPressed);
-            for (int i = 1; i <= KeybindingUtility.InputActionsReferencesByBindingCategory.Values.Max(l => l.Count); i++)
-            {
-                KeybindingStub keybinding = SceneBuilder.Add<KeybindingStub>(rebinding.gameObject, "Keybinding" + i);
-                keybinding.InputActionName = Text(keybinding.gameObject, "Keybinding" + i + "Action", "");
-                keybinding.RebindingButton0 = Button(keybinding.gameObject, "Keybinding" + i + "Button0", null, keybinding.OnKeybinding0Pressed);
-                keybinding.Keybinding0Name = Text(keybinding.RebindingButton0.gameObject, "Keybinding" + i + "Key0", "");
-                keybinding.Keybinding0IconStub = SceneBuilder.Add<Image>(keybinding.gameObject, "Keybinding" + i + "Icon0").gameObject.AddComponent<GamepadIconStub>();
-                keybinding.RebindingButton1 = Button(keybinding.gameObject, "Keybinding" + i + "Button1", null, keybinding.OnKeybinding1Pressed);
-                keybinding.Keybinding1Name = Text(keybinding.RebindingButton1.gameObject, "Keybinding" + i + "Key1", "");
-                keybinding.Keybinding1IconStub = SceneBuilder.Add<Image>(keybinding.gameObject, "Keybinding" + i + "Icon1").gameObject.AddComponent<GamepadIconStub>();
-                rebinding.KeybindingStubs.Add(keybinding);
-            }
-            settings.InputPanel.SetActive(false);
+            AddTabsAndRebinding(settings);
             settings.CompendiumButton = Button(settings.gameObject, "SettingsCompendiumButton", "Compendium", settings.OnCompendiumPressed);
             settings.MainMenuButton = Button(settings.gameObject, "MainMenuButton", "Main Menu", settings.OnMainMenuPressed).gameObject;
 
@@ -264,7 +259,36 @@ public static class MainMenuScene
             objects.EnemyPacksObjectButton = ObjectButton(objects, "EnemyPacksObjectButton", compendium.OnEnemyPacksPressed);
             objects.HexesObjectButton = ObjectButton(objects, "HexesObjectButton", compendium.OnHexesPressed);
             Button(compendium.gameObject, "CompendiumBackButton", "Back", compendium.Hide);
+            Button(compendium.gameObject, "CompendiumCategoriesButton", "Categories", compendium.ReturnToObjectButtonPanel);
         });
+    }
+
+    // The settings' tabs and the input tab's rebinding rows, as the main menu and the run's pause panel hold them
+    public static void AddTabsAndRebinding(PausePanel settings)
+    {
+        settings.GraphicsPanelTab = Tab(settings.gameObject, "GraphicsTab", "Graphics", settings.OnGraphicsPanelShown);
+        settings.GameplayPanelTab = Tab(settings.gameObject, "GameplayTab", "Gameplay", settings.OnGameplayPanelShown);
+        settings.InputPanelTab = Tab(settings.gameObject, "InputTab", "Input", settings.OnInputPanelShown);
+        settings.AudioPanelTab = Tab(settings.gameObject, "AudioTab", "Audio", settings.OnAudioPanelShown);
+        settings.InputPanel = Child(settings.gameObject, "InputPanel");
+        settings.RebindingPanel = SceneBuilder.Add<RebindingPanel>(settings.InputPanel, "RebindingPanel");
+        RebindingPanel rebinding = settings.RebindingPanel;
+        rebinding.ResetToDefaultsButton = Button(rebinding.gameObject, "ResetKeybindingsButton", "Reset Keybindings", rebinding.ResetAllBindingsPressed);
+        Button(rebinding.gameObject, "NextBindingCategoryButton", ">", rebinding.OnNextCategoryPressed);
+        Button(rebinding.gameObject, "PreviousBindingCategoryButton", "<", rebinding.OnPreviousCategoryPressed);
+        for (int i = 1; i <= KeybindingUtility.InputActionsReferencesByBindingCategory.Values.Max(l => l.Count); i++)
+        {
+            KeybindingStub keybinding = SceneBuilder.Add<KeybindingStub>(rebinding.gameObject, "Keybinding" + i);
+            keybinding.InputActionName = Text(keybinding.gameObject, "Keybinding" + i + "Action", "");
+            keybinding.RebindingButton0 = Button(keybinding.gameObject, "Keybinding" + i + "Button0", null, keybinding.OnKeybinding0Pressed);
+            keybinding.Keybinding0Name = Text(keybinding.RebindingButton0.gameObject, "Keybinding" + i + "Key0", "");
+            keybinding.Keybinding0IconStub = SceneBuilder.Add<Image>(keybinding.gameObject, "Keybinding" + i + "Icon0").gameObject.AddComponent<GamepadIconStub>();
+            keybinding.RebindingButton1 = Button(keybinding.gameObject, "Keybinding" + i + "Button1", null, keybinding.OnKeybinding1Pressed);
+            keybinding.Keybinding1Name = Text(keybinding.RebindingButton1.gameObject, "Keybinding" + i + "Key1", "");
+            keybinding.Keybinding1IconStub = SceneBuilder.Add<Image>(keybinding.gameObject, "Keybinding" + i + "Icon1").gameObject.AddComponent<GamepadIconStub>();
+            rebinding.KeybindingStubs.Add(keybinding);
+        }
+        settings.InputPanel.SetActive(false);
     }
 
     // The settings' zoom speed and damage number size are multipliers of 1 (PlayerSettingsData), dragged from half to double
