@@ -26,7 +26,7 @@ public static class Program
                 switch (words[0])
                 {
                     case "wait": Engine.RunSeconds(float.Parse(argument, CultureInfo.InvariantCulture)); break;
-                    case "press": SetKey(argument, true); Engine.Frame(); SetKey(argument, false); break;
+                    case "press": SetKey(argument, true); Engine.Frame(); SetKey(argument, false); Engine.Frame(); break;
                     case "hold": SetKey(argument, true); Engine.Frame(); break;
                     case "release": SetKey(argument, false); Engine.Frame(); break;
                     case "click": Click(argument); Engine.Frame(); break;
