@@ -13,6 +13,7 @@ public static class Program
 {
     public static int Main()
     {
+        LayerSettings.Apply();
         SceneManager.SetBuildList(BuildScenes.List);
         SceneManager.LoadScene(0);
         string line;
@@ -32,7 +33,7 @@ public static class Program
                     case "click": Click(argument); Engine.Frame(); break;
                     case "set": Set(argument); Engine.Frame(); break;
                     case "show": Show(); break;
-                    case "quit": return 0;
+                    case "quit": Application.Quit(); break;
                     default: Console.WriteLine("Unknown command: " + words[0]); break;
                 }
             }
@@ -41,6 +42,7 @@ public static class Program
                 Console.WriteLine(e.Message);
             }
         }
+        Engine.Shutdown();
         return 0;
     }
 

@@ -89,6 +89,13 @@ public class SaveManager : Manager
 		OnSaveDataReset.Invoke();
 	}
 
+	// The game changes statistics, achievements and end-screen choices without a setter: they are written when the scene
+	// that holds this component ends, and when the game quits
+	private void OnDestroy()
+	{
+		ExportSaveDataAndDeviceSettings();
+	}
+
 	private static void Set(Action change, UnityEvent on_changed = null)
 	{
 		change();

@@ -33,6 +33,7 @@ public static class MainMenuScene
             GameObject game_manager = new GameObject("GameManager");
             game_manager.transform.SetParent(root.transform, false);
             MainMenuManager main_menu_manager = game_manager.AddComponent<MainMenuManager>();
+            game_manager.AddComponent<SaveManager>();
             MainMenuEnvironmentManager environment_manager = game_manager.AddComponent<MainMenuEnvironmentManager>();
             UIManager ui_manager = game_manager.AddComponent<UIManager>();
             game_manager.AddComponent<ResourcesManager>().ResourcesData = resources_data;

@@ -24,6 +24,7 @@ public static class TestGame
         SaveManager.LoadSaveDataAndDeviceSettings();
         Engine.Reset();
         PlayerClass.RegenerateAllRunData();
+        LayerSettings.Apply();
         SceneManager.SetBuildList(BuildScenes.List);
         SceneManager.LoadScene(0);
         set_up?.Invoke();
@@ -56,6 +57,22 @@ public static class TestGame
             if (aim) for (int i = 0; i < ATTACK_KEYS.Length; i++) Input.SetKey(ATTACK_KEYS[i], (int)lane == i);
             Engine.Frame();
         }
+        if (aim) foreach (KeyCode key in ATTACK_KEYS) Input.SetKey(key, false);
+    }
+
+    // Survives night 20 of a Standard run and waits for the EndPanel's buttons, choosing a package if the class levels up
+    public static EndPanel WinStandardRun()
+    {
+        LevelManager level_manager = Manager.Get<LevelManager>();
+        RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
+        level_manager.NightsSurvived = LevelManager.STANDARD_NIGHTS_PER_RUN - 1;
+        level_manager.SkipNight();
+        EndPanel end_panel = Manager.Get<UIManager>().GetPanel<EndPanel>();
+        RunUntil(() => end_panel.TalentPackageChoicePanel.Shown || end_panel.Shown && end_panel.OkButton.activeInHierarchy, 30f);
+        if (end_panel.TalentPackageChoicePanel.Shown) Click("EndChoosePackageButton0");
+        RunUntil(() => end_panel.Shown && end_panel.OkButton.activeInHierarchy, 30f);
+        Assert.True(Manager.Get<RunManager>().RunMarkedComplete);
+        return end_panel;
     }
 
     public static void RunUntilInGame()

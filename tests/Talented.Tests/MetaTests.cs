@@ -31,17 +31,6 @@ public class MetaTests
 
     private static string Text(string name) => Object.FindObjectsOfType<TMP_Text>().First(t => t.name == name).text;
 
-    // Survives to the last night and ends it, as RunTests does
-    private static void WinRun()
-    {
-        LevelManager level_manager = Manager.Get<LevelManager>();
-        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
-        level_manager.NightsSurvived = level_manager.NightsPerRun - 1;
-        level_manager.SkipNight();
-        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.RunOver, 5f);
-        Assert.True(Manager.Get<RunManager>().RunMarkedComplete);
-    }
-
     [Fact]
     public void AWonChallengeIsRecordedAndUnlocksItsRewardTalent()
     {
@@ -62,7 +51,7 @@ public class MetaTests
         Assert.Equal(0, run_manager.MasteryLevel);
         Assert.Equal(-0.2f, Manager.Get<LevelManager>().CurrentEnemyBonusSpeedRatio, 3);
         int class_experience = run_manager.CharacterClass.ClassData.Experience;
-        WinRun();
+        TestGame.WinStandardRun();
 
         Assert.Contains("ChainsawChallenge", SaveManager.GetChallengesCompleted());
         Assert.True(new MassacreTalent().IsUnlocked);
@@ -88,7 +77,7 @@ public class MetaTests
         SceneManager.LoadScene("InGame");
         TestGame.RunUntilInGame();
         Assert.False(PlayerClass.GetClassOfName("WizardClass").Unlocked);
-        WinRun();
+        TestGame.WinStandardRun();
         Engine.RunSeconds(3f);
         Assert.False(SaveManager.GetCurrentStatisticsData().FLAWLESS);
         Assert.False(SteamUserStats.GetAchievement("FLAWLESS", out bool slow_flawless) && slow_flawless);
@@ -99,12 +88,11 @@ public class MetaTests
         SceneManager.LoadScene("MainMenu");
         Engine.RunSeconds(3f);
         TestGame.Click("SettingsButton");
-        // The last run's LevelManager still listens to the slow mode change and throws; Unity's event system logs that
-        try { Program.Click("SlowModeToggle"); } catch (System.NullReferenceException e) { Debug.LogException(e); }
+        Program.Click("SlowModeToggle"); // the last run's LevelManager still listens to the change and throws; the click logs it, as Unity's event system
         Assert.False(SaveManager.GetSlowModeEnabled());
         SceneManager.LoadScene("InGame");
         TestGame.RunUntilInGame();
-        WinRun();
+        TestGame.WinStandardRun();
         Assert.Equal(0, Manager.Get<StatisticsManager>().RunTotalHitsTaken);
         Engine.RunSeconds(3f);
 
@@ -151,19 +139,8 @@ public class MetaTests
         StartAtMainMenu();
         SceneManager.LoadScene("InGame");
         TestGame.RunUntilInGame();
-        LevelManager level_manager = Manager.Get<LevelManager>();
         RunManager run_manager = Manager.Get<RunManager>();
-        KeyCode[] attack_keys = { KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.LeftArrow };
-        for (int frame = 0; frame < 30 * 60 && run_manager.Kills == 0; frame++)
-        {
-            // Holds the attack key of the nearest enemy's lane, as a player would
-            EnemyUnit nearest = level_manager.GetClosestEnemyToPlayer();
-            Vector3 position = nearest != null ? nearest.transform.position : Vector3.zero;
-            int lane = nearest == null ? -1 : Mathf.Abs(position.x) > Mathf.Abs(position.y) ? (position.x > 0 ? 1 : 3) : (position.y > 0 ? 0 : 2);
-            for (int i = 0; i < attack_keys.Length; i++) Input.SetKey(attack_keys[i], i == lane);
-            Engine.Frame();
-        }
-        foreach (KeyCode key in attack_keys) Input.SetKey(key, false);
+        TestGame.RunUntil(() => run_manager.Kills > 0, 30f, true);
         Assert.Single(SaveManager.GetDiscoveredEnemies());
         string enemy_type = SaveManager.GetDiscoveredEnemies()[0];
 
@@ -176,5 +153,22 @@ public class MetaTests
         CompendiumEnemyButton discovered = buttons.Single(b => b.EnemyUnit.GetType().ToString() == enemy_type);
         Assert.Equal(discovered.EnemyUnit.Name, discovered.EnemyName.text);
         Assert.All(buttons.Where(b => b != discovered), b => Assert.Equal("???", b.EnemyName.text));
+    }
+
+    [Fact]
+    public void KillsCountedDuringARunAreInTheSaveFileAfterLeavingForTheMainMenu()
+    {
+        TestGame.StartRun("ArcherClass");
+        RunManager run_manager = Manager.Get<RunManager>();
+        TestGame.RunUntil(() => run_manager.Kills >= 3, 30f, true);
+
+        TestGame.Press(KeyCode.Escape);
+        TestGame.Click("MainMenuButton");
+        TestGame.Click("ConfirmButton");
+        Engine.RunSeconds(1f);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        SaveManager.LoadSaveDataAndDeviceSettings();
+
+        Assert.Equal(run_manager.Kills, SaveManager.GetCurrentStatisticsData().EnemyKills);
     }
 }

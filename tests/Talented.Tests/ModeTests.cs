@@ -8,19 +8,6 @@ using Xunit;
 [Collection("Engine")]
 public class ModeTests
 {
-    // Survives night 20 of a Standard run and waits for the EndPanel's buttons, choosing a package if the class levels up
-    private static EndPanel WinStandardRun(LevelManager level_manager)
-    {
-        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f);
-        level_manager.NightsSurvived = LevelManager.STANDARD_NIGHTS_PER_RUN - 1;
-        level_manager.SkipNight();
-        EndPanel end_panel = Manager.Get<UIManager>().GetPanel<EndPanel>();
-        TestGame.RunUntil(() => end_panel.TalentPackageChoicePanel.Shown || end_panel.Shown && end_panel.OkButton.activeInHierarchy, 30f);
-        if (end_panel.TalentPackageChoicePanel.Shown) TestGame.Click("EndChoosePackageButton0");
-        TestGame.RunUntil(() => end_panel.Shown && end_panel.OkButton.activeInHierarchy, 30f);
-        return end_panel;
-    }
-
     [Fact]
     public void TheBeginWavesKeyStartsWavesModeWithTheRelicsEnabledInRunSetup()
     {
@@ -113,7 +100,7 @@ public class ModeTests
         StatisticsManager statistics_manager = Manager.Get<StatisticsManager>();
         if (take_hits) TestGame.RunUntil(() => statistics_manager.RunTotalHitsTaken > 4, 60f);
 
-        EndPanel end_panel = WinStandardRun(level_manager);
+        EndPanel end_panel = TestGame.WinStandardRun();
 
         Assert.Equal(0, SaveManager.GetHighestMasteryLevelComplete());
         Assert.Equal(mastery_unlocked, SaveManager.GetHighestMasteryLevelUnlocked());
@@ -153,15 +140,12 @@ public class ModeTests
         Assert.Equal(level_manager.EnemyDifficultyBonuses[2].Name, day_end_panel.DifficultyBonusPanel0.BonusName.text);
     }
 
-    [Theory]
-    [InlineData("EndlessModeButton")]
-    [InlineData("EndlessNightmareModeButton")]
-    public void AfterAVictoryTheRunContinuesPastNightTwenty(string mode_button)
+    // Wins a run, then goes on in the mode of that EndPanel button to the next night
+    private static LevelManager ContinuePastNightTwenty(string mode_button)
     {
         LevelManager level_manager = TestGame.StartRun("ArcherClass", GameMode.Standard);
         SaveManager.SetEndlessNightmareSeen(true);
-        int locked_enemies = level_manager.LockedEnemies.Count;
-        EndPanel end_panel = WinStandardRun(level_manager);
+        EndPanel end_panel = TestGame.WinStandardRun();
 
         TestGame.Click("EndlessNightmareButton");
         TestGame.Click(mode_button);
@@ -173,26 +157,35 @@ public class ModeTests
 
         Assert.True(end_panel.Hidden);
         Assert.False(Manager.Get<RunManager>().PlayerInstance.Dead);
-        if (mode_button == "EndlessModeButton")
-        {
-            Assert.True(level_manager.EndlessModeEnabled);
-            Assert.Equal(21, level_manager.CurrentNight);
-            Assert.True(locked_enemies > 0 && level_manager.LockedEnemies.Count == 0); // night 21's curse brings every enemy
+        return level_manager;
+    }
 
-            level_manager.SkipNight();
-            TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.PostDay, 20f, true); // what splits from the slain is fought off
+    [Fact]
+    public void AfterAVictoryEndlessModeGoesOnPastNightTwentyWithEveryEnemy()
+    {
+        LevelManager level_manager = ContinuePastNightTwenty("EndlessModeButton");
 
-            Assert.Equal(22, level_manager.CurrentNight);
-            Assert.Equal(21, SaveManager.GetClassData("Archer").MostNightsSurvivedInEndlessMode);
-        }
-        else
-        {
-            // The nightmare never ends by time: it is survived in seconds, kept in the save
-            Assert.True(Manager.Get<EndlessNightmareManager>().InProgress);
-            TestGame.RunUntil(() => Manager.Get<RunManager>().PlayerInstance.Dead, 120f);
+        Assert.True(level_manager.EndlessModeEnabled);
+        Assert.Equal(21, level_manager.CurrentNight);
+        Assert.Empty(level_manager.LockedEnemies); // night 21's curse brings every enemy
 
-            Assert.True(Manager.Get<RunManager>().PlayerInstance.Dead);
-            Assert.True(SaveManager.GetClassData("Archer").LongestEndlessNightmareSurvived > 0);
-        }
+        level_manager.SkipNight();
+        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.PostDay, 20f, true); // what splits from the slain is fought off
+
+        Assert.Equal(22, level_manager.CurrentNight);
+        Assert.Equal(21, SaveManager.GetClassData("Archer").MostNightsSurvivedInEndlessMode);
+    }
+
+    [Fact]
+    public void AfterAVictoryTheEndlessNightmareLastsUntilDeathAndKeepsTheTimeSurvived()
+    {
+        ContinuePastNightTwenty("EndlessNightmareModeButton");
+
+        // The nightmare never ends by time: it is survived in seconds, kept in the save
+        Assert.True(Manager.Get<EndlessNightmareManager>().InProgress);
+        TestGame.RunUntil(() => Manager.Get<RunManager>().PlayerInstance.Dead, 120f);
+
+        Assert.True(Manager.Get<RunManager>().PlayerInstance.Dead);
+        Assert.True(SaveManager.GetClassData("Archer").LongestEndlessNightmareSurvived > 0);
     }
 }

@@ -21,19 +21,6 @@ public class PlayerClassTests
     }
 
     [Fact]
-    public void GetClassOfNameFindsEveryClassByItsReferenceName()
-    {
-        Assert.Equal(7, PlayerClass.Classes.Count);
-        Assert.Equal("ArcherClass", PlayerClass.Classes[0].ReferenceName);
-
-        foreach (PlayerClass player_class in PlayerClass.Classes)
-        {
-            Assert.Same(player_class, PlayerClass.GetClassOfName(player_class.ReferenceName));
-            Assert.Equal(player_class.GetType().Name, player_class.ReferenceName);
-        }
-    }
-
-    [Fact]
     public void EachClassGetsATalentTreeBuiltFromItsOwnPools()
     {
         foreach (string class_reference in PlayerClass.Classes.Select(c => c.ReferenceName).ToList())

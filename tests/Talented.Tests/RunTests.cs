@@ -61,18 +61,13 @@ public class RunTests
     }
 
     [Fact]
-    public void SurvivingTheLastNightOfTwentyWinsTheRun()
+    public void TheBanditsKillsDropGoldCoinsThatGiveHimGold()
     {
-        LevelManager level_manager = TestGame.StartRun("ArcherClass");
-        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.NightInProgress, 10f, false);
-        level_manager.NightsSurvived = LevelManager.STANDARD_NIGHTS_PER_RUN - 1;
-        Assert.True(level_manager.IsFinalDay);
+        TestGame.StartRun("BanditClass");
+        RunManager run_manager = Manager.Get<RunManager>();
 
-        level_manager.SkipNight();
-        TestGame.RunUntil(() => level_manager.CurrentLevelPhase == LevelPhase.RunOver, 5f, false);
+        TestGame.RunUntil(() => run_manager.PlayerInstance.Resource.CurrentValue > 0, 60f, true);
 
-        Assert.Equal(LevelPhase.RunOver, level_manager.CurrentLevelPhase);
-        Assert.True(Manager.Get<RunManager>().RunMarkedComplete);
-        Assert.False(Manager.Get<RunManager>().PlayerInstance.Dead);
+        Assert.True(run_manager.PlayerInstance.Resource.CurrentValue > 0);
     }
 }

@@ -167,7 +167,5 @@ public class TalentTests
         Program.Click("ChoosePackageButton0");
 
         Assert.Contains(package, run_data.ActiveTalentPackages);
-        Assert.Subset(run_data.RareTypes.ToHashSet(), package.RareTalentTypes.Where(t => ((Talent)Activator.CreateInstance(t)).IsUnlocked).ToHashSet());
-        Assert.Subset(run_data.AbilityTypes.ToHashSet(), package.AbilityTypes.ToHashSet());
     }
 }

@@ -160,7 +160,7 @@ public class TalentPackageChoicePanel : Panel
         {
             //it's respoding to being discovered, so just add it to ActiveTalentPackages so we know
             //the player knows it, and thus knows they can reroll it
-            runManager.CharacterClass.RunData.AddTalentPackage(talent_package);
+            runManager.CharacterClass.RunData.ActiveTalentPackages.Add(talent_package);
             runManager.OnTalentPackageLearnt.Invoke(talent_package, bonus_package);
             
         }

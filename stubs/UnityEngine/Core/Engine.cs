@@ -28,7 +28,6 @@ namespace UnityEngine
             try { var root = new GameObject(name); build?.Invoke(root); return root; }
             finally { assetDepth--; }
         }
-        public static bool IsAsset(Object obj) => obj is object && obj.asset;
 
         public static void RunSeconds(float seconds)
         {
@@ -163,10 +162,16 @@ namespace UnityEngine
             liveComponents.RemoveAll(c => c.dead);
         }
 
-        public static void Reset()
+        // What Unity does when the player quits: every object is destroyed (OnDisable, OnDestroy)
+        public static void Shutdown()
         {
             foreach (GameObject go in liveObjects.ToArray()) if (!go.dead && go.transform.parentT == null) DestroyNow(go);
             Compact();
+        }
+
+        public static void Reset()
+        {
+            Shutdown();
             destroyQueue.Clear();
             delayedDestroys.Clear();
             Coroutine.running.Clear();

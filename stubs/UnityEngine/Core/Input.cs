@@ -10,7 +10,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool anyKeyDown => down.Count > 0;
 
         public static void SetKey(KeyCode key, bool down)
         {
@@ -25,7 +24,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static float GetAxis(string axis_name) => 0f;
 
         internal static void BeginFrame()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.LayerMask (Unity engine): layer bit mask, with the fixed layer table of this game's project settings.
+// Stand-in for UnityEngine.LayerMask (Unity engine): layer bit mask; the layer names are the project's settings, given at the start.
 using System;
 
 namespace UnityEngine
@@ -6,13 +6,12 @@ namespace UnityEngine
     [Serializable]
     public struct LayerMask
     {
-        static readonly string[] NAMES = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Unit", "EnemyUnit", "DeadEnemies", "Attack", "StrikableAttack" };
+        static string[] names = new string[0];
+        public static void SetLayerNames(string[] layer_names) => names = layer_names;
         [SerializeField] int mask;
         public int value { get => mask; set => mask = value; }
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
-        public static int NameToLayer(string layer_name) => string.IsNullOrEmpty(layer_name) ? -1 : Array.IndexOf(NAMES, layer_name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < NAMES.Length ? NAMES[layer] : "";
-        public static int GetMask(params string[] layer_names) { int m = 0; foreach (string n in layer_names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
+        public static int NameToLayer(string layer_name) => string.IsNullOrEmpty(layer_name) ? -1 : Array.IndexOf(names, layer_name);
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() => objectName;
         internal virtual void SetName(string value) { objectName = value; }
-        public int GetInstanceID() => instanceId;
 
         static bool IsNull(Object o) => o is null || o.dead;
         public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }

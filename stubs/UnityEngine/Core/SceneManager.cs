@@ -10,13 +10,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name, int build_index) { this.name = name; buildIndex = build_index; }
         public string name { get; }
         public int buildIndex { get; }
-        public bool IsValid() => buildIndex >= 0 && name != null;
-        public GameObject[] GetRootGameObjects()
-        {
-            var roots = new List<GameObject>();
-            if (SceneManager.GetActiveScene().buildIndex == buildIndex) foreach (GameObject go in Engine.liveObjects) if (!go.dead && go.transform.parent == null && !go.keepOnLoad) roots.Add(go);
-            return roots.ToArray();
-        }
     }
 
     public static class SceneManager

@@ -1,7 +1,7 @@
 // Stand-in for the Unity 2D physics step (UnityEngine.Physics2D): at each fixed step, after FixedUpdate, bodies move;
 // then enabled colliders on active objects that overlap, at least one with a Rigidbody2D, get OnCollisionEnter2D (or
-// OnTriggerEnter2D when one is a trigger) on both sides when they start to touch. Layer rules: "DeadEnemies" touches
-// nothing, "Attack" does not touch "Attack".
+// OnTriggerEnter2D when one is a trigger) on both sides when they start to touch, but for the layer pairs that the
+// project's settings ignore (IgnoreLayerCollision, given at the start).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,6 +12,13 @@ namespace UnityEngine
         private static readonly List<Collider2D> colliders = new List<Collider2D>();
         private static HashSet<long> touching = new HashSet<long>();
         private static bool hooked;
+        private static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            foreach (int pair in new[] { layer1 * 32 + layer2, layer2 * 32 + layer1 })
+                if (ignore) ignoredLayerPairs.Add(pair); else ignoredLayerPairs.Remove(pair);
+        }
 
         internal static void Add(Rigidbody2D body) { Hook(); bodies.Add(body); }
         internal static void Add(Collider2D collider) { Hook(); colliders.Add(collider); }
@@ -41,7 +48,6 @@ namespace UnityEngine
             }
             live.Sort((a, b) => (a.Centre.x - a.Half.x).CompareTo(b.Centre.x - b.Half.x));
 
-            int dead = LayerMask.NameToLayer("DeadEnemies"), attack = LayerMask.NameToLayer("Attack");
             HashSet<long> now = new HashSet<long>();
             List<(Collider2D, Collider2D, Vector2)> started = new List<(Collider2D, Collider2D, Vector2)>();
             for (int i = 0; i < live.Count; i++)
@@ -51,8 +57,7 @@ namespace UnityEngine
                 {
                     Collider2D b = live[j];
                     if (b.Centre.x - b.Half.x > a.Centre.x + a.Half.x) break;
-                    int la = a.gameObject.layer, lb = b.gameObject.layer;
-                    if (la == dead || lb == dead || (la == attack && lb == attack)) continue;
+                    if (ignoredLayerPairs.Contains(a.gameObject.layer * 32 + b.gameObject.layer)) continue;
                     if (Mathf.Abs(a.Centre.y - b.Centre.y) > a.Half.y + b.Half.y || !Overlap(a, b)) continue;
                     Rigidbody2D ra = a.Body(), rb = b.Body();
                     if (ra == null && rb == null || ra == rb) continue;

@@ -8,6 +8,7 @@ public class BanditClass : PlayerClass
     private const string GHOST_PISTOL_PREFAB_REFERENCE = "GhostPistol";
     private const int SHOTS_PER_CLIP = 6;
     private const float RELOAD_TIME = 2f;
+    private const float BASE_LUCK = 0.25f; // a Gold Coin from one kill in four: a 5-gold shop talent after a few kills, a 50-gold talent after a night or two
 
     protected override int UnlockMasteryRequirement => 9;
     public override bool HasTalentShops => true;
@@ -17,6 +18,7 @@ public class BanditClass : PlayerClass
         character_sheet.ShotsPerClip = SHOTS_PER_CLIP;
         character_sheet.RawReloadTime = RELOAD_TIME;
         character_sheet.InitialMaxResourcePoints = Gold.MAXIMUM_GOLD; // gold is not capped (50-gold talents, shops)
+        character_sheet.Luck = BASE_LUCK; // LootManager drops Gold Coins from kills only on luck
     }
 
     protected override string AmmoReference => "PistolBullet";

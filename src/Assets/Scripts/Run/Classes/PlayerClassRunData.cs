@@ -40,15 +40,6 @@ public class PlayerClassRunData
         PoolSizeByCommonTypes = new Dictionary<Type, int>(player_class.PoolSizeByCommonTalent);
     }
 
-    // A package discovered during the run: its talents join the pools too
-    public void AddTalentPackage(TalentPackage package)
-    {
-        ActiveTalentPackages.Add(package);
-        foreach (List<Type> pool in new[] { RareTypes, ShopRareTypes }) pool.AddRange(GetUnlockedTypes(package.RareTalentTypes).Except(pool));
-        foreach (List<Type> pool in new[] { EpicTypes, ShopEpicTypes }) pool.AddRange(GetUnlockedTypes(package.EpicTalentTypes).Except(pool));
-        AbilityTypes.AddRange(package.AbilityTypes.Except(AbilityTypes));
-    }
-
     // Talents locked behind a challenge or a class level stay out of the run until they are unlocked
     private static List<Type> GetUnlockedTypes(IEnumerable<Type> types) => types.Distinct().Where(t => ((Talent)Activator.CreateInstance(t)).IsUnlocked).ToList();
 
