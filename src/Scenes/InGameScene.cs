@@ -153,7 +153,6 @@ public static class InGameScene
         Button(core_talents_panel.gameObject, "CoreTalentsOkButton", core_talents_panel.OnOkPressed);
         PausePanel pause_panel = root.GetComponentInChildren<PausePanel>(true);
         Button(pause_panel.gameObject, "ContinueButton", pause_panel.OnContinuePressed);
-        MainMenuScene.AddMultiplierSliders(pause_panel);
         pause_panel.MainMenuButton = Button(pause_panel.gameObject, "MainMenuButton", pause_panel.OnMainMenuPressed).gameObject;
         MainMenuScene.AddTabsAndRebinding(pause_panel);
         pause_panel.RunInfoButton = Button(pause_panel.gameObject, "RunInfoButton", pause_panel.gameObject.AddComponent<InGamePausePanelBehaviour>().OnRunInfoButtonPressed).gameObject;

@@ -204,7 +204,6 @@ public static class MainMenuScene
             settings_behaviour.EnterPanel = enter;
             settings_behaviour.ResetDataButton = Button(settings.gameObject, "ResetDataButton", "Reset Data", settings_behaviour.OnResetDataPressed).gameObject;
             Button(settings.gameObject, "ContinueButton", "Continue", settings.OnContinuePressed);
-            AddMultiplierSliders(settings);
             AddTabsAndRebinding(settings);
             settings.CompendiumButton = Button(settings.gameObject, "SettingsCompendiumButton", "Compendium", settings.OnCompendiumPressed);
             settings.MainMenuButton = Button(settings.gameObject, "MainMenuButton", "Main Menu", settings.OnMainMenuPressed).gameObject;
@@ -263,13 +262,35 @@ public static class MainMenuScene
         });
     }
 
-    // The settings' tabs and the input tab's rebinding rows, as the main menu and the run's pause panel hold them
+    // The settings' tabs, each tab's controls under its own panel (PausePanel shows one at a time) and the input tab's
+    // rebinding rows, as the main menu and the run's pause panel hold them
     public static void AddTabsAndRebinding(PausePanel settings)
     {
         settings.GraphicsPanelTab = Tab(settings.gameObject, "GraphicsTab", "Graphics", settings.OnGraphicsPanelShown);
         settings.GameplayPanelTab = Tab(settings.gameObject, "GameplayTab", "Gameplay", settings.OnGameplayPanelShown);
         settings.InputPanelTab = Tab(settings.gameObject, "InputTab", "Input", settings.OnInputPanelShown);
         settings.AudioPanelTab = Tab(settings.gameObject, "AudioTab", "Audio", settings.OnAudioPanelShown);
+        GameObject graphics = settings.GraphicsPanel = Child(settings.gameObject, "GraphicsPanel");
+        settings.ResolutionDropdown = SceneBuilder.Add<TMP_Dropdown>(graphics, nameof(PausePanel.ResolutionDropdown));
+        settings.FullscreenToggle = SceneBuilder.Add<Toggle>(graphics, nameof(PausePanel.FullscreenToggle));
+        settings.DisableScreenShakeToggle = SceneBuilder.Add<Toggle>(graphics, nameof(PausePanel.DisableScreenShakeToggle));
+        settings.DisablePostEffectsToggle = SceneBuilder.Add<Toggle>(graphics, nameof(PausePanel.DisablePostEffectsToggle));
+        settings.EnemyVFXDisabledToggle = SceneBuilder.Add<Toggle>(graphics, nameof(PausePanel.EnemyVFXDisabledToggle));
+        settings.RunInBackgroundToggle = SceneBuilder.Add<Toggle>(graphics, nameof(PausePanel.RunInBackgroundToggle));
+        settings.LanguageDropdown = SceneBuilder.Add<TMP_Dropdown>(graphics, nameof(PausePanel.LanguageDropdown));
+        GameObject gameplay = settings.GameplayPanel = Child(settings.gameObject, "GameplayPanel");
+        settings.AutoFireToggle = SceneBuilder.Add<Toggle>(gameplay, nameof(PausePanel.AutoFireToggle));
+        settings.SlowModeToggle = SceneBuilder.Add<Toggle>(gameplay, nameof(PausePanel.SlowModeToggle));
+        settings.AlwaysShowStatsToggle = SceneBuilder.Add<Toggle>(gameplay, nameof(PausePanel.AlwaysShowStatsToggle));
+        settings.GamepadInputDisabledToggle = SceneBuilder.Add<Toggle>(gameplay, nameof(PausePanel.GamepadInputDisabledToggle));
+        settings.EnableDamageNumbersToggle = SceneBuilder.Add<Toggle>(gameplay, nameof(PausePanel.EnableDamageNumbersToggle));
+        settings.DamageNumberSliderStub = Child(gameplay, nameof(PausePanel.DamageNumberSliderStub));
+        AddMultiplierSliders(settings);
+        GameObject audio = settings.AudioPanel = Child(settings.gameObject, "AudioPanel");
+        settings.MusicVolumeSlider = SceneBuilder.Add<Slider>(audio, nameof(PausePanel.MusicVolumeSlider));
+        settings.SFXVolumeSlider = SceneBuilder.Add<Slider>(audio, nameof(PausePanel.SFXVolumeSlider));
+        settings.LockMusicSpeedToggle = SceneBuilder.Add<Toggle>(audio, nameof(PausePanel.LockMusicSpeedToggle));
+        settings.StreamerModeToggle = SceneBuilder.Add<Toggle>(audio, nameof(PausePanel.StreamerModeToggle));
         settings.InputPanel = Child(settings.gameObject, "InputPanel");
         settings.RebindingPanel = SceneBuilder.Add<RebindingPanel>(settings.InputPanel, "RebindingPanel");
         RebindingPanel rebinding = settings.RebindingPanel;
@@ -292,10 +313,10 @@ public static class MainMenuScene
     }
 
     // The settings' zoom speed and damage number size are multipliers of 1 (PlayerSettingsData), dragged from half to double
-    public static void AddMultiplierSliders(PausePanel settings)
+    private static void AddMultiplierSliders(PausePanel settings)
     {
-        settings.ZoomSpeedSlider = SceneBuilder.Add<Slider>(settings.gameObject, nameof(PausePanel.ZoomSpeedSlider));
-        settings.DamageNumberSizeSlider = SceneBuilder.Add<Slider>(settings.gameObject, nameof(PausePanel.DamageNumberSizeSlider));
+        settings.ZoomSpeedSlider = SceneBuilder.Add<Slider>(settings.GameplayPanel, nameof(PausePanel.ZoomSpeedSlider));
+        settings.DamageNumberSizeSlider = SceneBuilder.Add<Slider>(settings.DamageNumberSliderStub, nameof(PausePanel.DamageNumberSizeSlider));
         foreach (Slider slider in new[] { settings.ZoomSpeedSlider, settings.DamageNumberSizeSlider })
         {
             slider.minValue = 0.5f;

@@ -83,6 +83,7 @@ public class MetaTests
         StartAtMainMenu();
         PersistentManager.Get<AchievementsManager>().ResetAllAchievements();
         TestGame.Click("SettingsButton");
+        TestGame.Click("GameplayTab");
         TestGame.Click("SlowModeToggle");
         Assert.True(SaveManager.GetSlowModeEnabled());
         SceneManager.LoadScene("InGame");
@@ -99,6 +100,7 @@ public class MetaTests
         SceneManager.LoadScene("MainMenu");
         Engine.RunSeconds(3f);
         TestGame.Click("SettingsButton");
+        TestGame.Click("GameplayTab");
         // The last run's LevelManager still listens to the slow mode change and throws; Unity's event system logs that
         try { Program.Click("SlowModeToggle"); } catch (System.NullReferenceException e) { Debug.LogException(e); }
         Assert.False(SaveManager.GetSlowModeEnabled());
@@ -176,5 +178,21 @@ public class MetaTests
         CompendiumEnemyButton discovered = buttons.Single(b => b.EnemyUnit.GetType().ToString() == enemy_type);
         Assert.Equal(discovered.EnemyUnit.Name, discovered.EnemyName.text);
         Assert.All(buttons.Where(b => b != discovered), b => Assert.Equal("???", b.EnemyName.text));
+    }
+
+    [Fact]
+    public void ASettingsTabShowsOnlyItsOwnControlsAndTheyWork()
+    {
+        StartAtMainMenu();
+        TestGame.Click("SettingsButton");
+        TestGame.Click("AudioTab");
+        Assert.Null(GameObject.Find("FullscreenToggle"));
+        Assert.NotNull(GameObject.Find("MusicVolumeSlider"));
+
+        TestGame.Click("GameplayTab");
+        Assert.Null(GameObject.Find("DamageNumberSizeSlider"));
+        TestGame.Click("EnableDamageNumbersToggle");
+        Assert.True(SaveManager.GetDamageNumbersEnabled());
+        Assert.NotNull(GameObject.Find("DamageNumberSizeSlider"));
     }
 }
