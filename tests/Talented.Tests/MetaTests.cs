@@ -72,6 +72,7 @@ public class MetaTests
         StartAtMainMenu();
         PersistentManager.Get<AchievementsManager>().ResetAllAchievements();
         TestGame.Click("SettingsButton");
+        TestGame.Click("GameplayTab");
         TestGame.Click("SlowModeToggle");
         Assert.True(SaveManager.GetSlowModeEnabled());
         SceneManager.LoadScene("InGame");
@@ -88,6 +89,7 @@ public class MetaTests
         SceneManager.LoadScene("MainMenu");
         Engine.RunSeconds(3f);
         TestGame.Click("SettingsButton");
+        TestGame.Click("GameplayTab");
         Program.Click("SlowModeToggle"); // the last run's LevelManager still listens to the change and throws; the click logs it, as Unity's event system
         Assert.False(SaveManager.GetSlowModeEnabled());
         SceneManager.LoadScene("InGame");
@@ -170,5 +172,21 @@ public class MetaTests
         SaveManager.LoadSaveDataAndDeviceSettings();
 
         Assert.Equal(run_manager.Kills, SaveManager.GetCurrentStatisticsData().EnemyKills);
+    }
+
+    [Fact]
+    public void ASettingsTabShowsOnlyItsOwnControlsAndTheyWork()
+    {
+        StartAtMainMenu();
+        TestGame.Click("SettingsButton");
+        TestGame.Click("AudioTab");
+        Assert.Null(GameObject.Find("FullscreenToggle"));
+        Assert.NotNull(GameObject.Find("MusicVolumeSlider"));
+
+        TestGame.Click("GameplayTab");
+        Assert.Null(GameObject.Find("DamageNumberSizeSlider"));
+        TestGame.Click("EnableDamageNumbersToggle");
+        Assert.True(SaveManager.GetDamageNumbersEnabled());
+        Assert.NotNull(GameObject.Find("DamageNumberSizeSlider"));
     }
 }
