@@ -125,6 +125,10 @@ public static class Program
         var lanes = UnityEngine.Object.FindObjectsOfType<EnemyUnit>().Select(e => (Vector2)e.transform.position)
             .GroupBy(p => Mathf.Abs(p.x) > Mathf.Abs(p.y) ? (p.x > 0 ? "East" : "West") : (p.y > 0 ? "North" : "South"));
         foreach (var lane in lanes) Console.WriteLine($"Enemies {lane.Key}: {lane.Count()}, nearest at {lane.Min(p => p.magnitude):0.0}");
+        // The chosen world's scenery: its butterflies, the robot pieces about and the pieces of the robot built
+        foreach (WorldBackground world in UnityEngine.Object.FindObjectsOfType<WorldBackground>())
+            Console.WriteLine($"World: {world.WorldRequirementReference}, butterflies {UnityEngine.Object.FindObjectsOfType<Butterfly>().Length}, robot pieces {world.GetComponentsInChildren<RobotPiece>().Length}, "
+                + "robot built of " + string.Join(" ", world.GetComponentsInChildren<ConstructedRobot>().SelectMany(r => r.ActivePieceTypes)));
         foreach (Panel panel in UnityEngine.Object.FindObjectsOfType<Panel>().Where(IsShown))
         {
             Console.WriteLine($"Panel: {panel.name}");

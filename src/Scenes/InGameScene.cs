@@ -66,6 +66,7 @@ public static class InGameScene
 
             SetLevel(root, game_manager.GetComponent<LevelManager>(), game_manager.GetComponent<EnvironmentManager>());
             SetLoot(game_manager.GetComponent<LootManager>());
+            SetWorlds(root);
 
             GameObject player = SceneBuilder.Add<PlayerUnit>(root, "Player").gameObject;
             player.AddComponent<Animator>();
@@ -294,6 +295,41 @@ public static class InGameScene
         level_manager.ApplePrefab = (Apple)GameAssets.GetEnemyPrefab(typeof(Apple));
         level_manager.MonchPrefab = (Monch)GameAssets.GetEnemyPrefab(typeof(Monch));
         level_manager.BarricadePrefab = (Barricade)GameAssets.GetEnemyPrefab(typeof(Barricade));
+    }
+
+    // A scenery per world, shown while it is chosen: the Demonic Conveyor Belt's butterflies, the Build-a-Beast Factory's robot and its pieces
+    private static void SetWorlds(GameObject root)
+    {
+        ButterflyController butterflies = SceneBuilder.Add<ButterflyController>(World(root, nameof(DemonicConveyorBeltWorld)).gameObject, nameof(ButterflyController));
+        butterflies.butterflyPrefab = SceneBuilder.Prefab(nameof(Butterfly), prefab =>
+        {
+            prefab.AddComponent<SpriteRenderer>();
+            prefab.AddComponent<Light2D>();
+            prefab.AddComponent<Butterfly>();
+        });
+        butterflies.targetPoints = new List<Transform>();
+        for (int i = 0; i < 6; i++)
+        {
+            Transform point = SceneBuilder.Add<Transform>(butterflies.gameObject, "ButterflyTarget" + i);
+            point.position = new Vector3(Mathf.Cos(i), Mathf.Sin(i)) * 4;
+            butterflies.targetPoints.Add(point);
+        }
+        GameObject factory = World(root, nameof(BuildABeastFactoryWorld)).gameObject;
+        SceneBuilder.Add<ConstructedRobot>(factory, nameof(ConstructedRobot)).transform.position = new Vector3(-5, 5);
+        foreach (RobotPieceType type in Enum.GetValues(typeof(RobotPieceType)))
+        {
+            RobotPiece piece = SceneBuilder.Add<RobotPiece>(factory, type + "RobotPiece");
+            piece.PieceType = type;
+            piece.transform.position = new Vector3(-7 + (int)type, 3);
+            SceneBuilder.Add<Light2D>(piece.gameObject, "Light");
+        }
+    }
+
+    private static WorldBackground World(GameObject root, string world_type)
+    {
+        WorldBackground background = SceneBuilder.Add<WorldBackground>(root, world_type.Replace("World", "Background"));
+        background.WorldRequirementReference = world_type.Replace("World", "");
+        return background;
     }
 
     // Waves mode's wave progress and end panels, the night's curses, and the EndPanel's ways into Endless and Endless Nightmare

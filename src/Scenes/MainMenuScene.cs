@@ -261,6 +261,8 @@ public static class MainMenuScene
             Button(compendium.gameObject, "CompendiumBackButton", "Back", compendium.Hide);
             Button(compendium.gameObject, "CompendiumCategoriesButton", "Categories", compendium.ReturnToObjectButtonPanel);
         });
+        // A run started from the menu is in a world of its own when Randomize World is on (a listener of the live scene: OnRunStarted isn't serialized)
+        Manager.Get<MainMenuManager>().OnRunStarted.AddListener(Manager.Get<WorldManager>().RandomizeIfNecessary);
     }
 
     // The settings' tabs and the input tab's rebinding rows, as the main menu and the run's pause panel hold them

@@ -85,4 +85,20 @@ public class MenuTests
         Assert.IsType<WizardClass>(Manager.Get<RunManager>().CharacterClass);
         Assert.Equal(1, Manager.Get<RunManager>().MasteryLevel);
     }
+
+    [Fact]
+    public void WithRandomizeWorldOnARunStartsInAnotherWorld()
+    {
+        StartAtCharacterSelect();
+        TestGame.Click("WorldsButton");
+        TestGame.Click("RandomizeWorldButton");
+        TestGame.Click("SelectWorldButton");
+        Engine.RunSeconds(15f); // the game randomizes once in 1000 frames at most, counted from its start
+
+        TestGame.Click("BeginRunButton");
+        TestGame.RunUntilInGame();
+
+        Assert.True(SaveManager.GetWorldRandomized());
+        Assert.Equal("BuildABeastFactory", Find<WorldBackground>().WorldRequirementReference);
+    }
 }

@@ -75,4 +75,46 @@ public class RunTests
         Assert.True(Manager.Get<RunManager>().RunMarkedComplete);
         Assert.False(Manager.Get<RunManager>().PlayerInstance.Dead);
     }
+
+    // Petting the dog (a controller's left stick button) in the chosen world
+    private static void PetTheDog(float seconds)
+    {
+        InControl.InputDevice gamepad = new InControl.InputDevice { DeviceClass = InControl.InputDeviceClass.Controller };
+        InControl.InputManager.AttachDevice(gamepad);
+        gamepad.GetControl(InControl.InputControlType.LeftStickButton).UpdateWithValue(1f);
+        TestGame.RunUntil(() => false, seconds);
+        InControl.InputManager.DetachDevice(gamepad);
+    }
+
+    [Fact]
+    public void ARunInTheDemonicConveyorBeltHoldsItsButterfliesAndAnEliteOneIsCollected()
+    {
+        TestGame.StartRun("ArcherClass");
+        EnvironmentManager environment_manager = Manager.Get<EnvironmentManager>();
+        TestGame.RunUntil(() => environment_manager.Butterflies.Count > 0, 5f);
+
+        WorldBackground background = Object.FindObjectsOfType<WorldBackground>().Single();
+        Assert.Equal("DemonicConveyorBelt", background.WorldRequirementReference);
+        Assert.Same(background.NightTimeOfDayController, environment_manager.NightTimeOfDay);
+        environment_manager.Butterflies[0].IsElite = true; // one in 33 is
+        PetTheDog(0.1f);
+
+        Assert.Equal(1, SaveManager.GetButterfliesCollected());
+    }
+
+    [Fact]
+    public void PettingTheDogInTheBuildABeastFactorySendsTheRobotItsPiecesAndCompletesIt()
+    {
+        TestGame.StartRun("ArcherClass", set_up: () => SaveManager.SetPreviouslySelectedWorldReference("BuildABeastFactory"));
+        EnvironmentManager environment_manager = Manager.Get<EnvironmentManager>();
+        int completions = 0;
+        environment_manager.OnRobotCompleted.AddListener(() => completions++);
+        Assert.Equal(6, environment_manager.RobotPieces.Count);
+
+        PetTheDog(1f);
+        TestGame.RunUntil(() => completions > 0, 5f);
+
+        Assert.NotEqual(0, completions); // once for each piece that lands after the sixth was sent
+        Assert.Empty(Object.FindObjectsOfType<RobotPiece>());
+    }
 }
