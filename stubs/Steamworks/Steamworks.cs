@@ -23,6 +23,8 @@ namespace Steamworks
         public static bool BIsDlcInstalled(AppId_t appID) => owned.Contains(appID.m_AppId);
 
         public static void MarkDlcOwnedForTest(AppId_t app) => owned.Add(app.m_AppId);
+
+        public static void UnmarkDlcOwnedForTest(AppId_t app) => owned.Remove(app.m_AppId);
     }
 
     public static class SteamUserStats

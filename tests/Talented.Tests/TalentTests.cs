@@ -1,13 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using Steamworks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("Engine")]
-public class TalentTests
+public class TalentTests : IDisposable
 {
+    // The AppId that DLCManager checks for Wave of Shadows, which the Steam stand-in owns only while a test marks it
+    private static readonly AppId_t WAVE_OF_SHADOWS = new AppId_t(((Dictionary<DLCType, uint>)typeof(DLCManager)
+        .GetField("DLCAppIDs", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[DLCType.WaveOfShadows]);
+
+    public void Dispose() => SteamApps.UnmarkDlcOwnedForTest(WAVE_OF_SHADOWS);
+
     // A seeded Standard run of the class, at the first night's talent tree with the points of the levels gained
     private static RunManager StartAtTalentTree(string class_name, int levels_gained, int class_level = 1)
     {
@@ -22,6 +30,12 @@ public class TalentTests
         SceneManager.LoadScene("InGame");
         RunManager run_manager = Manager.Get<RunManager>();
         run_manager.RunSeed = RunManager.SMALLEST_SEED;
+        return ToTalentTree(run_manager, levels_gained);
+    }
+
+    // On from the first night to its talent tree, with the points of the levels gained
+    private static RunManager ToTalentTree(RunManager run_manager, int levels_gained)
+    {
         LevelManager level_manager = Manager.Get<LevelManager>();
         TestGame.RunUntil(() => level_manager.LivingEnemyUnits.Count > 0, 10f);
         for (int i = 0; i < levels_gained; i++) run_manager.GainExperience(run_manager.ExperienceForNextLevelUp, true);
@@ -167,5 +181,70 @@ public class TalentTests
         Program.Click("ChoosePackageButton0");
 
         Assert.Contains(package, run_data.ActiveTalentPackages);
+    }
+
+    // With Wave of Shadows owned the class select shows the Ninja left of the Archer; a seeded run of it, begun there
+    private static RunManager StartNinjaRun()
+    {
+        SteamApps.MarkDlcOwnedForTest(WAVE_OF_SHADOWS);
+        TestGame.Start();
+        Engine.RunSeconds(3f);
+        TestGame.Press(KeyCode.Return);
+        Engine.RunSeconds(1.5f);
+        TestGame.Click("LeftButton");
+        TestGame.Click("BeginStandardButton"); // the DLC's choice of modes
+        TestGame.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 3f);
+        RunManager run_manager = Manager.Get<RunManager>();
+        run_manager.RunSeed = RunManager.SMALLEST_SEED;
+        Assert.IsType<NinjaClass>(run_manager.CharacterClass);
+        return run_manager;
+    }
+
+    [Fact]
+    public void ANinjaQuestShowsItsProgressAndItsCompletionGivesTrophiesAndANewQuest()
+    {
+        RunManager run_manager = StartNinjaRun();
+        Quest quest = run_manager.CurrentQuest;
+        QuestPanel quest_panel = Manager.Get<UIManager>().GetPanel<QuestPanel>();
+        TestGame.RunUntil(() => quest.QuestProgressRatio > 0, 30f, true);
+        Engine.Frame();
+        Assert.True(quest_panel.Shown);
+        Assert.Equal(quest.QuestProgress, quest_panel.QuestProgress.text);
+        Assert.Equal(0, run_manager.PlayerInstance.Resource.CurrentValue);
+
+        TalentPanel talent_panel = Manager.Get<UIManager>().GetPanel<TalentPanel>();
+        TestGame.RunUntil(() => run_manager.QuestsComplete > 0 || talent_panel.CanAcceptInput, 60f, true);
+        if (run_manager.QuestsComplete == 0) // the first night has too few enemies for twenty kills
+        {
+            TestGame.Click("NextNightButton");
+            TestGame.Click("ConfirmButton"); // leaving the talent points unspent
+            TestGame.RunUntil(() => run_manager.QuestsComplete > 0, 60f, true);
+        }
+
+        Assert.Equal(1, run_manager.QuestsComplete);
+        Assert.True(run_manager.PlayerInstance.Resource.CurrentValue > 0);
+        Assert.NotEqual(quest.GetType(), run_manager.CurrentQuest.GetType());
+    }
+
+    [Fact]
+    public void ATrophyDonatedToAClanRaisesItsReputationAndGrantsItsTalent()
+    {
+        RunManager run_manager = ToTalentTree(StartNinjaRun(), 10);
+        List<Talent> path = PathTo(t => t is VisitClanTalent);
+        run_manager.PlayerInstance.GainResource(1); // a trophy, as a quest gives
+        BuyAlong(path);
+        Clan clan = ((VisitClanTalent)path.Last()).TargetClan;
+        Talent reward = clan.GetNextReward();
+        ClanPanel clan_panel = Manager.Get<UIManager>().GetPanel<ClanPanel>();
+        TestGame.RunUntil(() => clan_panel.CanAcceptInput, 3f);
+        int trophies = run_manager.PlayerInstance.Resource.CurrentValue;
+
+        TestGame.Click("DonateButton");
+
+        Assert.Equal(1, clan.GetCurrentReputationLevel(out _));
+        Assert.Contains(reward, run_manager.CharacterSheet.PurchasedTalents);
+        Assert.Equal(trophies - 1, run_manager.PlayerInstance.Resource.CurrentValue);
+        TestGame.Click("SkipClanButton");
+        Assert.True(clan_panel.Hidden);
     }
 }
