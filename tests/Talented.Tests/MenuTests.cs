@@ -101,4 +101,21 @@ public class MenuTests
         Assert.True(SaveManager.GetWorldRandomized());
         Assert.Equal("BuildABeastFactory", Find<WorldBackground>().WorldRequirementReference);
     }
+
+    [Fact]
+    public void ChineseChosenInTheSettingsShowsTheClassSelectInChinese()
+    {
+        TestGame.Start();
+        Engine.RunSeconds(3f);
+        TestGame.Click("SettingsButton");
+        Program.Set("LanguageDropdown " + (int)Language.ZH);
+        TestGame.Click("ContinueButton");
+        TestGame.Press(KeyCode.Return);
+        Engine.RunSeconds(1.5f);
+
+        CharacterSelectPanel select = Find<CharacterSelectPanel>();
+        Assert.Equal(Language.ZH, SaveManager.GetLanguage());
+        Assert.NotEqual("Archer", select.GetComponentInChildren<PlayerClassStub>().ClassName.text);
+        Assert.All(select.GetComponentsInChildren<TMPro.TMP_Text>(), t => Assert.DoesNotContain("[", t.text));
+    }
 }
