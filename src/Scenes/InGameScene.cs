@@ -95,6 +95,7 @@ public static class InGameScene
         talent_panel.ShortTPiece = Connector<TPieceTalentConnector>();
         talent_panel.ShortDirect = talent_panel.ShortXPiece = talent_panel.ShortCorner = talent_panel.LongDirect = Connector<TalentConnector>();
         talent_panel.DebuggingTalentTilePlacements = false;
+        talent_panel.gameObject.AddComponent<TalentPanelGamepadInput>();
         talent_panel.TalentScrollRect = SceneBuilder.Add<ScrollRect>(talent_panel.gameObject, "TalentScrollRect");
         talent_panel.TalentScrollRect.viewport = SceneBuilder.Add<RectTransform>(talent_panel.TalentScrollRect.gameObject, "Viewport");
         talent_panel.contentPanel = talent_panel.TalentScrollRect.content = SceneBuilder.Add<RectTransform>(talent_panel.TalentScrollRect.viewport.gameObject, "Content");
@@ -108,13 +109,14 @@ public static class InGameScene
         Button(confirmation_panel.gameObject, "CancelButton", confirmation_panel.CancelPressed);
         TalentPackageChoicePanel package_panel = root.GetComponentInChildren<TalentPackageChoicePanel>(true);
         package_panel.RespondToTalentPackageDiscovery = true;
+        talent_panel.TalentPackageChoicePanel = package_panel; // not the EndPanel's own
         TalentChoicePanel talent_choice_panel = root.GetComponentInChildren<TalentChoicePanel>(true);
         for (int i = 0; i < 3; i++)
         {
             GameObject package_parent = SceneBuilder.Add<RectTransform>(package_panel.gameObject, "TalentPackage" + i).gameObject;
             TalentPackageStub package_stub = SceneBuilder.Add<TalentPackageStub>(package_parent, "TalentPackageStub" + i);
-            Button(package_parent, "ChoosePackageButton" + i, package_stub.OnChooseClicked);
-            Button(package_parent, "RerollPackageButton" + i, package_stub.OnRerollClicked);
+            package_panel.ChoiceButtons.Add(Button(package_parent, "ChoosePackageButton" + i, package_stub.OnChooseClicked).gameObject.AddComponent<ButtonStub>());
+            package_panel.RerollButtons.Add(Button(package_parent, "RerollPackageButton" + i, package_stub.OnRerollClicked).gameObject.AddComponent<ButtonStub>());
             package_panel.TalentPackageStubParents.Add(package_parent);
             package_panel.TalentPackageStubs.Add(package_stub);
             ClassLevelTalentChoiceStub choice_stub = SceneBuilder.Add<ClassLevelTalentChoiceStub>(talent_choice_panel.gameObject, "TalentChoice" + i);
@@ -132,6 +134,7 @@ public static class InGameScene
             shop_panel.TalentShopStubs.Add(shop_stub);
         }
         shop_panel.RerollButton = Button(shop_panel.gameObject, "ShopRerollButton", shop_panel.OnRerollPressed);
+        talent_panel.TalentTooltipPanel = talent_panel.GamepadTalentTooltipPanel = shop_panel.TalentTooltipPanel = root.GetComponentInChildren<TalentTooltipPanel>(true); // before the run info's own
         Button(shop_panel.gameObject, "ShopExitButton", shop_panel.OnExitPressed);
         PotionCraftingPanel potion_panel = root.GetComponentInChildren<PotionCraftingPanel>(true);
         potion_panel.PotionAbilityStub = TalentStub(potion_panel.gameObject, "PotionAbilityStub");
@@ -190,6 +193,11 @@ public static class InGameScene
             ability_stub.ChargesRemainingDisplay = SceneBuilder.Add<TextMeshProUGUI>(ability_stub.ChargesStub, "ChargesRemainingDisplay");
             ability_panel.AbilityStubs.Add(ability_stub);
         }
+        PlayerCombatStatsPanel combat_stats_panel = root.GetComponentInChildren<PlayerCombatStatsPanel>(true);
+        combat_stats_panel.PrimaryCombatStatsParent = SceneBuilder.Add<RectTransform>(combat_stats_panel.gameObject, "PrimaryCombatStatsParent").gameObject;
+        combat_stats_panel.CombatStatStubs = CombatStatStubs(combat_stats_panel.PrimaryCombatStatsParent);
+        SceneBuilder.Add<QuestPanel>(root.GetComponentInChildren<QuestPanel>(true).transform.parent.gameObject, "SecondQuestPanel").QuestIndex = 1;
+        root.GetComponentInChildren<ComboPanel>(true).ComboLevelColors = new[] { Color.white, Color.yellow, new Color(1f, 0.6f, 0f), Color.red, Color.magenta, Color.cyan }; // a combo level each
         RunInfoPanel run_info = root.GetComponentInChildren<RunInfoPanel>(true); // its tabs, and a page of enemies, curses and talents
         run_info.Enemies = SceneBuilder.Add<RectTransform>(run_info.gameObject, "Enemies").gameObject;
         run_info.EnemyBonuses = SceneBuilder.Add<RectTransform>(run_info.gameObject, "EnemyBonuses").gameObject;
@@ -198,8 +206,18 @@ public static class InGameScene
         {
             SceneBuilder.Add<EnemyStub>(run_info.Enemies, "EnemyStub" + i);
             SceneBuilder.Add<DifficultyBonusPanel>(run_info.EnemyBonuses, "RunCursePanel" + i);
-            SceneBuilder.Add<TalentTooltipPanel>(run_info.Talents, "RunTalentPanel" + i);
+            TalentTooltipPanel talent_tooltip = SceneBuilder.Add<TalentTooltipPanel>(run_info.Talents, "RunTalentPanel" + i);
+            for (int j = 0; j < 4; j++) talent_tooltip.StatusEffectTooltipPanels.Add(SceneBuilder.Add<AdditionalInfoTooltipPanel>(talent_tooltip.gameObject, "StatusEffectPanel" + j));
         }
+        run_info.HexesParent = SceneBuilder.Add<RectTransform>(run_info.gameObject, "HexesParent").gameObject;
+        run_info.RelicsParent = SceneBuilder.Add<RectTransform>(run_info.gameObject, "RelicsParent").gameObject;
+        for (int i = 0; i < 5; i++) // a hex a rarity, a relic a class's relic slot
+        {
+            SceneBuilder.Add<HexTooltipPanel>(run_info.HexesParent, "RunHexPanel" + i);
+            SceneBuilder.Add<RelicTooltipPanel>(run_info.RelicsParent, "RunRelicPanel" + i);
+        }
+        run_info.StatsTab = SceneBuilder.Add<CanvasGroup>(run_info.gameObject, "StatsTab");
+        CombatStatStubs(run_info.StatsTab.gameObject);
         run_info.EnemiesTabButton = Button(run_info.gameObject, "EnemiesTabButton", run_info.OnEnemiesTabPressed).gameObject.AddComponent<CanvasGroup>();
         run_info.EnemyBonussesTabButton = Button(run_info.gameObject, "CursesTabButton", run_info.OnEnemyDifficultyBonusTabPressed).gameObject.AddComponent<CanvasGroup>();
         run_info.TalentTabButton = Button(run_info.gameObject, "TalentsTabButton", run_info.OnTalentsTabPressed).gameObject.AddComponent<CanvasGroup>();
@@ -236,6 +254,27 @@ public static class InGameScene
                 ((List<Image>)field.GetValue(connector)).Add(SceneBuilder.Add<Image>(prefab, field.Name));
             }
         }).GetComponent<T>();
+    }
+
+    // A stub for each combat stat, each shown while the class lists the stat
+    private static List<CombatStatStub> CombatStatStubs(GameObject parent)
+    {
+        return Enum.GetValues(typeof(CombatStat)).Cast<CombatStat>().Skip(1).Select(stat =>
+        {
+            CombatStatStub stub = SceneBuilder.Add<CombatStatStub>(parent, stat + "Stub");
+            stub.CombatStat = stat;
+            stub.StatText = SceneBuilder.Add<TextMeshProUGUI>(stub.gameObject, stat.ToString());
+            stub.DisplayStyle = stat switch
+            {
+                CombatStat.ReloadTime or CombatStat.ResourceRegeneration or CombatStat.HealthRegeneration => StatDisplayStyle.Seconds,
+                CombatStat.CriticalStrikeRating or CombatStat.Lifesteal or CombatStat.ParryChance or CombatStat.CooldownReduction or CombatStat.AbilityCriticalStrikeChance
+                    or CombatStat.Luck or CombatStat.Influence => StatDisplayStyle.Percentage_Clamped,
+                CombatStat.AbilityPower or CombatStat.ExperienceGain or CombatStat.Size => StatDisplayStyle.Multiplier,
+                CombatStat.AttackSpeed or CombatStat.Range or CombatStat.Knockback => StatDisplayStyle.Float,
+                _ => StatDisplayStyle.Integer,
+            };
+            return stub;
+        }).ToList();
     }
 
     private static TreeTalentStub TalentStub(GameObject parent, string name)

@@ -102,6 +102,11 @@ public class ModeTests
         Assert.Equal(LevelPhase.NightInProgress, level_manager.CurrentLevelPhase);
         Assert.Equal(new[] { 0 }, packs_spawned);
         Assert.Equal(2, waves_manager.NextWaveNumber);
+
+        TestGame.Press(KeyCode.I); // the run's info lists its hex and relic
+        RunInfoPanel run_info = Manager.Get<UIManager>().GetPanel<RunInfoPanel>();
+        Assert.Same(waves_manager.ActiveHexes[0], run_info.HexesParent.GetComponentInChildren<HexTooltipPanel>().CurrentHex);
+        Assert.Equal(Manager.Get<MasteryManager>().RelicsEnabledForRun[0].Name, run_info.RelicsParent.GetComponentInChildren<RelicTooltipPanel>().NameText.text);
     }
 
     [Theory]

@@ -40,6 +40,11 @@ public class RunTests
 
         Assert.Equal(LevelPhase.Countdown, level_manager.CurrentLevelPhase);
         Assert.True(talent_panel.Hidden);
+
+        Manager.Get<RunManager>().CharacterSheet.CurrentKillComboCount = PlayerClass.KillComboLevelBoundaries.Last(); // a combo past level 5
+        Engine.RunSeconds(1f);
+        ComboPanel combo_panel = Manager.Get<UIManager>().GetPanel<ComboPanel>();
+        Assert.Equal(combo_panel.ComboLevelColors[PlayerClass.KillComboLevelBoundaries.Count - 1], combo_panel.CurrentComboLevelNameText.color);
     }
 
     [Fact]

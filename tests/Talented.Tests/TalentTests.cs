@@ -73,6 +73,8 @@ public class TalentTests
         Talent range_up = Assert.Single(PathTo(t => t is RangeUpTalent));
         float range = run_manager.CharacterSheet.BaseRange;
         Assert.Equal(1, run_manager.TalentPointsRemaining);
+        CombatStatStub range_stub = Manager.Get<UIManager>().GetPanel<PlayerCombatStatsPanel>().CombatStatStubs.Single(s => s.CombatStat == CombatStat.Range);
+        string range_shown = range_stub.StatText.text;
 
         Program.Click(range_up.GetIndexedName()); // the talent's stub on the tree
         Engine.Frame();
@@ -80,6 +82,8 @@ public class TalentTests
         Assert.True(range_up.Purchased);
         Assert.Equal(0, run_manager.TalentPointsRemaining);
         Assert.Equal(range + RangeUpTalent.ATTACK_RANGE_INCREASE, run_manager.CharacterSheet.BaseRange, 3);
+        Assert.True(range_stub.isActiveAndEnabled); // the stats panel lists the class's stats, as they change
+        Assert.NotEqual(range_shown, range_stub.StatText.text);
     }
 
     [Fact]
@@ -161,6 +165,11 @@ public class TalentTests
         Program.Click("RerollPackageButton1");
         Assert.NotSame(rerolled, run_data.NextTalentPackageChoice[1]);
         Assert.DoesNotContain(rerolled, run_data.NextTalentPackageChoice);
+        rerolled = run_data.NextTalentPackageChoice[1];
+        Program.Click("RerollPackageButton1"); // each slot rerolls once
+        Assert.Same(rerolled, run_data.NextTalentPackageChoice[1]);
+        TestGame.Press(KeyCode.Return); // the choice holds the next night back
+        Assert.Equal(LevelPhase.PostDay, Manager.Get<LevelManager>().CurrentLevelPhase);
         TalentPackage package = run_data.NextTalentPackageChoice[0];
         Assert.DoesNotContain(package, run_data.ActiveTalentPackages);
 
