@@ -95,6 +95,23 @@ public static class TestGame
         Engine.RunSeconds(0.25f);
     }
 
+    // Holds a button of a controller plugged in for that time, then lets it go and unplugs it
+    public static void HoldControllerButton(InControl.InputControlType control, float seconds)
+    {
+        InControl.InputDevice gamepad = new InControl.InputDevice { DeviceClass = InControl.InputDeviceClass.Controller };
+        InControl.InputManager.AttachDevice(gamepad);
+        try
+        {
+            gamepad.GetControl(control).UpdateWithValue(1f);
+            Engine.RunSeconds(seconds);
+            gamepad.GetControl(control).UpdateWithValue(0f);
+        }
+        finally
+        {
+            InControl.InputManager.DetachDevice(gamepad);
+        }
+    }
+
     public static void Press(KeyCode key)
     {
         Input.SetKey(key, true);

@@ -23,18 +23,7 @@ public class ModeTests
         Assert.True(select.SingleModeButton.activeInHierarchy); // Wave of Shadows is not owned: no Waves button
         Assert.False(select.MultiModeButtons.activeInHierarchy);
 
-        InputDevice gamepad = new InputDevice();
-        InControl.InputManager.AttachDevice(gamepad);
-        try
-        {
-            gamepad.GetControl(InputControlType.Action3).UpdateWithValue(1f); // the code's own BeginWavesMode binding
-            Engine.RunSeconds(1.5f);
-            gamepad.GetControl(InputControlType.Action3).UpdateWithValue(0f);
-        }
-        finally
-        {
-            InControl.InputManager.DetachDevice(gamepad);
-        }
+        TestGame.HoldControllerButton(InputControlType.Action3, 1.5f); // the code's own BeginWavesMode binding
         Assert.True(Object.FindObjectsOfType<RunSetupPanel>().Single().Shown);
         TestGame.Click("Relic5");
         TestGame.Click("BeginButton");
@@ -150,6 +139,7 @@ public class ModeTests
     {
         LevelManager level_manager = TestGame.StartRun("ArcherClass", GameMode.Standard);
         SaveManager.SetEndlessNightmareSeen(true);
+        Assert.NotEmpty(level_manager.LockedEnemies); // until night 21's curse brings every enemy
         EndPanel end_panel = TestGame.WinStandardRun();
 
         TestGame.Click("EndlessNightmareButton");

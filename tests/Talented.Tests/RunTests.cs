@@ -77,14 +77,7 @@ public class RunTests
     }
 
     // Petting the dog (a controller's left stick button) in the chosen world
-    private static void PetTheDog(float seconds)
-    {
-        InControl.InputDevice gamepad = new InControl.InputDevice { DeviceClass = InControl.InputDeviceClass.Controller };
-        InControl.InputManager.AttachDevice(gamepad);
-        gamepad.GetControl(InControl.InputControlType.LeftStickButton).UpdateWithValue(1f);
-        TestGame.RunUntil(() => false, seconds);
-        InControl.InputManager.DetachDevice(gamepad);
-    }
+    private static void PetTheDog(float seconds) => TestGame.HoldControllerButton(InControl.InputControlType.LeftStickButton, seconds);
 
     [Fact]
     public void ARunInTheDemonicConveyorBeltHoldsItsButterfliesAndAnEliteOneIsCollected()

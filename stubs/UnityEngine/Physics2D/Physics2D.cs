@@ -14,10 +14,10 @@ namespace UnityEngine
         private static bool hooked;
         private static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            foreach (int pair in new[] { layer1 * 32 + layer2, layer2 * 32 + layer1 })
-                if (ignore) ignoredLayerPairs.Add(pair); else ignoredLayerPairs.Remove(pair);
+            ignoredLayerPairs.Add(layer1 * 32 + layer2);
+            ignoredLayerPairs.Add(layer2 * 32 + layer1);
         }
 
         internal static void Add(Rigidbody2D body) { Hook(); bodies.Add(body); }
