@@ -24,6 +24,7 @@ public static class InGameScene
 
     private static readonly Type[] PANELS =
     {
+        typeof(BindingPopupPanel), typeof(ConfirmationPopupPanel), typeof(NotificationPopupPanel), typeof(InputPopupPanel), // popups update before the panels that open them
         typeof(CountdownPanel), typeof(TimeClockPanel), typeof(DayTimePanel), typeof(ComboPanel), typeof(PlayerStatsPanel),
         typeof(PlayerCombatStatsPanel), typeof(PlayerAbilityPanel), typeof(PlayerEnhancementsPanel), typeof(PlayerEventsPanel),
         typeof(RunProgressPanel), typeof(WaveProgressPanel), typeof(QuestPanel), typeof(DifficultyBonusPanel),
@@ -33,8 +34,7 @@ public static class InGameScene
         typeof(WavesEndPanel), typeof(EndPanel), typeof(StatisticsPanel), typeof(RunInfoPanel), typeof(PausePanel),
         typeof(CompendiumPanel), typeof(CompendiumTalentsPanel), typeof(CompendiumClassesPanel), typeof(CompendiumPortalsPanel),
         typeof(CompendiumEnemiesPanel), typeof(CompendiumCursesPanel), typeof(CompendiumElitesPanel), typeof(CompendiumEnemyPacksPanel),
-        typeof(CompendiumHexesPanel), typeof(CompendiumObjectButtonsPanel), typeof(BindingPopupPanel),
-        typeof(ConfirmationPopupPanel), typeof(NotificationPopupPanel), typeof(InputPopupPanel), typeof(FloatingTextPanel),
+        typeof(CompendiumHexesPanel), typeof(CompendiumObjectButtonsPanel), typeof(FloatingTextPanel),
         typeof(TalentTooltipPanel), typeof(AbilityTooltipPanel), typeof(AdditionalInfoTooltipPanel), typeof(CombatStatTooltip),
         typeof(EnemyPackTooltipPanel), typeof(EnhancementTooltipStub), typeof(HexTooltipPanel), typeof(MasteryLevelTooltip),
         typeof(RelicTooltipPanel), typeof(ResourceTooltipPanel), typeof(ResourceDescriptionStub), typeof(TalentPackageTooltip),
@@ -136,6 +136,9 @@ public static class InGameScene
         }
         shop_panel.RerollButton = Button(shop_panel.gameObject, "ShopRerollButton", shop_panel.OnRerollPressed);
         talent_panel.TalentTooltipPanel = talent_panel.GamepadTalentTooltipPanel = shop_panel.TalentTooltipPanel = root.GetComponentInChildren<TalentTooltipPanel>(true); // before the run info's own
+        talent_panel.TalentTooltipPanel.StatusEffectTooltipPanels = StatusEffectPanels(talent_panel.TalentTooltipPanel);
+        AbilityTooltipPanel ability_tooltip = root.GetComponentInChildren<AbilityTooltipPanel>(true); // the tree's, for ability talents
+        ability_tooltip.StatusEffectTooltipPanels = StatusEffectPanels(ability_tooltip);
         Button(shop_panel.gameObject, "ShopExitButton", shop_panel.OnExitPressed);
         PotionCraftingPanel potion_panel = root.GetComponentInChildren<PotionCraftingPanel>(true);
         potion_panel.PotionAbilityStub = TalentStub(potion_panel.gameObject, "PotionAbilityStub");
@@ -207,7 +210,7 @@ public static class InGameScene
             SceneBuilder.Add<EnemyStub>(run_info.Enemies, "EnemyStub" + i);
             SceneBuilder.Add<DifficultyBonusPanel>(run_info.EnemyBonuses, "RunCursePanel" + i);
             TalentTooltipPanel talent_tooltip = SceneBuilder.Add<TalentTooltipPanel>(run_info.Talents, "RunTalentPanel" + i);
-            for (int j = 0; j < 4; j++) talent_tooltip.StatusEffectTooltipPanels.Add(SceneBuilder.Add<AdditionalInfoTooltipPanel>(talent_tooltip.gameObject, "StatusEffectPanel" + j));
+            talent_tooltip.StatusEffectTooltipPanels = StatusEffectPanels(talent_tooltip);
         }
         run_info.HexesParent = SceneBuilder.Add<RectTransform>(run_info.gameObject, "HexesParent").gameObject;
         run_info.RelicsParent = SceneBuilder.Add<RectTransform>(run_info.gameObject, "RelicsParent").gameObject;
@@ -282,6 +285,12 @@ public static class InGameScene
         TreeTalentStub stub = SceneBuilder.Add<TreeTalentStub>(parent, name);
         stub.gameObject.AddComponent<CanvasGroup>();
         return stub;
+    }
+
+    // A talent's or ability's tooltip lists its status effects and extra info in panels of its own
+    private static List<AdditionalInfoTooltipPanel> StatusEffectPanels(Component tooltip)
+    {
+        return Enumerable.Range(0, 4).Select(i => SceneBuilder.Add<AdditionalInfoTooltipPanel>(tooltip.gameObject, "StatusEffectPanel" + i)).ToList();
     }
 
     private static Button Button(GameObject parent, string name, UnityAction on_click)

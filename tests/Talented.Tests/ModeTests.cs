@@ -44,6 +44,7 @@ public class ModeTests
             SaveManager.GetClassData("Archer").SetWavesSurvived(50);
             SaveManager.ToggleRelicEnabled(PlayerClass.GetClassOfName("ArcherClass").GetRelics(false)[4]); // the Mythic relic: hexes come early
         });
+        Manager.Get<RunManager>().CharacterClass.AddOverpoweredBuild(); // as the cheat gives it: the wave's course is what is tested, not the aim
         WavesModeManager waves_manager = Manager.Get<WavesModeManager>();
         List<EnemyPack> packs = waves_manager.CurrentPendingEnemyPacks.ToList();
         List<int> packs_spawned = new List<int>();

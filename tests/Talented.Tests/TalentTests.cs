@@ -101,6 +101,29 @@ public class TalentTests : IDisposable
     }
 
     [Fact]
+    public void ReturnWithPointsLeftAsksBeforeTheNextNight()
+    {
+        StartAtTalentTree("ArcherClass", 1);
+        ConfirmationPopupPanel question = Manager.Get<UIManager>().GetPanel<ConfirmationPopupPanel>();
+        LevelManager level_manager = Manager.Get<LevelManager>();
+
+        TestGame.Press(KeyCode.Return); // past the night's summary, to the tree
+        TestGame.Press(KeyCode.Return);
+        Assert.True(question.Shown);
+        TestGame.Click("CancelButton"); // no: back to the tree
+        Assert.False(question.Shown);
+        Assert.True(Manager.Get<UIManager>().GetPanel<TalentPanel>().Shown);
+        Assert.Equal(LevelPhase.PostDay, level_manager.CurrentLevelPhase);
+
+        TestGame.Press(KeyCode.Return);
+        Engine.RunSeconds(0.5f);
+        TestGame.Press(KeyCode.Return); // yes
+        TestGame.RunUntil(() => level_manager.CurrentLevelPhase != LevelPhase.PostDay, 3f);
+
+        Assert.Equal(LevelPhase.Countdown, level_manager.CurrentLevelPhase);
+    }
+
+    [Fact]
     public void AnAbilityTalentGivesAnAbilityThatItsKeyFires()
     {
         RunManager run_manager = StartAtTalentTree("ArcherClass", 9);
