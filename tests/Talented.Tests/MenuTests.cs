@@ -87,6 +87,30 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheSecondTraitUpgradesTheCoreAbilityChosenInTheFirst()
+    {
+        StartAtCharacterSelect();
+        SaveManager.SetHighestMasteryLevelCompleted(0); // the Wizard unlocked, and Begin opens the run setup
+        SaveManager.SetHighestMasteryLevelUnlocked(1);
+        PlayerClass wizard = PlayerClass.GetClassOfName("WizardClass");
+        wizard.ClassData.AddExperience(PlayerClass.LevelExperienceBoundaries.Take(PlayerClass.CoreTalentUnlockLevels[1] - 1).Sum());
+        TestGame.Click("RightButton");
+        TestGame.Click("BeginRunButton");
+        Engine.RunSeconds(1f);
+
+        TestGame.Click("Trait1Right"); // Tornado
+        TestGame.Click("Trait2Right"); // its upgrade B
+        Assert.Equal("Relentless Winds", GameObject.Find("Trait2Right").GetComponent<TreeTalentStub>().TargetTalent.GetDisplayName());
+        TestGame.Click("BeginButton");
+        TestGame.RunUntilInGame();
+
+        CharacterSheet sheet = Manager.Get<RunManager>().CharacterSheet;
+        Ability tornado = Assert.IsType<TornadoAbility>(sheet.Abilities[0]);
+        Assert.True(sheet.HasAbilityUpgradeB);
+        Assert.Contains("[Relentless Winds]", tornado.GetDisplayDescription());
+    }
+
+    [Fact]
     public void WithRandomizeWorldOnARunStartsInAnotherWorld()
     {
         StartAtCharacterSelect();

@@ -146,6 +146,21 @@ public class TalentTests : IDisposable
     }
 
     [Fact]
+    public void TheAlchemistsCoreAbilityKeyThrowsItsPotion()
+    {
+        TestGame.StartRun("AlchemistClass");
+        LevelManager level_manager = Manager.Get<LevelManager>();
+        TestGame.RunUntil(() => level_manager.CombatInProgress, 10f);
+        Ability potion = Assert.IsType<PotionLanceAbility>(Manager.Get<RunManager>().CharacterSheet.Abilities[0]); // Flaming Lance, the first core ability
+        int charges = potion.ChargesRemaining;
+
+        TestGame.Press(KeyCode.Alpha1);
+
+        Assert.Equal(charges - 1, potion.ChargesRemaining);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Attack>(), a => a.IsAbility && !a.Dead);
+    }
+
+    [Fact]
     public void TheShopBuysLocksAndRerollsForGold()
     {
         RunManager run_manager = StartAtTalentTree("BanditClass", 15);
@@ -256,6 +271,21 @@ public class TalentTests : IDisposable
         Assert.Equal(1, run_manager.QuestsComplete);
         Assert.True(run_manager.PlayerInstance.Resource.CurrentValue > 0);
         Assert.NotEqual(quest.GetType(), run_manager.CurrentQuest.GetType());
+    }
+
+    [Fact]
+    public void LearningCriticalMassShowsTheNinjaHisAbilityPower()
+    {
+        RunManager run_manager = StartNinjaRun();
+        CombatStatStub ability_power = Manager.Get<UIManager>().GetPanel<PlayerCombatStatsPanel>().CombatStatStubs.Single(s => s.CombatStat == CombatStat.AbilityPower);
+        TestGame.RunUntil(() => Manager.Get<LevelManager>().CombatInProgress, 10f);
+        Assert.False(ability_power.gameObject.activeSelf);
+        CriticalMassTalent critical_mass = new CriticalMassTalent();
+        critical_mass.Initialise(-1);
+
+        run_manager.AddTalentForFree(critical_mass);
+
+        Assert.True(ability_power.gameObject.activeSelf);
     }
 
     [Fact]

@@ -18,14 +18,17 @@ public class AlchemistClass : PlayerClass
     public override Type TalentStructureType => typeof(LongConnectionTalentStructure);
     public override List<Type> PortalTypes => base.PortalTypes.Concat(new List<Type> { typeof(GreedyPortalTalent) }).ToList();
 
+    // The alchemist's potions cost nothing: its Herbs go to crafting, not casting
+    protected override void SetUpCharacterSheet(CharacterSheet character_sheet) => character_sheet.AbsoluteMinimumAbilityCost = 0;
+
     protected override string AmmoReference => "Flask";
     protected override Type ResourceType => typeof(Herbs);
-    protected override List<CombatStat> ClassPrimaryStats => new List<CombatStat> { CombatStat.AbilityPower, CombatStat.ResourceRegeneration };
+    protected override List<CombatStat> ClassPrimaryStats => new List<CombatStat> { CombatStat.AbilityPower };
 
     protected override List<ClassTraitBlock> TraitBlocks => new List<ClassTraitBlock>
     {
-        new ClassTraitBlock(typeof(FrostboltGainTalent), typeof(AstralWaveGainTalent)),
-        new ClassTraitBlock(typeof(ScavengeTalent), typeof(GumballCollectorTalent)),
+        new ClassTraitBlock(typeof(FlamingLanceGainTalent), typeof(AstralWaveGainTalent)),
+        AbilityUpgradeBlock,
         new ClassTraitBlock(typeof(ThesisTalent), typeof(PreparationTalent))
     };
 
@@ -51,8 +54,8 @@ public class AlchemistClass : PlayerClass
 
     public override List<Type> BaseRareTalents => GeneralRareTalents.Concat(new List<Type>
     {
-        typeof(AbundanceTalent), typeof(ChefsHatTalent), typeof(GlacialSigilTalent),
-        typeof(GummyBearCollectorTalent), typeof(InfernalSigilTalent), typeof(PlaceboTalent),
+        typeof(AbundanceTalent), typeof(ChefsHatTalent), typeof(GlacialSigilTalent), typeof(GumballCollectorTalent),
+        typeof(GummyBearCollectorTalent), typeof(ScavengeTalent), typeof(InfernalSigilTalent), typeof(PlaceboTalent),
         typeof(PotionCollectorTalent), typeof(PotionsTalent), typeof(RetraceTalent), typeof(RevitaliseTalent),
         typeof(SuperCultivateTalent), typeof(SuperForageTalent), typeof(SuperLifestealUpTalent)
     }).ToList();
@@ -77,7 +80,7 @@ public class AlchemistClass : PlayerClass
 
     public override List<Type> BaseAbilities => new List<Type>
     {
-        typeof(HealingPotionAbility)
+        typeof(PotionBoltAbility)
     };
 
     public static Vector2 GetRunePosition(Direction direction, float forward_offset)

@@ -23,8 +23,8 @@ public class ArcherClass : PlayerClass
 
     protected override List<ClassTraitBlock> TraitBlocks => new List<ClassTraitBlock>
     {
-        new ClassTraitBlock(typeof(HailOfArrowsGainTalent), typeof(QuickFireGainTalent)),
-        new ClassTraitBlock(typeof(DeadlyFocusTalent), typeof(PerfectAimTalent)),
+        new ClassTraitBlock(typeof(LandMinesGainTalent), typeof(QuickFireGainTalent)),
+        AbilityUpgradeBlock,
         new ClassTraitBlock(typeof(PiercingTalent), typeof(MonsterSlayerTalent))
     };
 
@@ -50,8 +50,8 @@ public class ArcherClass : PlayerClass
 
     public override List<Type> BaseRareTalents => GeneralRareTalents.Concat(new List<Type>
     {
-        typeof(BarbedWireTalent), typeof(BlastPowderTalent), typeof(BrutalBountyTalent),
-        typeof(EnergyCollectorTalent), typeof(FatefulKnowledgeTalent), typeof(SanguineBountyTalent),
+        typeof(BarbedWireTalent), typeof(BlastPowderTalent), typeof(BrutalBountyTalent), typeof(DeadlyFocusTalent),
+        typeof(EnergyCollectorTalent), typeof(PerfectAimTalent), typeof(FatefulKnowledgeTalent), typeof(SanguineBountyTalent),
         typeof(SparkQuiverTalent), typeof(ToyBoxTalent)
     }).ToList();
 
@@ -63,7 +63,7 @@ public class ArcherClass : PlayerClass
 
     public override List<Type> BaseLegendaryTalents => GeneralLegendaryTalents.Concat(new List<Type>
     {
-        typeof(HotShotTalent), typeof(MassacreTalent), typeof(RegularSuppliesTalent),
+        typeof(MassacreTalent), typeof(RegularSuppliesTalent),
         typeof(ReplicatingQuiverTalent), typeof(VeteranTalent), typeof(VortechTimecrackerTalent)
     }).ToList();
 

@@ -28,7 +28,7 @@ public class BanditClass : PlayerClass
     protected override List<ClassTraitBlock> TraitBlocks => new List<ClassTraitBlock>
     {
         new ClassTraitBlock(typeof(CoinFlipGainTalent), typeof(VanishingPowderGainTalent)),
-        new ClassTraitBlock(typeof(BigShotTalent), typeof(SpreadShotTalent)),
+        AbilityUpgradeBlock,
         new ClassTraitBlock(typeof(RapidHandsTalent), typeof(NotoriousSpreeTalent))
     };
 
@@ -55,14 +55,15 @@ public class BanditClass : PlayerClass
 
     public override List<Type> BaseRareTalents => GeneralRareTalents.Concat(new List<Type>
     {
-        typeof(BargainHuntTalent), typeof(BigBlindTalent), typeof(BigSpenderTalent), typeof(BladedRoundsTalent),
-        typeof(DeepPocketsTalent), typeof(DiversifyTalent), typeof(DividendTalent), typeof(FireworkRoundsTalent),
-        typeof(HaggleTalent), typeof(KnawledgeTalent), typeof(SnipingSpreeTalent)
+        typeof(BargainHuntTalent), typeof(BigBlindTalent), typeof(BigShotTalent), typeof(BigSpenderTalent), typeof(BladedRoundsTalent),
+        typeof(DeepPocketsTalent), typeof(DexterousComboTalent), typeof(DiversifyTalent), typeof(DividendTalent), typeof(FireworkRoundsTalent),
+        typeof(HaggleTalent), typeof(HealingHandsTalent), typeof(KnawledgeTalent), typeof(QuickHandsTalent), typeof(SnipingSpreeTalent),
+        typeof(SpreadShotTalent), typeof(SuperReloadSpeedUpTalent)
     }).ToList();
 
     public override List<Type> BaseEpicTalents => GeneralEpicTalents.Concat(new List<Type>
     {
-        typeof(BlackFridayTalent), typeof(ExpertiseTalent), typeof(GoldenShotTalent), typeof(JazzHandsTalent),
+        typeof(BlackFridayTalent), typeof(BloodyHandsTalent), typeof(ExpertiseTalent), typeof(GoldenShotTalent), typeof(JazzHandsTalent),
         typeof(LightningRoundsTalent), typeof(MarketResearchTalent), typeof(MarketingTalent),
         typeof(NewHotnessTalent), typeof(PromotionTalent), typeof(RollWithItTalent), typeof(SavageSpreeTalent),
         typeof(TaxationTalent)
@@ -71,7 +72,7 @@ public class BanditClass : PlayerClass
     public override List<Type> BaseLegendaryTalents => GeneralLegendaryTalents.Concat(new List<Type>
     {
         typeof(BoomaroundsTalent), typeof(CashBackTalent), typeof(DiamondRoundsTalent), typeof(ExecutiveBonusTalent),
-        typeof(InsiderTradingTalent), typeof(MonopolyTalent), typeof(RegularPatronTalent)
+        typeof(HotShotTalent), typeof(InsiderTradingTalent), typeof(MonopolyTalent), typeof(ProdigyTalent), typeof(RegularPatronTalent)
     }).ToList();
 
     public override List<Type> BaseMythicTalents => new List<Type>

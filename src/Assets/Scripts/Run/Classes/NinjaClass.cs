@@ -39,8 +39,8 @@ public class NinjaClass : PlayerClass
     protected override List<ClassTraitBlock> TraitBlocks => new List<ClassTraitBlock>
     {
         new ClassTraitBlock(typeof(ManifestationGainTalent), typeof(AdrenalineGainTalent)),
-        new ClassTraitBlock(typeof(CrescentLeapTalent), typeof(ShadowStepTalent)),
-        new ClassTraitBlock(typeof(ChainReactionTalent), typeof(GiftedTalent))
+        AbilityUpgradeBlock,
+        new ClassTraitBlock(typeof(CrescentLeapTalent), typeof(GiftedTalent))
     };
 
     protected override List<Type> TalentPackageTypes => new List<Type>();
@@ -61,8 +61,9 @@ public class NinjaClass : PlayerClass
 
     public override List<Type> BaseRareTalents => GeneralRareTalents.Concat(new List<Type>
     {
-        typeof(BackstoryTalent), typeof(BarrageTalent), typeof(BombardmentTalent), typeof(CatalystTalent),
-        typeof(EntropyTalent), typeof(EnvenomTalent), typeof(ExpungeTalent), typeof(StudyGroupTalent)
+        typeof(BackstoryTalent), typeof(BarrageTalent), typeof(BombardmentTalent), typeof(CatalystTalent), typeof(ChainReactionTalent),
+        typeof(DexterousComboTalent), typeof(EntropyTalent), typeof(EnvenomTalent), typeof(ExpungeTalent), typeof(ShadowStepTalent),
+        typeof(StudyGroupTalent), typeof(SuperReloadSpeedUpTalent)
     }).ToList();
 
     public override List<Type> BaseEpicTalents => GeneralEpicTalents.Concat(new List<Type>
@@ -73,8 +74,8 @@ public class NinjaClass : PlayerClass
 
     public override List<Type> BaseLegendaryTalents => GeneralLegendaryTalents.Concat(new List<Type>
     {
-        typeof(ClearMindTalent), typeof(EternalEmbersTalent), typeof(HeartOfFlameTalent),
-        typeof(VirtueCollectorTalent), typeof(VitrimancyTalent)
+        typeof(ClearMindTalent), typeof(EternalEmbersTalent), typeof(HeartOfFlameTalent), typeof(HotShotTalent),
+        typeof(ProdigyTalent), typeof(VirtueCollectorTalent), typeof(VitrimancyTalent)
     }).ToList();
 
     public override List<Type> BaseMythicTalents => new List<Type>
@@ -86,7 +87,7 @@ public class NinjaClass : PlayerClass
     {
         typeof(AdrenalineAbility), typeof(AssaultAbility), typeof(CaltropsAbility), typeof(IronClawsAbility),
         typeof(ManifestationAbility), typeof(MoltenShardAbility), typeof(PoisonJitteAbility),
-        typeof(SoulSearchingAbility), typeof(SummonRandomEnemyAbility), typeof(ToxicOverloadAbility)
+        typeof(SoulSearchingAbility), typeof(ToxicOverloadAbility)
     };
 
     public static void CreateSoulflame(Direction direction, bool resetDuration)

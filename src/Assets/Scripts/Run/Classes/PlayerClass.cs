@@ -25,13 +25,13 @@ public abstract class PlayerClass
         typeof(SuperAbilityPowerUpTalent), typeof(SuperAttackSpeedUpTalent), typeof(SuperCooldownReductionTalent),
         typeof(SuperCritUpTalent), typeof(SuperDamageUpTalent), typeof(SuperHealthUpTalent),
         typeof(SuperLuckUpTalent), typeof(SuperMPRegenRateTalent), typeof(SuperMaximumMPTalent),
-        typeof(SuperRangeUpTalent), typeof(SuperReloadSpeedUpTalent)
+        typeof(SuperRangeUpTalent)
     };
 
     protected static List<Type> GeneralEpicTalents => new List<Type>
     {
-        typeof(AbilityUpgradeATalent), typeof(AbilityUpgradeBTalent), typeof(AvericeTalent), typeof(BalanceTalent),
-        typeof(BiggerIsBetterTalent), typeof(BloodPactTalent), typeof(BloodyHandsTalent),
+        typeof(AvericeTalent), typeof(BalanceTalent),
+        typeof(BiggerIsBetterTalent), typeof(BloodPactTalent),
         typeof(CriticalThinkingTalent), typeof(CursedSteelTalent), typeof(DeepLearningTalent),
         typeof(DissertationTalent), typeof(EpicCollectorTalent), typeof(EssenceThiefTalent),
         typeof(ExtraBarrelTalent), typeof(IronQuiverTalent), typeof(LargeningTalent), typeof(LiquidAssetsTalent),
@@ -42,7 +42,7 @@ public abstract class PlayerClass
 
     protected static List<Type> GeneralLegendaryTalents => new List<Type>
     {
-        typeof(AncientTabletTalent), typeof(ArcReactorTalent), typeof(InSeasonTalent), typeof(ProdigyTalent),
+        typeof(AncientTabletTalent), typeof(ArcReactorTalent), typeof(InSeasonTalent),
         typeof(TestRunTalent), typeof(TheBigGunsTalent), typeof(TimeDistortionTalent), typeof(TycoonTalent)
     };
 
@@ -54,10 +54,13 @@ public abstract class PlayerClass
         typeof(PrestigiousPortalTalent), typeof(ProsperousPortalTalent), typeof(TelePortalTalent), typeof(WastelandPortalTalent)
     };
 
+    // The second trait choice upgrades the first block's core ability (AbilityUpgradeATalent / BTalent read its choice)
+    protected static ClassTraitBlock AbilityUpgradeBlock => new ClassTraitBlock(typeof(AbilityUpgradeATalent), typeof(AbilityUpgradeBTalent));
+
     private static List<CombatStat> GeneralPrimaryStats => new List<CombatStat>
     {
         CombatStat.AttackDamage, CombatStat.AttackSpeed, CombatStat.CriticalStrikeRating, CombatStat.Range,
-        CombatStat.HealthRegeneration, CombatStat.Luck, CombatStat.ExperienceGain
+        CombatStat.Luck, CombatStat.ExperienceGain
     };
 
     public string ReferenceName => GetType().Name;
@@ -111,11 +114,24 @@ public abstract class PlayerClass
     private CharacterSheet characterSheet;
     private List<CombatStat> primaryStats;
     private List<ClassTraitBlock> classTraitBlocks;
+    private int classTraitBlocksCoreChoice;
     private List<Relic> relics;
 
     public PlayerClassRunData RunData => GetOrCreateRunData();
     public List<CombatStat> PrimaryStats => primaryStats ?? (primaryStats = GeneralPrimaryStats.Concat(ClassPrimaryStats).ToList());
-    public List<ClassTraitBlock> ClassTraitBlocks => classTraitBlocks ?? (classTraitBlocks = TraitBlocks);
+    // Made again when the first block's choice changes, so the upgrade traits name the core ability chosen
+    public List<ClassTraitBlock> ClassTraitBlocks
+    {
+        get
+        {
+            if (classTraitBlocks == null || classTraitBlocksCoreChoice != ChosenTraitIndex(0))
+            {
+                classTraitBlocks = TraitBlocks;
+                classTraitBlocksCoreChoice = ChosenTraitIndex(0);
+            }
+            return classTraitBlocks;
+        }
+    }
 
     public CharacterSheet CharacterSheet
     {
@@ -233,6 +249,7 @@ public abstract class PlayerClass
         if (!PrimaryStats.Contains(combat_stat))
         {
             PrimaryStats.Add(combat_stat);
+            Run.OnCombatStatAdded.Invoke();
         }
     }
 
@@ -343,7 +360,8 @@ public abstract class PlayerClass
             || (sheet.HasPerfectAim && pair.Key == typeof(CritUpTalent))
             || (sheet.IsBeserker && pair.Key == typeof(AttackSpeedUpTalent))
             || (sheet.IsAdept && pair.Key == typeof(ExperienceUpTalent))
-            || (sheet.IsAstute && pair.Key == typeof(MaximumMPTalent)));
+            || (sheet.IsAstute && pair.Key == typeof(MaximumMPTalent))
+            || (sheet.IsBlademaster && pair.Key == typeof(ParryUpTalent)));
 
         return favoured ? pair.Value * 2 : pair.Value;
     }

@@ -21,13 +21,13 @@ public class SummonerClass : PlayerClass
 
     protected override string AmmoReference => "SnailHelper";
     protected override Type ResourceType => typeof(Spirit);
-    protected override List<CombatStat> ClassPrimaryStats => new List<CombatStat> { CombatStat.HelperDamage, CombatStat.HelperHealth, CombatStat.Lifesteal, CombatStat.AbilityPower };
+    protected override List<CombatStat> ClassPrimaryStats => new List<CombatStat> { CombatStat.HelperDamage, CombatStat.HelperHealth, CombatStat.Lifesteal, CombatStat.AbilityPower, CombatStat.ResourceRegeneration };
 
     protected override List<ClassTraitBlock> TraitBlocks => new List<ClassTraitBlock>
     {
-        new ClassTraitBlock(typeof(SummonGooglyGainTalent), typeof(SummonLilBlobGainTalent)),
-        new ClassTraitBlock(typeof(MindRendTalent), typeof(InspiringKnowledgeTalent)),
-        new ClassTraitBlock(typeof(AnalysisTalent), typeof(QuickHandsTalent))
+        new ClassTraitBlock(typeof(GigantifyGainTalent), typeof(SummonLilBlobGainTalent)),
+        AbilityUpgradeBlock,
+        new ClassTraitBlock(typeof(AnalysisTalent), typeof(InspiringKnowledgeTalent))
     };
 
     protected override List<Type> TalentPackageTypes => new List<Type>
@@ -53,7 +53,7 @@ public class SummonerClass : PlayerClass
     public override List<Type> BaseRareTalents => GeneralRareTalents.Concat(new List<Type>
     {
         typeof(BombHelperTalent), typeof(FlameHelperTalent), typeof(FrightfulMotivationTalent),
-        typeof(GraveSacrificeTalent), typeof(GraveyardShiftTalent), typeof(HelperHealthUpTalent),
+        typeof(GraveSacrificeTalent), typeof(GraveyardShiftTalent), typeof(HelperHealthUpTalent), typeof(MindRendTalent),
         typeof(PayRespectsTalent), typeof(TenaciousDemonsTalent), typeof(VileCursesTalent),
         typeof(WorthySacrificeTalent)
     }).ToList();

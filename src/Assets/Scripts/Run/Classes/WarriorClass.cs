@@ -5,20 +5,25 @@ using UnityEngine;
 
 public class WarriorClass : PlayerClass
 {
+    private const float HEALTH_REGEN_TICK_TIME = 10f;
+
     protected override int UnlockMasteryRequirement => 3;
     public override bool StretchedBasicAttacks => true;
     public override bool StretchedBasicAttackCollider => true;
     public override bool ShouldAnimateAttacksWhileBlinded => true;
 
+    // Only the warrior regenerates health: 5 every 10 seconds to begin with (the source gives no value), which the regeneration talents quicken
+    protected override void SetUpCharacterSheet(CharacterSheet character_sheet) => character_sheet.rawTimeBetweenHealthRegenTicks = HEALTH_REGEN_TICK_TIME;
+
     protected override string AmmoReference => "Slash";
     protected override Type ResourceType => typeof(Rage);
-    protected override List<CombatStat> ClassPrimaryStats => new List<CombatStat> { CombatStat.Knockback, CombatStat.ParryChance, CombatStat.Size };
+    protected override List<CombatStat> ClassPrimaryStats => new List<CombatStat> { CombatStat.Knockback, CombatStat.ParryChance, CombatStat.Size, CombatStat.HealthRegeneration };
 
     protected override List<ClassTraitBlock> TraitBlocks => new List<ClassTraitBlock>
     {
         new ClassTraitBlock(typeof(AxeTossGainTalent), typeof(LightningStrikeGainTalent)),
-        new ClassTraitBlock(typeof(BeserkerTalent), typeof(EnchantWeaponPrecisionTalent)),
-        new ClassTraitBlock(typeof(GlyphOfProtectionTalent), typeof(HealingHandsTalent))
+        AbilityUpgradeBlock,
+        new ClassTraitBlock(typeof(GlyphOfProtectionTalent), typeof(EnchantWeaponPrecisionTalent))
     };
 
     protected override List<Type> TalentPackageTypes => new List<Type>
@@ -42,8 +47,8 @@ public class WarriorClass : PlayerClass
 
     public override List<Type> BaseRareTalents => GeneralRareTalents.Concat(new List<Type>
     {
-        typeof(BlademasterTalent), typeof(BladeworkTalent), typeof(BloodlustTalent), typeof(DaggersTalent),
-        typeof(DexterousComboTalent), typeof(FrustrationTalent), typeof(HarshLessonTalent),
+        typeof(BeserkerTalent), typeof(BlademasterTalent), typeof(BladeworkTalent), typeof(BloodlustTalent), typeof(DaggersTalent),
+        typeof(FrustrationTalent), typeof(HarshLessonTalent),
         typeof(HoldYourGroundTalent), typeof(KatanasTalent), typeof(KillstreakHunterTalent), typeof(OutplayedTalent),
         typeof(ResistantComboTalent), typeof(SavageComboTalent), typeof(ShortTemperTalent), typeof(SoreLoserTalent),
         typeof(SuperParryUpTalent), typeof(TheImpalerTalent)

@@ -14,12 +14,12 @@ public class WizardClass : PlayerClass
 
     protected override string AmmoReference => "MagicOrb";
     protected override Type ResourceType => typeof(Mana);
-    protected override List<CombatStat> ClassPrimaryStats => new List<CombatStat> { CombatStat.AbilityPower, CombatStat.CooldownReduction, CombatStat.OrbCount, CombatStat.OrbDamage };
+    protected override List<CombatStat> ClassPrimaryStats => new List<CombatStat> { CombatStat.AbilityPower, CombatStat.CooldownReduction, CombatStat.OrbCount, CombatStat.OrbDamage, CombatStat.ResourceRegeneration };
 
     protected override List<ClassTraitBlock> TraitBlocks => new List<ClassTraitBlock>
     {
         new ClassTraitBlock(typeof(FireballGainTalent), typeof(TornadoGainTalent)),
-        new ClassTraitBlock(typeof(AdeptTalent), typeof(AstuteTalent)),
+        AbilityUpgradeBlock,
         new ClassTraitBlock(typeof(EvilSchemeTalent), typeof(RestoreTalent))
     };
 
@@ -45,7 +45,7 @@ public class WizardClass : PlayerClass
 
     public override List<Type> BaseRareTalents => GeneralRareTalents.Concat(new List<Type>
     {
-        typeof(ArcaneOrbTalent), typeof(ArcaneWandTalent), typeof(ArcaneWisdomTalent),
+        typeof(AdeptTalent), typeof(ArcaneOrbTalent), typeof(ArcaneWandTalent), typeof(ArcaneWisdomTalent), typeof(AstuteTalent),
         typeof(BracingKnowledgeTalent), typeof(CitationTalent), typeof(DorbleUpTalent), typeof(EfficacyTalent),
         typeof(EtherealKnowledgeTalent), typeof(GoldenStampTalent), typeof(MagicalHatTalent),
         typeof(StraightFlushTalent), typeof(SuperExperienceUpTalent)
@@ -70,7 +70,7 @@ public class WizardClass : PlayerClass
 
     public override List<Type> BaseAbilities => new List<Type>
     {
-        typeof(CosmicLanceAbility), typeof(FireballAbility), typeof(FrostNovaAbility),
+        typeof(CosmicLanceAbility), typeof(FireballAbility), typeof(FrostNovaAbility), typeof(HealingPotionAbility),
         typeof(KnowledgeIsPowerAbility), typeof(LightningBoltAbility), typeof(MagicMissilesAbility),
         typeof(OrbReversalAbility), typeof(RingTheoryAbility), typeof(TornadoAbility)
     };
