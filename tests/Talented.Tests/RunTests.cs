@@ -76,6 +76,39 @@ public class RunTests
         Assert.True(run_manager.PlayerInstance.Resource.CurrentValue > 0);
     }
 
+    [Fact]
+    public void ABanditsGhostPistolCirclesHimFiringItsAmmoIntoTheLanesThenVanishes()
+    {
+        LevelManager level_manager = TestGame.StartRun("BanditClass");
+        RunManager run_manager = Manager.Get<RunManager>();
+        TestGame.RunUntil(() => level_manager.CombatInProgress, 10f);
+        int ghost_pistols = 0;
+        run_manager.OnGhostPistolAdded.AddListener(ghost_pistol => ghost_pistols++);
+        run_manager.OnGhostPistolDied.AddListener(ghost_pistol => ghost_pistols--);
+        List<Direction> lanes_fired = new List<Direction>();
+        run_manager.PlayerInstance.OnBasicAttack.AddListener(shot => lanes_fired.Add(((Bullet)shot).TravelDirection));
+
+        BanditClass.CreateGhostPistol(Direction.North);
+        Assert.Equal(1, ghost_pistols);
+        TestGame.RunUntil(() => ghost_pistols == 0, 20f);
+
+        Assert.Equal(run_manager.CharacterSheet.GhostPistolAmmo, lanes_fired.Distinct().Count());
+        Assert.Empty(Manager.Get<CombatManager>().ActiveAttacksByTag[GhostPistolGameplayElement.ATTACK_TAG]);
+    }
+
+    [Fact]
+    public void TheSummonersSnailsThatDieOnEnemiesRaiseHisSacrificeCombo()
+    {
+        TestGame.StartRun("SummonerClass");
+        RunManager run_manager = Manager.Get<RunManager>();
+        ComboPanel combo_panel = Manager.Get<UIManager>().GetPanel<ComboPanel>();
+
+        TestGame.RunUntil(() => combo_panel.Shown, 120f, true);
+
+        Assert.True(combo_panel.Shown);
+        Assert.True(run_manager.CharacterSheet.CurrentSacrificeComboCount >= PlayerClass.KillComboLevelBoundaries[0]);
+    }
+
     // Petting the dog (a controller's left stick button) in the chosen world
     private static void PetTheDog(float seconds) => TestGame.HoldControllerButton(InControl.InputControlType.LeftStickButton, seconds);
 

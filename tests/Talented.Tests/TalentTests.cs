@@ -236,6 +236,24 @@ public class TalentTests : IDisposable
     }
 
     [Fact]
+    public void ABasicAttackThroughAMoltenShardPrismDealsMoreDamageAndSetsItsTargetBurning()
+    {
+        RunManager run_manager = StartNinjaRun();
+        LevelManager level_manager = Manager.Get<LevelManager>();
+        TestGame.RunUntil(() => level_manager.CombatInProgress, 10f);
+        run_manager.CharacterSheet.AttackDamage = 2; // shots that leave a Googly (7 health) standing
+        MoltenShardAbility molten_shard = new MoltenShardAbility();
+        for (int lane = 0; lane < 4; lane++) molten_shard.ForceUseFromDirection((Direction)lane);
+        int damage = 0;
+        run_manager.OnPrismStruck.AddListener(shot => damage = shot.Damage);
+
+        TestGame.RunUntil(() => level_manager.LivingEnemyUnits.Any(e => e.CurrentStatusEffects.Any(s => s is BurningStatusEffect)), 30f, true);
+
+        Assert.Equal(2 + Mathf.RoundToInt(2 * run_manager.CharacterSheet.PrismDamageMultiplier), damage);
+        Assert.Contains(level_manager.LivingEnemyUnits, e => e.CurrentStatusEffects.Any(s => s is BurningStatusEffect));
+    }
+
+    [Fact]
     public void ATrophyDonatedToAClanRaisesItsReputationAndGrantsItsTalent()
     {
         RunManager run_manager = ToTalentTree(StartNinjaRun(), 10);

@@ -928,6 +928,11 @@ public class CharacterSheet
             crit_chance = AbilityCriticalStrikeChance + enemy.AbilityCritVurnerability;
         }
 
+        if (attack.Tags.Contains(SoulflameGameplayElement.ATTACK_TAG))
+        {
+            crit_chance = SoulflameCritChance;
+        }
+
         if (attack.CritChanceOverride > 0)
         {
             crit_chance = attack.CritChanceOverride;

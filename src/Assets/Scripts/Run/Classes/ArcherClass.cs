@@ -78,15 +78,17 @@ public class ArcherClass : PlayerClass
         typeof(MinesAbility), typeof(QuickFireAbility), typeof(ScoopUpAbility), typeof(VortechAimBotAbility)
     };
 
+    // A homing missile turns toward the nearest enemy; its style joins CombatManager.AddHomingObject, which removes the oldest past the maximum
     public static Bullet SpawnHomingMissileInDirection(Direction direction, Vector3 position)
     {
-        if (Manager.Get<CombatManager>().ActiveHomingObjects.Count >= Run.CharacterSheet.MaximumHomingObjects)
-        {
-            return null;
-        }
-
-        return FireClassProjectile(HOMING_MISSILE_PREFAB_REFERENCE, HomingMissileGameplayElement.ATTACK_TAG, direction, position,
+        Bullet missile = FireClassProjectile(HOMING_MISSILE_PREFAB_REFERENCE, HomingMissileGameplayElement.ATTACK_TAG, direction, position,
             HOMING_MISSILE_RANGE, HOMING_MISSILE_SPEED, new HomingMissileGameplayElement().Damage);
+
+        if (missile != null)
+        {
+            missile.gameObject.AddComponent<HomingMovementStyle>();
+        }
+        return missile;
     }
 
     public static void SpawnHomingMissileInRandomDirection(Vector3 position) => SpawnHomingMissileInDirection(InputManager.GetRandomDirection(), position);

@@ -86,16 +86,35 @@ public class BanditClass : PlayerClass
         typeof(PowderKegAbility), typeof(QuickDrawAbility), typeof(VanishingPowderAbility)
     };
 
+    private static bool ghostPistolFiring;
+
+    // With Wraithflare the basic attacks a ghost pistol fires apply Burning (it raises OnGhostPistolFired just before them)
+    public override void ApplyModeSpecificModifications(GameMode game_mode)
+    {
+        Run.OnGhostPistolFired.AddListener(() => ghostPistolFiring = true);
+        Run.PlayerInstance.OnAnyBasicAttackComplete.AddListener(() => ghostPistolFiring = false);
+        Run.PlayerInstance.OnBasicAttack.AddListener(shot =>
+        {
+            if (ghostPistolFiring && Run.CharacterSheet.HasWraithflare)
+            {
+                shot.OnUnitDamaged.AddListener((attack, unit) => ((EnemyUnit)unit).TryAddStatusEffect(new BurningStatusEffect()));
+            }
+        });
+    }
+
+    // A ghost pistol circles the player and fires a basic attack in each lane it passes, its ammo's worth, then vanishes
     public static void CreateGhostPistol(Direction direction)
     {
         CharacterSheet sheet = Run.CharacterSheet;
         Bullet ghost_pistol = FireClassProjectile(GHOST_PISTOL_PREFAB_REFERENCE, GhostPistolGameplayElement.ATTACK_TAG, direction, PlayerPosition,
-            sheet.Range, sheet.ProjectileSpeed, sheet.AttackDamage);
+            sheet.Range, sheet.ProjectileSpeed, 0);
 
-        // A ghost pistol fires its ammo through the lane, one enemy a shot
         if (ghost_pistol != null)
         {
-            ghost_pistol.SetPiercing(sheet.GhostPistolAmmo - 1);
+            ghost_pistol.EnableMaxPiercing();
+            OrbitalMovementStyle.ApplyMovementStyleToBullet(ghost_pistol).SetAsGhostPistol();
+            ghost_pistol.OnAttackDestroyedLate.AddListener(Run.OnGhostPistolDied.Invoke);
+            Run.OnGhostPistolAdded.Invoke(ghost_pistol);
         }
     }
 

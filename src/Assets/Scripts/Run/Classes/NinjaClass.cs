@@ -117,10 +117,30 @@ public class NinjaClass : PlayerClass
         }
     }
 
+    // Basic attacks strike the prisms they pass through (Molten, Frozen and Toxic Shard listen) and deal more damage for each
     public static Attack SpawnPrism(Direction direction, Vector3 position)
     {
-        return SpawnLaneObject(Manager.Get<CombatManager>().PrismsPerLane, CharacterSheet.MAXIMUM_PRISMS_PER_LANE, PRISM_PREFAB_REFERENCE,
+        Bullet prism = SpawnLaneObject(Manager.Get<CombatManager>().PrismsPerLane, CharacterSheet.MAXIMUM_PRISMS_PER_LANE, PRISM_PREFAB_REFERENCE,
             PrismGameplayElement.ATTACK_TAG, direction, position, 0);
+
+        if (prism != null)
+        {
+            prism.CanHaveBasicAttackStriker = true;
+            prism.OnAttackStruck.AddListener(OnPrismStruck);
+        }
+        return prism;
+    }
+
+    private static void OnPrismStruck(Attack prism, Attack striker)
+    {
+        if (!striker.IsBasicAttack)
+        {
+            return;
+        }
+
+        striker.PrismsPassedThrough++;
+        striker.AdjustBonusDamage(Mathf.RoundToInt(striker.Damage * Run.CharacterSheet.PrismDamageMultiplier));
+        Run.OnPrismStruck.Invoke(striker);
     }
 
     // Each new prism in a lane sits a little further out than the last

@@ -419,9 +419,10 @@ public abstract class PlayerClass
         return bullet;
     }
 
-    // Gravestones, runes and prisms stand still in their lane until struck, and break at the end of the night
+    // Gravestones, runes and prisms stand still in their lane until struck, the lane's oldest making room past its maximum, and
+    // break at the end of the night unless told otherwise
     protected static Bullet SpawnLaneObject(Dictionary<Direction, List<Attack>> objects_per_lane, int maximum_per_lane, string prefab_reference, string tag,
-        Direction direction, Vector3 position, int damage)
+        Direction direction, Vector3 position, int damage, bool breaks_at_night_end = true)
     {
         if (!objects_per_lane.ContainsKey(direction))
         {
@@ -433,7 +434,8 @@ public abstract class PlayerClass
 
         if (maximum_per_lane >= 0 && lane_objects.Count >= maximum_per_lane)
         {
-            return null;
+            lane_objects[0].Die();
+            lane_objects.RemoveAt(0);
         }
 
         Bullet lane_object = FireClassProjectile(prefab_reference, tag, direction, position, LANE_OBJECT_RANGE, 0f, damage);
@@ -442,7 +444,10 @@ public abstract class PlayerClass
         {
             lane_object.StopMovement = true;
             lane_object.SetStrikable();
-            lane_object.SetDieOnNightEnd();
+            if (breaks_at_night_end)
+            {
+                lane_object.SetDieOnNightEnd();
+            }
             lane_objects.Add(lane_object);
         }
         return lane_object;

@@ -9,6 +9,7 @@ public class SummonerClass : PlayerClass
     private const string GRAVESTONE_TAG = "Gravestone";
     private const float MINIMUM_GRAVESTONE_DISTANCE = 1.5f;
     private const float MAXIMUM_GRAVESTONE_DISTANCE = 3.5f;
+    private const float BEYOND_THE_GRAVE_KNOCKBACK = 0.2f; // twice the knockback of an attack that isn't a basic attack (EnemyUnit.ApplyKnockback)
 
     protected override int UnlockMasteryRequirement => 6;
     public override bool RotateAmmo => false;
@@ -84,9 +85,31 @@ public class SummonerClass : PlayerClass
         typeof(SummonMegaBlobAbility), typeof(SummonOrbAbility), typeof(TheHordeAbility)
     };
 
+    // The Summoner's combo counts sacrifices: helpers that die striking an enemy
+    public override void ApplyModeSpecificModifications(GameMode game_mode) => Run.OnHelperDeathFromCollision.AddListener(CountSacrifice);
+
+    private static void CountSacrifice(Helper helper)
+    {
+        int old_combo_level = Run.GetCurrentComboLevel();
+        Run.CharacterSheet.CurrentSacrificeComboCount++;
+
+        if (Run.GetCurrentComboLevel() > old_combo_level)
+        {
+            Run.OnComboLevelIncreased.Invoke(Run.GetCurrentComboLevel());
+        }
+    }
+
+    // Gravestones stand from night to night; with Beyond The Grave they take one more hit and knock back twice as far
     public static void SpawnGravestone(Direction direction, Vector3 position)
     {
-        SpawnLaneObject(Manager.Get<CombatManager>().GravestonesPerLane, -1, GRAVESTONE_PREFAB_REFERENCE, GRAVESTONE_TAG, direction, position, 0);
+        Bullet gravestone = SpawnLaneObject(Manager.Get<CombatManager>().GravestonesPerLane, CharacterSheet.MAXIMUM_GRAVESTONES_PER_LANE,
+            GRAVESTONE_PREFAB_REFERENCE, GRAVESTONE_TAG, direction, position, 0, false);
+
+        if (gravestone != null && Run.CharacterSheet.HasBeyondTheGrave)
+        {
+            gravestone.SetPiercing(1);
+            gravestone.KnockbackOverride = BEYOND_THE_GRAVE_KNOCKBACK;
+        }
     }
 
     public static void SpawnGravestoneRandomlyInDirection(Direction direction)

@@ -75,16 +75,25 @@ public class WizardClass : PlayerClass
         typeof(OrbReversalAbility), typeof(RingTheoryAbility), typeof(TornadoAbility)
     };
 
+    private static readonly Func<StatusEffect>[] elementalStatusEffects =
+    {
+        () => new BurningStatusEffect(), () => new FrostbiteStatusEffect(), () => new ShockedStatusEffect(), () => new WoundedStatusEffect()
+    };
+
     public static void SummonElementalSpriteInDirection(Direction direction)
     {
         CharacterSheet sheet = Run.CharacterSheet;
         Bullet sprite = FireClassProjectile(ELEMENTAL_SPRITE_PREFAB_REFERENCE, ElementalSpriteGameplayElement.ATTACK_TAG, direction, PlayerPosition,
             ELEMENTAL_SPRITE_RANGE, sheet.ProjectileSpeed * sheet.ElementalSpriteSpeedRatio, new ElementalSpriteGameplayElement().Damage);
 
+        // A sprite applies a random element's status to the enemies it hits, or all four with ElementalsProcAllElements
         if (sprite != null)
         {
             sprite.SetSizeOverride(sheet.ElementalSpriteSizeRatio);
             sprite.SetPiercing(sheet.ElementalSpriteAdditionalHits);
+            Func<StatusEffect>[] elements = sheet.ElementalsProcAllElements ? elementalStatusEffects
+                : new[] { elementalStatusEffects[UnityEngine.Random.Range(0, elementalStatusEffects.Length)] };
+            sprite.OnUnitDamaged.AddListener((attack, unit) => Array.ForEach(elements, element => ((EnemyUnit)unit).TryAddStatusEffect(element())));
         }
     }
 
