@@ -31,6 +31,7 @@ public static class Program
                     case "hold": SetKey(argument, true); Engine.Frame(); break;
                     case "release": SetKey(argument, false); Engine.Frame(); break;
                     case "click": Click(argument); Engine.Frame(); break;
+                    case "hover": Hover(argument); Engine.Frame(); break;
                     case "set": Set(argument); Engine.Frame(); break;
                     case "show": Show(); break;
                     case "quit": Application.Quit(); break;
@@ -87,6 +88,18 @@ public static class Program
         }
     }
 
+    private static GameObject hovered;
+
+    // The pointer leaves the object it was over and enters the active UI object of that name
+    public static void Hover(string name)
+    {
+        GameObject target = FindTarget(name);
+        if (target == null) return;
+        if (hovered != null) foreach (IPointerExitHandler handler in hovered.GetComponents<IPointerExitHandler>()) handler.OnPointerExit(new PointerEventData(EventSystem.current));
+        hovered = target;
+        foreach (IPointerEnterHandler handler in target.GetComponents<IPointerEnterHandler>()) handler.OnPointerEnter(new PointerEventData(EventSystem.current));
+    }
+
     // Drags a slider to a value, or picks a dropdown's option by its index
     public static void Set(string argument)
     {
@@ -123,10 +136,14 @@ public static class Program
     {
         Scene scene = SceneManager.GetActiveScene();
         Console.WriteLine($"Scene: {scene.name} ({scene.buildIndex})");
-        // What the screen shows of the lanes: the enemies walking in, by lane, and the nearest one's distance
-        var lanes = UnityEngine.Object.FindObjectsOfType<EnemyUnit>().Select(e => (Vector2)e.transform.position)
-            .GroupBy(p => Mathf.Abs(p.x) > Mathf.Abs(p.y) ? (p.x > 0 ? "East" : "West") : (p.y > 0 ? "North" : "South"));
-        foreach (var lane in lanes) Console.WriteLine($"Enemies {lane.Key}: {lane.Count()}, nearest at {lane.Min(p => p.magnitude):0.0}");
+        // What the screen shows of the lanes: the enemies walking in, by lane, the nearest one's distance and the status effects they carry
+        var lanes = UnityEngine.Object.FindObjectsOfType<EnemyUnit>()
+            .GroupBy(e => Mathf.Abs(e.transform.position.x) > Mathf.Abs(e.transform.position.y) ? (e.transform.position.x > 0 ? "East" : "West") : (e.transform.position.y > 0 ? "North" : "South"));
+        foreach (var lane in lanes)
+        {
+            string effects = string.Join(" ", lane.SelectMany(e => e.CurrentStatusEffects).Select(s => s.GetType().Name.Replace("StatusEffect", "")).Distinct());
+            Console.WriteLine($"Enemies {lane.Key}: {lane.Count()}, nearest at {lane.Min(e => ((Vector2)e.transform.position).magnitude):0.0}" + (effects == "" ? "" : ", carrying " + effects));
+        }
         // The chosen world's scenery: its butterflies, the robot pieces about and the pieces of the robot built
         foreach (WorldBackground world in UnityEngine.Object.FindObjectsOfType<WorldBackground>())
             Console.WriteLine($"World: {world.WorldRequirementReference}, butterflies {UnityEngine.Object.FindObjectsOfType<Butterfly>().Length}, robot pieces {world.GetComponentsInChildren<RobotPiece>().Length}, "

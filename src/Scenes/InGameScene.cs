@@ -136,9 +136,9 @@ public static class InGameScene
         }
         shop_panel.RerollButton = Button(shop_panel.gameObject, "ShopRerollButton", shop_panel.OnRerollPressed);
         talent_panel.TalentTooltipPanel = talent_panel.GamepadTalentTooltipPanel = shop_panel.TalentTooltipPanel = root.GetComponentInChildren<TalentTooltipPanel>(true); // before the run info's own
-        talent_panel.TalentTooltipPanel.StatusEffectTooltipPanels = StatusEffectPanels(talent_panel.TalentTooltipPanel);
+        talent_panel.TalentTooltipPanel.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(talent_panel.TalentTooltipPanel);
         AbilityTooltipPanel ability_tooltip = root.GetComponentInChildren<AbilityTooltipPanel>(true); // the tree's, for ability talents
-        ability_tooltip.StatusEffectTooltipPanels = StatusEffectPanels(ability_tooltip);
+        ability_tooltip.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(ability_tooltip);
         Button(shop_panel.gameObject, "ShopExitButton", shop_panel.OnExitPressed);
         PotionCraftingPanel potion_panel = root.GetComponentInChildren<PotionCraftingPanel>(true);
         potion_panel.PotionAbilityStub = TalentStub(potion_panel.gameObject, "PotionAbilityStub");
@@ -210,7 +210,7 @@ public static class InGameScene
             SceneBuilder.Add<EnemyStub>(run_info.Enemies, "EnemyStub" + i);
             SceneBuilder.Add<DifficultyBonusPanel>(run_info.EnemyBonuses, "RunCursePanel" + i);
             TalentTooltipPanel talent_tooltip = SceneBuilder.Add<TalentTooltipPanel>(run_info.Talents, "RunTalentPanel" + i);
-            talent_tooltip.StatusEffectTooltipPanels = StatusEffectPanels(talent_tooltip);
+            talent_tooltip.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(talent_tooltip);
         }
         run_info.HexesParent = SceneBuilder.Add<RectTransform>(run_info.gameObject, "HexesParent").gameObject;
         run_info.RelicsParent = SceneBuilder.Add<RectTransform>(run_info.gameObject, "RelicsParent").gameObject;
@@ -285,12 +285,6 @@ public static class InGameScene
         TreeTalentStub stub = SceneBuilder.Add<TreeTalentStub>(parent, name);
         stub.gameObject.AddComponent<CanvasGroup>();
         return stub;
-    }
-
-    // A talent's or ability's tooltip lists its status effects and extra info in panels of its own
-    private static List<AdditionalInfoTooltipPanel> StatusEffectPanels(Component tooltip)
-    {
-        return Enumerable.Range(0, 4).Select(i => SceneBuilder.Add<AdditionalInfoTooltipPanel>(tooltip.gameObject, "StatusEffectPanel" + i)).ToList();
     }
 
     private static Button Button(GameObject parent, string name, UnityAction on_click)

@@ -143,6 +143,10 @@ public static class MainMenuScene
             traits.TalentTooltipPanel_Gamepad = SceneBuilder.Add<TalentTooltipPanel>(setup.gameObject, "TalentTooltipPanel_Gamepad");
             traits.AbilityTooltipPanel = SceneBuilder.Add<AbilityTooltipPanel>(setup.gameObject, "AbilityTooltipPanel");
             traits.AbilityTooltipPanel_Gamepad = SceneBuilder.Add<AbilityTooltipPanel>(setup.gameObject, "AbilityTooltipPanel_Gamepad");
+            traits.TalentTooltipPanel.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.TalentTooltipPanel);
+            traits.TalentTooltipPanel_Gamepad.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.TalentTooltipPanel_Gamepad);
+            traits.AbilityTooltipPanel.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.AbilityTooltipPanel);
+            traits.AbilityTooltipPanel_Gamepad.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.AbilityTooltipPanel_Gamepad);
             for (int i = 1; i <= TRAIT_BLOCKS; i++)
             {
                 TraitTalentPair pair = SceneBuilder.Add<TraitTalentPair>(traits.gameObject, "Trait" + i);

@@ -57,6 +57,12 @@ public static class SceneBuilder
         return type == typeof(Transform) ? child.transform : child.AddComponent(type);
     }
 
+    // A talent's or ability's tooltip lists its status effects and extra info in panels of its own
+    public static List<AdditionalInfoTooltipPanel> StatusEffectPanels(Component tooltip)
+    {
+        return Enumerable.Range(0, 4).Select(i => Add<AdditionalInfoTooltipPanel>(tooltip.gameObject, "StatusEffectPanel" + i)).ToList();
+    }
+
     public static void Fill(GameObject root, object target, int depth)
     {
         for (Type type = target.GetType(); type != null && type.Assembly == typeof(SceneBuilder).Assembly; type = type.BaseType)

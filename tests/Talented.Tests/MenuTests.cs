@@ -97,6 +97,10 @@ public class MenuTests
         TestGame.Click("RightButton");
         TestGame.Click("BeginRunButton");
         Engine.RunSeconds(1f);
+        GameObject.Find("Trait1Left").GetComponent<TreeTalentStub>().OnPointerEnter(null); // Fireball's tooltip lists its Burning
+        AdditionalInfoTooltipPanel burning = Find<ClassTraitSelectStub>().AbilityTooltipPanel.StatusEffectTooltipPanels[0];
+        Assert.True(burning.Shown);
+        Assert.Contains("Burning", burning.NameAndDescriptionText.text);
 
         TestGame.Click("Trait1Right"); // Tornado
         TestGame.Click("Trait2Right"); // its upgrade B

@@ -109,6 +109,17 @@ public class RunTests
         Assert.True(run_manager.CharacterSheet.CurrentSacrificeComboCount >= PlayerClass.KillComboLevelBoundaries[0]);
     }
 
+    [Fact]
+    public void AnEnemyThatWalksIntoAGravestoneDecays()
+    {
+        LevelManager level_manager = TestGame.StartRun("SummonerClass");
+        SummonerClass.SpawnGravestonesInSequence(4); // one in each lane
+
+        TestGame.RunUntil(() => level_manager.LivingEnemyUnits.Any(e => e.CurrentStatusEffects.Any(s => s is DecayStatusEffect)), 60f);
+
+        Assert.Contains(level_manager.LivingEnemyUnits, e => e.CurrentStatusEffects.Any(s => s is DecayStatusEffect));
+    }
+
     // Petting the dog (a controller's left stick button) in the chosen world
     private static void PetTheDog(float seconds) => TestGame.HoldControllerButton(InControl.InputControlType.LeftStickButton, seconds);
 

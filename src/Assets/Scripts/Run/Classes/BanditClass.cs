@@ -10,6 +10,8 @@ public class BanditClass : PlayerClass
     private const float RELOAD_TIME = 2f;
     private const float BASE_LUCK = 0.25f; // a Gold Coin from one kill in four: a 5-gold shop talent after a few kills, a 50-gold talent after a night or two
 
+    private static bool ghostPistolFiring;
+
     protected override int UnlockMasteryRequirement => 9;
     public override bool HasTalentShops => true;
 
@@ -86,8 +88,6 @@ public class BanditClass : PlayerClass
         typeof(MarketSurgeAbility), typeof(MiningOperationAbility), typeof(PistolsAtDawnAbility),
         typeof(PowderKegAbility), typeof(QuickDrawAbility), typeof(VanishingPowderAbility)
     };
-
-    private static bool ghostPistolFiring;
 
     // With Wraithflare the basic attacks a ghost pistol fires apply Burning (it raises OnGhostPistolFired just before them)
     public override void ApplyModeSpecificModifications(GameMode game_mode)

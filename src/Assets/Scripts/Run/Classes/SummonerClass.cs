@@ -99,13 +99,18 @@ public class SummonerClass : PlayerClass
         }
     }
 
-    // Gravestones stand from night to night; with Beyond The Grave they take one more hit and knock back twice as far
+    // Gravestones stand from night to night and apply Decay to the enemies that hit them; with Beyond The Grave they take
+    // one more hit and knock back twice as far
     public static void SpawnGravestone(Direction direction, Vector3 position)
     {
         Bullet gravestone = SpawnLaneObject(Manager.Get<CombatManager>().GravestonesPerLane, CharacterSheet.MAXIMUM_GRAVESTONES_PER_LANE,
             GRAVESTONE_PREFAB_REFERENCE, GRAVESTONE_TAG, direction, position, 0, false);
 
-        if (gravestone != null && Run.CharacterSheet.HasBeyondTheGrave)
+        if (gravestone == null)
+            return;
+
+        gravestone.OnUnitDamaged.AddListener((attack, unit) => ((EnemyUnit)unit).TryAddStatusEffect(new DecayStatusEffect()));
+        if (Run.CharacterSheet.HasBeyondTheGrave)
         {
             gravestone.SetPiercing(1);
             gravestone.KnockbackOverride = BEYOND_THE_GRAVE_KNOCKBACK;

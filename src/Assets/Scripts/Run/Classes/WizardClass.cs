@@ -8,6 +8,11 @@ public class WizardClass : PlayerClass
     private const string ELEMENTAL_SPRITE_PREFAB_REFERENCE = "ElementalSprite";
     private const float ELEMENTAL_SPRITE_RANGE = 12f;
 
+    private static readonly Func<StatusEffect>[] elementalStatusEffects =
+    {
+        () => new BurningStatusEffect(), () => new FrostbiteStatusEffect(), () => new ShockedStatusEffect(), () => new WoundedStatusEffect()
+    };
+
     public override bool RotateAmmo => false;
     public override Type TalentStructureType => typeof(LongConnectionTalentStructure);
     public override List<Type> PortalTypes => base.PortalTypes.Concat(new List<Type> { typeof(CrystalizedPortalTalent) }).ToList();
@@ -73,11 +78,6 @@ public class WizardClass : PlayerClass
         typeof(CosmicLanceAbility), typeof(FireballAbility), typeof(FrostNovaAbility), typeof(HealingPotionAbility),
         typeof(KnowledgeIsPowerAbility), typeof(LightningBoltAbility), typeof(MagicMissilesAbility),
         typeof(OrbReversalAbility), typeof(RingTheoryAbility), typeof(TornadoAbility)
-    };
-
-    private static readonly Func<StatusEffect>[] elementalStatusEffects =
-    {
-        () => new BurningStatusEffect(), () => new FrostbiteStatusEffect(), () => new ShockedStatusEffect(), () => new WoundedStatusEffect()
     };
 
     public static void SummonElementalSpriteInDirection(Direction direction)
