@@ -78,15 +78,7 @@ public static class Program
         if (target != null) Click(target);
     }
 
-    public static void Click(GameObject target)
-    {
-        foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
-        {
-            // As Unity's event system: an exception in a handler is logged, and the game goes on
-            try { handler.OnPointerClick(new PointerEventData(EventSystem.current)); }
-            catch (Exception e) { Debug.LogException(e); }
-        }
-    }
+    public static void Click(GameObject target) => Send<IPointerClickHandler>(target, (handler, data) => handler.OnPointerClick(data));
 
     private static GameObject hovered;
 
@@ -95,9 +87,19 @@ public static class Program
     {
         GameObject target = FindTarget(name);
         if (target == null) return;
-        if (hovered != null) foreach (IPointerExitHandler handler in hovered.GetComponents<IPointerExitHandler>()) handler.OnPointerExit(new PointerEventData(EventSystem.current));
+        if (hovered != null) Send<IPointerExitHandler>(hovered, (handler, data) => handler.OnPointerExit(data));
         hovered = target;
-        foreach (IPointerEnterHandler handler in target.GetComponents<IPointerEnterHandler>()) handler.OnPointerEnter(new PointerEventData(EventSystem.current));
+        Send<IPointerEnterHandler>(target, (handler, data) => handler.OnPointerEnter(data));
+    }
+
+    private static void Send<T>(GameObject target, Action<T, PointerEventData> handle)
+    {
+        foreach (T handler in target.GetComponents<T>())
+        {
+            // As Unity's event system: an exception in a handler is logged, and the game goes on
+            try { handle(handler, new PointerEventData(EventSystem.current)); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
     }
 
     // Drags a slider to a value, or picks a dropdown's option by its index
@@ -137,8 +139,8 @@ public static class Program
         Scene scene = SceneManager.GetActiveScene();
         Console.WriteLine($"Scene: {scene.name} ({scene.buildIndex})");
         // What the screen shows of the lanes: the enemies walking in, by lane, the nearest one's distance and the status effects they carry
-        var lanes = UnityEngine.Object.FindObjectsOfType<EnemyUnit>()
-            .GroupBy(e => Mathf.Abs(e.transform.position.x) > Mathf.Abs(e.transform.position.y) ? (e.transform.position.x > 0 ? "East" : "West") : (e.transform.position.y > 0 ? "North" : "South"));
+        static string Lane(Vector2 p) => Mathf.Abs(p.x) > Mathf.Abs(p.y) ? (p.x > 0 ? "East" : "West") : (p.y > 0 ? "North" : "South");
+        var lanes = UnityEngine.Object.FindObjectsOfType<EnemyUnit>().GroupBy(e => Lane(e.transform.position));
         foreach (var lane in lanes)
         {
             string effects = string.Join(" ", lane.SelectMany(e => e.CurrentStatusEffects).Select(s => s.GetType().Name.Replace("StatusEffect", "")).Distinct());
