@@ -143,6 +143,12 @@ public static class MainMenuScene
             traits.TalentTooltipPanel_Gamepad = SceneBuilder.Add<TalentTooltipPanel>(setup.gameObject, "TalentTooltipPanel_Gamepad");
             traits.AbilityTooltipPanel = SceneBuilder.Add<AbilityTooltipPanel>(setup.gameObject, "AbilityTooltipPanel");
             traits.AbilityTooltipPanel_Gamepad = SceneBuilder.Add<AbilityTooltipPanel>(setup.gameObject, "AbilityTooltipPanel_Gamepad");
+            foreach (TalentTooltipPanel tooltip in new[] { traits.TalentTooltipPanel, traits.TalentTooltipPanel_Gamepad })
+            {
+                // No run yet: a trait's tooltip shows neither a cost nor a count
+                tooltip.EverShowCost = false;
+                tooltip.EverShowCount = false;
+            }
             traits.TalentTooltipPanel.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.TalentTooltipPanel);
             traits.TalentTooltipPanel_Gamepad.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.TalentTooltipPanel_Gamepad);
             traits.AbilityTooltipPanel.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.AbilityTooltipPanel);

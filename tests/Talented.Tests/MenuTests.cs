@@ -103,6 +103,11 @@ public class MenuTests
         Assert.Contains("Burning", burning.NameAndDescriptionText.text);
 
         TestGame.Click("Trait1Right"); // Tornado
+        GameObject.Find("Trait2Right").GetComponent<TreeTalentStub>().OnPointerEnter(null); // no run yet, so no cost to show
+        Engine.RunSeconds(0.1f);
+        TalentTooltipPanel upgrade = Find<ClassTraitSelectStub>().TalentTooltipPanel;
+        Assert.True(upgrade.Shown);
+        Assert.False(upgrade.TalentCostText.gameObject.activeSelf);
         TestGame.Click("Trait2Right"); // its upgrade B
         Assert.Equal("Relentless Winds", GameObject.Find("Trait2Right").GetComponent<TreeTalentStub>().TargetTalent.GetDisplayName());
         TestGame.Click("BeginButton");

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent with run-time listeners, called in order.
+// Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent with run-time listeners, called in order
+// (as Unity, not a listener whose target is a destroyed UnityEngine.Object).
 using System;
 using System.Collections.Generic;
 
@@ -16,7 +17,13 @@ namespace UnityEngine.Events
         internal List<Delegate> listeners = new List<Delegate>();
         protected void Add(Delegate d) { if (d != null) listeners.Add(d); }
         protected void Remove(Delegate d) { listeners.RemoveAll(l => l.Equals(d)); }
-        protected Delegate[] Snapshot() => listeners.ToArray();
+        protected IEnumerable<Delegate> Snapshot()
+        {
+            foreach (Delegate d in listeners.ToArray())
+            {
+                if (!(d.Target is Object target) || target != null) yield return d;
+            }
+        }
         public void RemoveAllListeners() { listeners.Clear(); }
         internal UnityEventBase CloneWith(Func<object, object> remap)
         {
