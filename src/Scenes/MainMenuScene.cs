@@ -148,9 +148,8 @@ public static class MainMenuScene
                 // No run yet: a trait's tooltip shows neither a cost nor a count
                 tooltip.EverShowCost = false;
                 tooltip.EverShowCount = false;
+                tooltip.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(tooltip);
             }
-            traits.TalentTooltipPanel.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.TalentTooltipPanel);
-            traits.TalentTooltipPanel_Gamepad.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.TalentTooltipPanel_Gamepad);
             traits.AbilityTooltipPanel.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.AbilityTooltipPanel);
             traits.AbilityTooltipPanel_Gamepad.StatusEffectTooltipPanels = SceneBuilder.StatusEffectPanels(traits.AbilityTooltipPanel_Gamepad);
             for (int i = 1; i <= TRAIT_BLOCKS; i++)
