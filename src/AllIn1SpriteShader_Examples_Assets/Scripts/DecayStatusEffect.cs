@@ -117,6 +117,7 @@ public class DecayStatusEffect : StatusEffect
 			float num = 1000f;
 			EnemyUnit enemyUnit2 = null;
 			float num2 = 4f;
+			float num4 = 1000f;
 			for (int i = 0; i < livingEnemyUnits.Count; i++)
 			{
 				EnemyUnit enemyUnit3 = livingEnemyUnits[i];
@@ -130,9 +131,15 @@ public class DecayStatusEffect : StatusEffect
 					if (enemyUnit != null)
 					{
 						enemyUnit2 = enemyUnit;
+						num4 = num;
 					}
 					enemyUnit = enemyUnit3;
 					num = num3;
+				}
+				else if (num3 < num4 && num3 < num2)
+				{
+					enemyUnit2 = enemyUnit3;
+					num4 = num3;
 				}
 			}
 			if (enemyUnit != null)
