@@ -20,7 +20,7 @@ public class CollectionPack : EnemyPack
             listToReturn.Add(new EnemyWaveParticipent()
             {
                 EnemyReference = "Lil' Blob",
-                SpawnTimeOffset = TIME_BETWEEN_SPAWNS,
+                SpawnTimeOffset = i * TIME_BETWEEN_SPAWNS,
                 TravelDirection = InputManager.GetRandomDirection(),
                 HeightOffset = 0f,
                 EliteTrait = (EliteTraitType)i
