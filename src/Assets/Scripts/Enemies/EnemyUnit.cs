@@ -615,6 +615,8 @@ public abstract class EnemyUnit : Unit
         if (enemy.EliteTrait != EliteTraitType.None && enemy.EliteTrait != EliteTraitType.Random)
             SetToEliteTrait(enemy.EliteTrait);
 
+        CurrentHealthPoints = enemy.CurrentHealthPoints;
+
         if (EliteTrait == EliteTraitType.Blessed && !enemy.HasShield)
             RemoveShield();
     }
@@ -635,6 +637,7 @@ public abstract class EnemyUnit : Unit
         UpdateApples();
         UpdateBloom();
         UpdateBoostedAnimals();
+        UpdateRitual();
     }
 
     private void UpdateBoostedAnimals()
@@ -1445,7 +1448,7 @@ public abstract class EnemyUnit : Unit
 
             var healing_value = ((Nova)attack).RestorativeHealingValue;
 
-            other.MaxHealthPointsOverride = other.EffectiveMaxHealthPoints + healing_value;
+            if (other.MaxHealthPointsOverride > 0) other.MaxHealthPointsOverride += healing_value; else other.flatHealthIncrease += healing_value;
             other.Heal(healing_value, false);
             other.SetScaleMultiplier(other.scaleMultiplier + 0.1f, 0.5f);
         }
