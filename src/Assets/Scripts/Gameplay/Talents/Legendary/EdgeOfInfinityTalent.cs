@@ -28,7 +28,7 @@ public class EdgeOfInfinityTalent : Talent {
 
     private void OnCriticalStrikeChanceUpdated() {
         this.runManager.CharacterSheet.CriticalHitDamageMultiplier = this.runManager.CharacterSheet.CriticalHitDamageMultiplier - this.critDamageAdded;
-        this.critDamageAdded = this.runManager.CharacterSheet.CriticalStrikeChance - 1f;
+        this.critDamageAdded = UnityEngine.Mathf.Max(0f, this.runManager.CharacterSheet.CriticalStrikeChance - 1f);
         this.runManager.CharacterSheet.CriticalHitDamageMultiplier = this.runManager.CharacterSheet.CriticalHitDamageMultiplier + this.critDamageAdded;
         this.runManager.OnEdgeOfInfinityGained.Invoke();
     }
