@@ -48,7 +48,7 @@ public class MainMenuPausePanelBehaviour : MonoBehaviour
             return;
         }
         
-        ResetDataButton.SetActive(true);
+        ResetDataButton.SetActive(EnterPanel.Shown);
 
         if (SettingsPanel.Hidden)
         {
