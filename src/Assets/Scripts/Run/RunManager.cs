@@ -608,7 +608,8 @@ public class RunManager : Manager
     
     public void GenerateNewQuest(int quest_index) // This will refresh questProgress
     {
-        if (unusedQuestTypes.Count <= 0)
+        if (unusedQuestTypes.Count(t => (CurrentQuest == null || t != CurrentQuest.GetType()) &&
+                                        (CurrentSecondQuest == null || t != CurrentSecondQuest.GetType())) <= 0)
         {
             unusedQuestTypes = questPoolOverride == null ? standardQuestPool.ToList() : questPoolOverride.ToList();
 
