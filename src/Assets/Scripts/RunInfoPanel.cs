@@ -462,7 +462,7 @@ public class RunInfoPanel : Panel
 			if (i > hexes.Count - 1)
 			{
 				panel.Hide();
-				return;
+				continue;
 			}
 			panel.ShowHex(hexes[i]);
 		}
@@ -485,7 +485,7 @@ public class RunInfoPanel : Panel
 			if (i > relics.Count - 1)
 			{
 				panel.Hide();
-				return;
+				continue;
 			}
 			panel.Refresh(relics[i]);
 		}
