@@ -30,6 +30,13 @@ public class FiendishBodyguardsTalent : AttackTagRequirementTalent
 		levelManager.OnLevelPhaseEntered.AddListener(OnLevelPhaseEntered);
 	}
 
+    override public void Unequip()
+	{
+		levelManager.OnLevelPhaseEntered.RemoveListener(OnLevelPhaseEntered);
+
+		base.Unequip();
+	}
+
     protected override string GetLocalizedDescription()
     {
         return string.Format(base.GetLocalizedDescription(), CountRequired, KNOCKBACK_INCREASE, decay.Name);
