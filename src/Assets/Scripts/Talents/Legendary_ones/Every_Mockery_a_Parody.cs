@@ -15,15 +15,22 @@ abstract public class AttackTagRequirementTalent : Talent
 
     public override void Equip()
     {
-        combatManager.OnAttackFired.AddListener((attack) => RefreshStatus());
-        combatManager.OnAttackDestroyed.AddListener((attack) => RefreshStatus());
+        combatManager.OnAttackFired.AddListener(OnAttackChanged);
+        combatManager.OnAttackDestroyed.AddListener(OnAttackChanged);
 
         RefreshStatus();
     }
 
 	public override void Unequip()
 	{
+        combatManager.OnAttackFired.RemoveListener(OnAttackChanged);
+        combatManager.OnAttackDestroyed.RemoveListener(OnAttackChanged);
 	}
+
+    private void OnAttackChanged(Attack attack)
+    {
+        RefreshStatus();
+    }
 
 	private void RefreshStatus()
     {
