@@ -36,6 +36,9 @@ public class TheImpalerTalent : Talent
     {
         runManager.OnMaxHealthAdded.RemoveListener(RefreshBuff);
         runManager.OnMaxHealthRemoved.RemoveListener(RefreshBuff);
+
+        runManager.CharacterSheet.AttackDamage -= amountAdded;
+        amountAdded = 0;
     }
 
     private void RefreshBuff()
