@@ -43,6 +43,11 @@ public class ToxicShardTalent : Talent
         levelManager.OnLevelPhaseEntered.AddListener(OnLevelPhaseEntered);
     }
 
+    public override void Unequip()
+    {
+        levelManager.OnLevelPhaseEntered.RemoveListener(OnLevelPhaseEntered);
+    }
+
     private void OnLevelPhaseEntered(LevelPhase level_phase)
     {
         if (level_phase != LevelPhase.NightInProgress)
