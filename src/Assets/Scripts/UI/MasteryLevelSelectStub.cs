@@ -43,6 +43,12 @@ public class MasteryLevelSelectStub : MonoBehaviour
         SaveManager.OnPreviouslySelectedMasteryLevelChanged.AddListener(OnHighestMasteryLevelChanged);
     }
 
+    private void OnDestroy()
+    {
+        SaveManager.OnHighestMasteryChanged.RemoveListener(OnHighestMasteryLevelChanged);
+        SaveManager.OnPreviouslySelectedMasteryLevelChanged.RemoveListener(OnHighestMasteryLevelChanged);
+    }
+
     private void Update()
     {
         if (RunSetupPanel.Hidden)
@@ -53,6 +59,7 @@ public class MasteryLevelSelectStub : MonoBehaviour
 
         if (!InputManager.GamepadInputEnabled)
         {
+            MasteryLevelTooltip_Gamepad.SetMasteryLevel(-1);
             MasteryLevelTooltip_Gamepad.Hide();
             return;
         }
