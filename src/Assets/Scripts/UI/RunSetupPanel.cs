@@ -45,6 +45,11 @@ public class RunSetupPanel : Panel
         SaveManager.OnPreviouslySelectedCharacterSkinChanged.AddListener(RefreshCharacterImage);
     }
 
+    private void OnDestroy()
+    {
+        SaveManager.OnPreviouslySelectedCharacterSkinChanged.RemoveListener(RefreshCharacterImage);
+    }
+
     protected override void Update()
     {
         base.Update();
