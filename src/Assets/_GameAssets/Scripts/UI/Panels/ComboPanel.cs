@@ -75,6 +75,8 @@ public class ComboPanel : Panel
                 }
             }
 
+            previousComboLevel = level;
+            previousComboCount = count;
             Hide();
             return;
         }
