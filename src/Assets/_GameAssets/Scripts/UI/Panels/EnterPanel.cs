@@ -89,7 +89,7 @@ public class EnterPanel : Panel
             InitialiseDLCState();
         }
 
-        if (Hidden)
+        if (Hidden || !CanAcceptInput)
         {
             return;
         }
