@@ -1016,7 +1016,7 @@ public class StatisticsManager : Manager
 
         achievementsManager.TrySetAchievementStatistic(AchievementStatistic.GoldStarredRelics, GetGoldStarredRelicCount(), false);
 
-        if (GetActiveRelicCount() >= 3)
+        if (GetActiveRelicCount() >= 5)
             achievementsManager.TrySetAchievementStatistic(AchievementStatistic.HighestWaveWithAll5Relics, levelManager.NightsSurvived, false);
 
         if (AnyMythicRelicGoldStarred())
