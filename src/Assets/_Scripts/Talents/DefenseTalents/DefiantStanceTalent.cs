@@ -41,5 +41,11 @@ public class DefiantStanceTalent : Talent
         hasProcced = false;
     }
 
-    public override void Unequip() { }
+    public override void Unequip()
+    {
+        runManager.OnPlayerHealed.RemoveListener(RefreshProcStatus);
+        runManager.OnPlayerDamageTaken.RemoveListener(RefreshProcStatus);
+        if (hasProcced)
+            RemoveTalent();
+    }
 }
