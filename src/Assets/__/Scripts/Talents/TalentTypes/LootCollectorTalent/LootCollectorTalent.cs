@@ -94,12 +94,8 @@ public abstract class LootCollectorTalent : Talent
 
     private void OnAttackDestroyed( Attack attack )
     {
-        if ( !runManager.CharacterSheet.HasMysteryEgg || !attack.Tags.Contains( "Trap" ) )
-        {
-            return;
-        }
-
-        if ( !runManager.CharacterSheet.HasTranslation || !attack.Tags.Contains( "Rune" ) )
+        if ( ( !runManager.CharacterSheet.HasMysteryEgg || !attack.Tags.Contains( "Trap" ) )
+            && ( !runManager.CharacterSheet.HasTranslation || !attack.Tags.Contains( "Rune" ) ) )
         {
             return;
         }
