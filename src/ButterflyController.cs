@@ -40,7 +40,10 @@ public class ButterflyController : MonoBehaviour
                 activeButterflies.RemoveAll(b => b == null);
 
                 if (!levelManager.RunInProgress)
+                {
                     yield return null;
+                    continue;
+                }
 
 
                 if (activeButterflies.Count < maxButterflies)
