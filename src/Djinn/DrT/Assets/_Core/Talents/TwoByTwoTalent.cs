@@ -40,7 +40,7 @@ public class TwoByTwoTalent : OnAbilityUseTalent
 	public override void ProcTalent()
 	{
 		base.ProcTalent();
-		runManager.CharacterSheet.ShotsPerBasicAttack = 2;
+		runManager.CharacterSheet.ShotsPerBasicAttack += 1 - shotsPerAttackAdded;
 		shotsPerAttackAdded = 1;
 		removeOnNextAttackStart = false;
 	}
