@@ -934,9 +934,11 @@ public class TalentPanel : Panel
         if (move_instantly)
         {
             TalentScrollRect.content.transform.localPosition = new_content_position;
+            CurrentFocusRequest = null;
         }
         else 
         {
+            FocusTween?.Kill();
             FocusTween = TalentScrollRect.content.DOLocalMove(new_content_position, tween_time).SetUpdate(true);
             FocusTween.onComplete += () => 
             {
