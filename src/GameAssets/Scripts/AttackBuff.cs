@@ -12,6 +12,7 @@ public class AttackBuff
     private string ID;
     private bool ProcOnTalentAndAbilityAttacks;
     private bool ProcOnShotsBeyondFirstInBasicAttack;
+    private bool listenersAttached;
     public UnityEvent<Bullet> OnBuffedAttackMade = new UnityEvent<Bullet>();
     public UnityEvent OnBuffRemoved = new UnityEvent();
 
@@ -36,12 +37,13 @@ public class AttackBuff
     
     public virtual void AddBuff()
     {
-        if (AttackRemainingBeforeBuffRemoval > 0) 
+        if (AttackRemainingBeforeBuffRemoval > 0 || listenersAttached) 
         {
             RemoveBuff();
         }
 
         AttackRemainingBeforeBuffRemoval = NumberOfAttacksBuffed;
+        listenersAttached = true;
 
         playerUnit.OnBasicAttack.AddListener(OnPlayerAttack);
         playerUnit.OnBasicAttackReplacement.AddListener(OnPlayerAttack);
@@ -129,6 +131,7 @@ public class AttackBuff
         playerUnit.OnBasicAttackReplacement.RemoveListener(OnPlayerAttack);
         playerUnit.OnBasicAttackReplacementStarted.RemoveListener(OnBasicAttackStarted);
         playerUnit.OnManualBasicAttackBegun.RemoveListener(OnManualBasicAttackBegun);
+        listenersAttached = false;
 
         OnBuffRemoved.Invoke();
     }
