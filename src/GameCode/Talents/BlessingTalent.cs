@@ -14,6 +14,7 @@ public class BlessingTalent : Talent
     public override void ProcTalent()
     {
         base.ProcTalent();
+        levelManager.OnNightComplete.RemoveListener(ProcTalent);
 
         runManager.CharacterClass.AddRandomCommonTalents(runManager.CharacterClass.GetAllAllowedCommonTalents().Count);
     }
