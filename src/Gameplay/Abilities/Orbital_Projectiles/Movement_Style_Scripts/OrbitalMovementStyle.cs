@@ -51,7 +51,7 @@ public class OrbitalMovementStyle : AttackMovementStyle
     private float originalRange;
     public float TargetRangeOverride = -1;
     public float OrbitSpeedOverride = -1f;
-    private float targetCatchupAngle = -1;
+    private float targetCatchupAngle = float.NaN;
     private float targetRange;
     private RunManager runManager;
     private CombatManager combatManager;
@@ -255,7 +255,7 @@ public class OrbitalMovementStyle : AttackMovementStyle
         centrePosition += Velocity * Time.deltaTime;
         currentAngle += Clockwise ? normalised_projectile_speed * Time.deltaTime : -normalised_projectile_speed * Time.deltaTime;
 
-        if (targetCatchupAngle >= 0)
+        if (!float.IsNaN(targetCatchupAngle))
         {
             targetCatchupAngle += Clockwise ? normalised_projectile_speed * Time.deltaTime : -normalised_projectile_speed * Time.deltaTime;
 
@@ -263,7 +263,7 @@ public class OrbitalMovementStyle : AttackMovementStyle
 
             if(Mathf.Abs(currentAngle - targetCatchupAngle) < 0.01f)
             {
-                targetCatchupAngle = -1;
+                targetCatchupAngle = float.NaN;
             }
         }
 
@@ -345,6 +345,12 @@ public class OrbitalMovementStyle : AttackMovementStyle
     private void CreateThirdEyeLaser(Direction direction)
     {
         OrbitSpeedOverride = 0f;
+        if (lightningBoltAbility == null)
+        {
+            lightningBoltAbility = new LightningBoltAbility();
+            lightningBoltAbility.ApplyShocked = false;
+            lightningBoltAbility.DamageOverride = bullet.Damage;
+        }
         lightningBoltAbility.ForceUseFromDirection(direction);
         Bullet new_bullet = lightningBoltAbility.MostRecentBullet;
         if (new_bullet == null)
