@@ -23,6 +23,7 @@ public class BoughtOutTalent : Talent
 
     public override void Unequip()
     {
+        levelManager.OnLevelPhaseEntered.RemoveListener(OnLevelPhaseEntered);
     }
 
     private void OnLevelPhaseEntered(LevelPhase level_phase)  {
