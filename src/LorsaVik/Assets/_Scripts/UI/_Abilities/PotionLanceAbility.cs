@@ -325,6 +325,7 @@ public class PotionLanceAbility : ProjectileAbility
         }
 
         attack.OnAttackDied.RemoveListener(OnAttackDiedBeforeHit);
+        attack.OnUnitDamaged.RemoveListener(OnUnitHitAfterLanding);
         
         combatManager.RemoveLanceFromFloor(this);
         
