@@ -420,6 +420,7 @@ public abstract class Attack : WorldObject
         RemoveTrailParticles();
 
         combatManager.OnAttackDestroyedInstant.Invoke(this);
+        levelManager.OnNightComplete.RemoveListener(DieFromEndOfNight);
         ExecuteDestroy();
         Dead = true;
     }
