@@ -204,7 +204,10 @@ public class AbilityTooltipPanel : Panel
         Color tint_color = ability.IsUltimateAbility ? Talent.UltimateAbilityTintColor : Talent.AbilityTintColor;
 
         AbilityName.color = tint_color;
-        AbilityTalentPointCost.color = tint_color;
+        if (AbilityTalentPointCost.color != notEnoughTalentPointsColor)
+        {
+            AbilityTalentPointCost.color = tint_color;
+        }
         AbilityType.color = tint_color;
         AbilityIcon.color = tint_color;
         AbilityIconBacking.color = tint_color;
