@@ -73,7 +73,7 @@ public class Queen : EnemyUnit
         }
 
         // Spawn flies if enraged.
-        if (enraged && !UnableToUseAbilities && !IgnoreCollision && Time.time - lastFlySpawnTime > TimeBetweenFlySpawns && spawnsExecuted <= MaxSpawnInstances)
+        if (enraged && !UnableToUseAbilities && !IgnoreCollision && Time.time - lastFlySpawnTime > TimeBetweenFlySpawns && spawnsExecuted < MaxSpawnInstances)
         {
             SpawnFlies(spawnsPerExecution);
             lastFlySpawnTime = Time.time;
