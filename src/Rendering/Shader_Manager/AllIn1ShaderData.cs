@@ -71,7 +71,7 @@ public class AllIn1ShaderData
 	{
 		return new AllIn1ShaderData(SourceID,
 									SourceMaterial,
-									ActiveKeywords,
+									new List<ShaderKeyword>(ActiveKeywords),
 									RecolourColor,
 									GlowColor,
 									GlowIntensity);
