@@ -58,8 +58,8 @@ public class SoulSearchingAbility : DirectionalAbility
         if (soulflameDamageAdded == 0)
             levelManager.OnNightComplete.AddListener(OnNightComplete);
 
-        runManager.CharacterSheet.OrbitalDamage++;
-        soulflameDamageAdded++;
+        runManager.CharacterSheet.OrbitalDamage += damageToAdd;
+        soulflameDamageAdded += damageToAdd;
     }
 
     private void OnNightComplete()
