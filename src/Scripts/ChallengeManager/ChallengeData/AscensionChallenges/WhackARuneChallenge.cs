@@ -154,6 +154,7 @@ public class WhackARuneChallenge : ChallengeData
         
         if (rune == null)
         {
+            GenerateNextRuneEvent();
             return;
         }
 
