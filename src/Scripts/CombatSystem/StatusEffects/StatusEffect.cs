@@ -9,6 +9,8 @@ public abstract class StatusEffect
 
 	private static List<Type> negativeStatusEffectTypes;
 
+	private static GameMode? negativeStatusEffectTypesGameMode;
+
 	protected EnemyUnit targetEnemy;
 
 	private float applicationTime;
@@ -25,8 +27,10 @@ public abstract class StatusEffect
 
 	public static StatusEffect GetRandomNegativeStatusEffect()
 	{
-		if (negativeStatusEffectTypes == null)
+		GameMode? currentGameMode = Manager.Get<RunManager>() != null ? Manager.Get<RunManager>().GameMode : null;
+		if (negativeStatusEffectTypes == null || negativeStatusEffectTypesGameMode != currentGameMode)
 		{
+			negativeStatusEffectTypesGameMode = currentGameMode;
 			negativeStatusEffectTypes = TypeUtility.GetNonAbstractInheritedTypesOfType<StatusEffect>().Where((Type t) => !PositiveStatusEffectTypes.Contains(t)).ToList();
 			if (Manager.Get<RunManager>() != null)
 			{
