@@ -1,8 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class PinPointTalent : Talent
 {
     private const int BONUS_DAMAGE = 3;
+
+    private readonly HashSet<Attack> pendingBonusAttacks = new HashSet<Attack>();
 
     public override string ReferenceName	=> "Pin Point";
 
@@ -27,11 +30,12 @@ public class PinPointTalent : Talent
             return;
 
         attack.AdjustBonusDamage(BONUS_DAMAGE);
+        pendingBonusAttacks.Add(attack);
     }
 
     private void OnAttackHit(Attack attack)
     {
-        if (!attack.IsAbility)
+        if (!attack.IsAbility || !pendingBonusAttacks.Remove(attack))
             return;
 
         attack.AdjustBonusDamage( -BONUS_DAMAGE);
