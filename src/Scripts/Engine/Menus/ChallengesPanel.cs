@@ -91,7 +91,7 @@ public class ChallengesPanel : Panel
             return;
         }
 
-        if (InputManager.TalentedActionSet.Confirm.WasPressed)
+        if (InputManager.TalentedActionSet.Confirm.WasPressed && BeginChallengeButton.interactable)
         {
             BeginChallenge();
         }
