@@ -124,12 +124,12 @@ public class CharacterSelectPanel : Panel
             OnRandomCharacterPressed();
         }
 
-        if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || InputManager.TalentedActionSet.Confirm.WasPressed)
+        if (BeginRunButton.interactable && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || InputManager.TalentedActionSet.Confirm.WasPressed))
         {
             OnBeginRunPressed();
         }
 
-        if (InputManager.TalentedActionSet.BeginWavesMode.WasPressed)
+        if (BeginRunButton.interactable && InputManager.TalentedActionSet.BeginWavesMode.WasPressed)
         {
             OnBeginWavesPressed();
         }
