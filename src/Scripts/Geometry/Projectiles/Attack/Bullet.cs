@@ -225,6 +225,7 @@ public class Bullet : Attack
         if (pendingColliderRestart)
         {
             attackCollider.enabled = true;
+            pendingColliderRestart = false;
         }
 
         if(Mathf.Abs(ConstantRotationRate) > 0)
