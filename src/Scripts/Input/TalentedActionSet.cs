@@ -495,11 +495,13 @@ public class TalentedActionSet : PlayerActionSet
         if (key_0 != Key.None)
         {
             keybinding.Key0 = key_0;
+            keybinding.Mouse0 = Mouse.None;
         }
 
         if (key_1 != Key.None)
         {
             keybinding.Key1 = key_1;
+            keybinding.Mouse1 = Mouse.None;
         }
 
         if (mouse_0 != Mouse.None)
