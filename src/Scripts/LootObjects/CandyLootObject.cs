@@ -43,6 +43,7 @@ public abstract class CandyLootObject : LootObject
 
     void OnDayComplete()
     {
+        levelManager.OnNightComplete.RemoveListener(OnDayComplete);
         RemoveBuff();
         Destroy(gameObject);
     }
