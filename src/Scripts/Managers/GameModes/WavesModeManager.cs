@@ -179,8 +179,11 @@ public class WavesModeManager : Manager
 			}
 		}
 
-		PacksSpawnedThisWave++;
-		TotalPacksComplete++;
+		if (!AllPacksHaveBeenSpawned())
+		{
+			PacksSpawnedThisWave++;
+			TotalPacksComplete++;
+		}
 
 		if (AllPacksHaveBeenSpawned() && currentEnemyPack.CanBeCompleted)
 		{
