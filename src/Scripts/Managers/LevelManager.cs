@@ -875,11 +875,11 @@ public class LevelManager : Manager
             }
             if (CurrentEliteEnemyBonusHealthRatio <= 1)
             {
-                CurrentBossEnemyBonusHealthRatio += 1;
+                CurrentEliteEnemyBonusHealthRatio += 1;
             }
             else
             {
-                CurrentBossEnemyBonusHealthRatio *= POST_WAVE_50_HEALTH_SCALING;
+                CurrentEliteEnemyBonusHealthRatio *= POST_WAVE_50_HEALTH_SCALING;
             }
         }
     }
