@@ -34,6 +34,7 @@ public class PestilenceTalent : Talent
 
     public override void Unequip()
     {
-
+        runManager.CharacterSheet.HasPestilence = false;
+        DecayStatusEffect.OnPestilenceProcced.RemoveListener(ProcTalent);
     }
 }
