@@ -28,6 +28,11 @@ public class ColdStreakTalent : Talent
         combatManager.OnAttackHit.AddListener(OnAttackHit);
     }
 
+    public override void Unequip() {
+        runManager.CharacterSheet.CriticalStrikeChance -= CRIT_TO_GAIN;
+        combatManager.OnAttackHit.RemoveListener(OnAttackHit);
+    }
+
     private void OnAttackHit(Attack attack)
 	{
         if (!attack.MostRecentCrit) {
