@@ -51,5 +51,6 @@ public class DuplicationHackTalent : Talent
 
     public override void Unequip()
 	{
+        lootManager.OnLootCreated.RemoveListener(OnLootCreated);
     }
 }
