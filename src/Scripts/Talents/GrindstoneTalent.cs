@@ -28,6 +28,7 @@ public class GrindstoneTalent : Talent
 
     public override void Unequip()
 	{
-        runManager.CharacterSheet.CriticalHitDamageMultiplier = oldCriticalHitMultiplier;
+        runManager.CharacterSheet.CriticalStrikeChance -= criticalStrikeChance;
+        runManager.CharacterSheet.CriticalHitDamageMultiplier -= 1f;
     }
 }
