@@ -35,6 +35,7 @@ public class UntamedKnowledgeTalent : OnLevelUpTalent
         {
             return;
         }
+        lastProcTime = UnityEngine.Time.time;
         base.ProcTalent();
         this.runManager.CharacterSheet.AbilityList[Random.Range(0, this.runManager.CharacterSheet.AbilityList.Count)].Activate(true, false, false);
     }
