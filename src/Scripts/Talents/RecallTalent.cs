@@ -46,6 +46,8 @@ public class RecallTalent : OnAbilityUseTalent
 
     private void OnTimedEventComplete(TimedEvent timed_event)
     {
+        nextTimedEvent = null;
+
         if (!levelManager.NightInProgress)
         {
             return;
