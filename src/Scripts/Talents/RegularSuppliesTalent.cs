@@ -32,7 +32,9 @@ public class RegularSuppliesTalent : Talent
 
     private void OnNightComplete()
     {
-        Ability ability = runManager.CharacterSheet.AbilityList.OrderBy(a => a.AbilityUsesCharges ? UnityEngine.Random.value : 1f).FirstOrDefault();
+        Ability ability = runManager.CharacterSheet.AbilityList.Where(a => a.AbilityUsesCharges).OrderBy(a => UnityEngine.Random.value).FirstOrDefault();
+        if (ability == null)
+            return;
         ability.AbilitySpecificChargesAddition += CHARGES_TO_ADD;
         ability.ResetCharges();
 
