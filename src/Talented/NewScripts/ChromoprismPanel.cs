@@ -95,7 +95,7 @@ public class ChromoprismPanel : Panel
                 button.gameObject.SetActive(true);
                 button.SetChromoprism(prisms[i]);
 
-                if (InputManager.GamepadInputEnabled)
+                if (InputManager.GamepadInputEnabled && prisms[i] == currentChromoprism)
                 {
                     InitiallySelectedButton = button.GetComponent<Button>();
                     SelectInitiallySelectedButton();
