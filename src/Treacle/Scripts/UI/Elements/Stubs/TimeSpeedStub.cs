@@ -36,6 +36,17 @@ public class TimeSpeedStub : Panel
         Refresh();
     }
 
+    private void OnDestroy()
+    {
+        SaveManager.OnSlowModeChanged.RemoveListener(RefreshAvailability);
+
+        if (levelManager != null)
+        {
+            levelManager.OnLevelPhaseEntered.RemoveListener(OnLevelPhaseEntered);
+            levelManager.OnEndlessModeBegun.RemoveListener(RefreshAvailability);
+        }
+    }
+
     private void RefreshAvailability()
     {
         if (available)
