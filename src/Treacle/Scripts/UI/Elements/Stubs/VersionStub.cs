@@ -15,6 +15,11 @@ public class VersionStub : Stub
         SaveManager.OnLanguageChanged.AddListener(UpdateVersionNumber);
     }
 
+    private void OnDestroy()
+    {
+        SaveManager.OnLanguageChanged.RemoveListener(UpdateVersionNumber);
+    }
+
     private void UpdateVersionNumber()
     {
         string version = localizationManager.GetLocalizedValue("General-Version");
