@@ -56,6 +56,11 @@ public abstract class AttackEventResponder : MonoBehaviour
         respondThisActivationAttempt = Random.value < ActivationChance;
     }
 
+    private void OnDestroy()
+    {
+        if (levelManager != null) levelManager.OnLevelPhaseEntered.RemoveListener(OnLevelPhaseEntered);
+    }
+
     private void OnLevelPhaseEntered(LevelPhase level_phase)
     {
         if(level_phase == LevelPhase.NightInProgress)
