@@ -27,6 +27,7 @@ public class StraightFlushTalent : OnAbilityGainedTalent
 	{
 		base.Unequip();
 		runManager.CharacterSheet.AbilityPowerMultiplier -= abilityDamageAdded;
+		abilityDamageAdded = 0f;
 	}
 
 	protected override void OnAbilityGained(Ability ability)
