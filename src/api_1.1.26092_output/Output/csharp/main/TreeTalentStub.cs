@@ -704,7 +704,7 @@ public class TreeTalentStub : TalentStub, IPointerEnterHandler, IPointerExitHand
         if (!IsRevealed)
         {
             IsRevealed = shownRatio >= 0.05f;
-            talentManager.MarkTalentRevealed(TargetTalent);
+            if (IsRevealed) { talentManager.MarkTalentRevealed(TargetTalent); }
         }
 
         shownRatio = 1;
