@@ -35,6 +35,13 @@ public class FrightfulMotivationTalent : AttackTagRequirementTalent
 		levelManager.OnLevelPhaseEntered.AddListener(OnLevelPhaseEntered);
 	}
 
+	override public void Unequip()
+	{
+		levelManager.OnLevelPhaseEntered.RemoveListener(OnLevelPhaseEntered);
+
+		base.Unequip();
+	}
+
 	private void OnLevelPhaseEntered(LevelPhase level_phase)
 	{
 		if (level_phase != LevelPhase.NightInProgress)

@@ -59,6 +59,11 @@ public class FrozenShardTalent : Talent
         this.levelManager.OnLevelPhaseEntered.AddListener(new UnityEngine.Events.UnityAction<LevelPhase>(this.OnLevelPhaseEntered));
     }
 
+    public override void Unequip()
+    {
+        this.levelManager.OnLevelPhaseEntered.RemoveListener(new UnityEngine.Events.UnityAction<LevelPhase>(this.OnLevelPhaseEntered));
+    }
+
     private void OnLevelPhaseEntered(LevelPhase level_phase)
     {
         if (level_phase != LevelPhase.NightInProgress)
