@@ -25,6 +25,11 @@ abstract public class AttackTagRequirementTalent : Talent
 	{
         combatManager.OnAttackFired.RemoveListener(OnAttackChanged);
         combatManager.OnAttackDestroyed.RemoveListener(OnAttackChanged);
+
+        if (hasProcced)
+        {
+            RemoveProc();
+        }
 	}
 
     private void OnAttackChanged(Attack attack)
