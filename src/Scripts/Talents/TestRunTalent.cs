@@ -65,7 +65,7 @@ public class TestRunTalent : Talent
         base.ProcTalent();
 
         Ability ability = runManager.CharacterSheet.AbilityList.OrderBy(a => UnityEngine.Random.value).FirstOrDefault();
-        ability.Activate(true);
+        ability?.Activate(true);
 
         CreateNewTimedEvent();
     }

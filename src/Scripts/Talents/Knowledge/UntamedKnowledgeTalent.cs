@@ -35,6 +35,10 @@ public class UntamedKnowledgeTalent : OnLevelUpTalent
         {
             return;
         }
+        if (this.runManager.CharacterSheet.AbilityList.Count == 0)
+        {
+            return;
+        }
         lastProcTime = UnityEngine.Time.time;
         base.ProcTalent();
         this.runManager.CharacterSheet.AbilityList[Random.Range(0, this.runManager.CharacterSheet.AbilityList.Count)].Activate(true, false, false);
