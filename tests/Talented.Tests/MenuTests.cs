@@ -46,9 +46,11 @@ public class MenuTests
 
         TestGame.Click("RightButton");
         TestGame.Click("BeginRunButton");
+        TestGame.Press(KeyCode.Return);
         Engine.RunSeconds(1.5f);
 
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.True(Find<CharacterSelectPanel>().Shown);
         Assert.Equal("Locked", Find<PlayerClassStub>().ClassName.text);
         Assert.IsType<ArcherClass>(SaveManager.GetPreviouslySelectedClass());
     }

@@ -120,6 +120,23 @@ public class RunTests
         Assert.Contains(level_manager.LivingEnemyUnits, e => e.CurrentStatusEffects.Any(s => s is DecayStatusEffect));
     }
 
+    [Fact]
+    public void ARestorativeElitesDeathRaisesTheMaximumHealthOfTheEnemiesBesideItByItsHealing()
+    {
+        LevelManager level_manager = TestGame.StartRun("ArcherClass");
+        TestGame.RunUntil(() => level_manager.LivingEnemyUnits.Count > 1, 30f);
+        EnemyUnit elite = level_manager.LivingEnemyUnits[0];
+        EnemyUnit other = level_manager.LivingEnemyUnits[1];
+        elite.SetToEliteTrait(EliteTraitType.Restorative);
+        elite.transform.position = other.transform.position;
+        int maximum_health = other.EffectiveMaxHealthPoints;
+
+        elite.Die(false);
+        TestGame.RunUntil(() => other.EffectiveMaxHealthPoints != maximum_health, 2f);
+
+        Assert.Equal(maximum_health + (elite.ChallengeLevel == EnemyChallengeLevel.Medium ? 10 : 5), other.EffectiveMaxHealthPoints);
+    }
+
     // Petting the dog (a controller's left stick button) in the chosen world
     private static void PetTheDog(float seconds) => TestGame.HoldControllerButton(InControl.InputControlType.LeftStickButton, seconds);
 

@@ -271,6 +271,72 @@ public class TalentTests : IDisposable
         Assert.Equal(1, run_manager.QuestsComplete);
         Assert.True(run_manager.PlayerInstance.Resource.CurrentValue > 0);
         Assert.NotEqual(quest.GetType(), run_manager.CurrentQuest.GetType());
+
+        // With Charisma's second quest, the first completed again and again gets a quest unlike both
+        CharismaTalent charisma = new CharismaTalent();
+        charisma.Initialise(-1);
+        run_manager.AddTalentForFree(charisma);
+        Engine.Frame();
+        for (int i = 0; i < 5; i++)
+        {
+            run_manager.GenerateNewQuest(0); // as the completion of the first quest does
+            Assert.NotEqual(run_manager.CurrentSecondQuest.GetType(), run_manager.CurrentQuest.GetType());
+        }
+    }
+
+    [Fact]
+    public void BlessingGivesEachCommonTalentAtTheEndOfTheNextNightOnly()
+    {
+        LevelManager level_manager = TestGame.StartRun("ArcherClass");
+        RunManager run_manager = Manager.Get<RunManager>();
+        TestGame.RunUntil(() => level_manager.LivingEnemyUnits.Count > 0, 10f);
+        BlessingTalent blessing = new BlessingTalent();
+        blessing.Initialise(-1);
+        run_manager.AddTalentForFree(blessing);
+        int talents = run_manager.CharacterSheet.PurchasedTalents.Count + run_manager.CharacterClass.GetAllAllowedCommonTalents().Count;
+        TalentPanel talent_panel = Manager.Get<UIManager>().GetPanel<TalentPanel>();
+
+        level_manager.SkipNight();
+        TestGame.RunUntil(() => talent_panel.Shown && talent_panel.CanAcceptInput, 10f);
+
+        Assert.True(talent_panel.Shown);
+        Assert.Equal(talents, run_manager.CharacterSheet.PurchasedTalents.Count);
+
+        TestGame.Click("NextNightButton");
+        TestGame.Click("ConfirmButton"); // leaving the talent points unspent
+        TestGame.RunUntil(() => level_manager.LivingEnemyUnits.Count > 0, 10f);
+        level_manager.SkipNight();
+        TestGame.RunUntil(() => talent_panel.Shown && talent_panel.CanAcceptInput, 10f);
+
+        Assert.Equal(talents, run_manager.CharacterSheet.PurchasedTalents.Count);
+    }
+
+    [Fact]
+    public void RecallUsesTheLastAbilityAgainInEveryNight()
+    {
+        LevelManager level_manager = TestGame.StartRun("ArcherClass");
+        RunManager run_manager = Manager.Get<RunManager>();
+        TestGame.RunUntil(() => level_manager.LivingEnemyUnits.Count > 0, 10f);
+        RecallTalent recall = new RecallTalent();
+        recall.Initialise(-1);
+        run_manager.AddTalentForFree(recall);
+        Ability ability = run_manager.CharacterSheet.AbilityList[0];
+        int recalled = 0;
+        run_manager.OnAbilityUsedFromTalent.AddListener(used => recalled++);
+        TalentPanel talent_panel = Manager.Get<UIManager>().GetPanel<TalentPanel>();
+
+        ability.Activate(false, false, false);
+        TestGame.RunUntil(() => recalled > 0, 6f);
+        level_manager.SkipNight();
+        TestGame.RunUntil(() => talent_panel.Shown && talent_panel.CanAcceptInput, 10f);
+        Engine.RunSeconds(6f); // the recall due after the night's end finds none in progress
+        TestGame.Click("NextNightButton");
+        TestGame.RunUntil(() => level_manager.NightInProgress, 10f);
+        recalled = 0;
+        ability.Activate(false, false, false);
+        TestGame.RunUntil(() => recalled > 0, 6f);
+
+        Assert.Equal(1, recalled);
     }
 
     [Fact]
