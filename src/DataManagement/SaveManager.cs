@@ -303,7 +303,7 @@ public class SaveManager : Manager
 	public static void SetSFXVolume(float volume) => Set(() => Device.SFXVolume = volume, OnVolumeChanged);
 	public static bool GetGamepadInputDisabled() => Device.GamepadInputDisabled;
 	// Called with the state of the "disable gamepad input" toggle
-	public static void SetGamepadInputEnabled(bool disabled) => Set(() => Device.GamepadInputDisabled = disabled);
+	public static void SetGamepadInputDisabled(bool disabled) => Set(() => Device.GamepadInputDisabled = disabled);
 	public static bool GetStreamerModeEnabled() => Device.StreamerModeEnabled;
 	public static void SetStreamerModeEnabled(bool enabled) => Set(() => { Device.StreamerModeEnabled = enabled; Device.StreamerModeEverSet = true; }, OnStreamerModeChanged);
 	public static Language GetLanguage() => Device.Language == Language.None ? Language.EN : Device.Language;

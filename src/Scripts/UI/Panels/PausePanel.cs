@@ -508,7 +508,7 @@ public class PausePanel : Panel
 
     void OnGamepadInputDisabledUpdated(bool value)
     {
-        SaveManager.SetGamepadInputEnabled(GamepadInputDisabledToggle.isOn);
+        SaveManager.SetGamepadInputDisabled(GamepadInputDisabledToggle.isOn);
         uiManager.OnButtonClicked.Invoke(null);
     }
 
