@@ -6,7 +6,6 @@ public class GrindstoneTalent : Talent
     private const float CRITICAL_STRIKE_MULTIPLIER = 1f;
 
     private float criticalStrikeChance = 0.10f;
-    private float oldCriticalHitMultiplier;
 
     public override TalentRarity Rarity => TalentRarity.Epic;
     public override string ReferenceName => "Grindstone";
@@ -22,13 +21,12 @@ public class GrindstoneTalent : Talent
 	{
         runManager.CharacterSheet.CriticalStrikeChance += criticalStrikeChance;
 
-        oldCriticalHitMultiplier = runManager.CharacterSheet.CriticalHitDamageMultiplier;
-        runManager.CharacterSheet.CriticalHitDamageMultiplier += 1f;
+        runManager.CharacterSheet.CriticalHitDamageMultiplier += CRITICAL_STRIKE_MULTIPLIER;
     }
 
     public override void Unequip()
 	{
         runManager.CharacterSheet.CriticalStrikeChance -= criticalStrikeChance;
-        runManager.CharacterSheet.CriticalHitDamageMultiplier -= 1f;
+        runManager.CharacterSheet.CriticalHitDamageMultiplier -= CRITICAL_STRIKE_MULTIPLIER;
     }
 }
