@@ -35,24 +35,24 @@ public class BurningStatusEffect : StatusEffect
 
     private int GetDotDamage()
     {
-        int num = 1;
+        int damage = 1;
         RunManager runManager = Manager.Get<RunManager>();
         if (runManager != null)
         {
-            num += runManager.CharacterSheet.AdditionalBurningDamage;
+            damage += runManager.CharacterSheet.AdditionalBurningDamage;
         }
-        return num;
+        return damage;
     }
 
     private int GetExplosionDamage()
     {
-        int a = EXPLOSION_DAMAGE;
+        int explosionDamage = EXPLOSION_DAMAGE;
         RunManager runManager = Manager.Get<RunManager>();
         if (runManager != null && runManager.CharacterSheet.HasDiscoInferno)
         {
-            a *= Mathf.RoundToInt(runManager.CharacterSheet.AbilityPowerMultiplier);
+            explosionDamage *= Mathf.RoundToInt(runManager.CharacterSheet.AbilityPowerMultiplier);
         }
-        return a;
+        return explosionDamage;
     }
 
     protected override void Add(EnemyUnit enemy)

@@ -29,14 +29,14 @@ public class ConfusedStatusEffect : StatusEffect
             {
                 return BASE_DURATION;
             }
-            float num = 4f + runManager.CharacterSheet.ConfusedIncreasedDuration;
+            float duration = 4f + runManager.CharacterSheet.ConfusedIncreasedDuration;
             if (targetEnemy == null)
             {
-                return num;
+                return duration;
             }
-            int num2 = targetEnemy.ConfusionCount - 1;
-            num *= Mathf.Pow(0.66f, (float)num2);
-            return num;
+            int previousConfusionCount = targetEnemy.ConfusionCount - 1;
+            duration *= Mathf.Pow(0.66f, (float)previousConfusionCount);
+            return duration;
         }
     }
 

@@ -51,12 +51,12 @@ public class DecayStatusEffect : StatusEffect
             {
                 return BASE_DOT_DAMAGE;
             }
-            int num = BASE_DOT_DAMAGE + runManager.CharacterSheet.DecayBonusDamage;
+            int damage = BASE_DOT_DAMAGE + runManager.CharacterSheet.DecayBonusDamage;
             if (runManager.CharacterSheet.DecayCriticallyStrikes)
             {
-                num = Mathf.RoundToInt((float)num * runManager.CharacterSheet.CriticalHitDamageMultiplier);
+                damage = Mathf.RoundToInt((float)damage * runManager.CharacterSheet.CriticalHitDamageMultiplier);
             }
-            return num;
+            return damage;
         }
     }
 
@@ -101,8 +101,8 @@ public class DecayStatusEffect : StatusEffect
 
     private void OnUnitDeath(Unit unit)
 	{
-		EnemyUnit t = unit as EnemyUnit;
-		if (t == null)
+		EnemyUnit deadEnemy = unit as EnemyUnit;
+		if (deadEnemy == null)
 		{
 			Debug.LogError("Decay spread is not supported for non-enemies");
 			return;
@@ -113,41 +113,41 @@ public class DecayStatusEffect : StatusEffect
         if (!unit.DeathWasSelfInflicted)
 		{
 			var livingEnemyUnits = levelManager.LivingEnemyUnits;
-			EnemyUnit enemyUnit = null;
-			float num = 1000f;
-			EnemyUnit enemyUnit2 = null;
-			float num2 = 4f;
-			float num4 = 1000f;
+			EnemyUnit closestEnemy = null;
+			float closestDistance = 1000f;
+			EnemyUnit secondClosestEnemy = null;
+			float maxSpreadDistance = 4f;
+			float secondClosestDistance = 1000f;
 			for (int i = 0; i < livingEnemyUnits.Count; i++)
 			{
-				EnemyUnit enemyUnit3 = livingEnemyUnits[i];
-				if (enemyUnit3.EliteTrait == EliteTraitType.Defiant || enemyUnit3.CurrentStatusEffects.Exists((StatusEffect s) => s is DecayStatusEffect))
+				EnemyUnit candidateEnemy = livingEnemyUnits[i];
+				if (candidateEnemy.EliteTrait == EliteTraitType.Defiant || candidateEnemy.CurrentStatusEffects.Exists((StatusEffect s) => s is DecayStatusEffect))
 				{
 					continue;
 				}
-				float num3 = Vector3.Distance(enemyUnit3.transform.position, t.transform.position);
-				if (num3 < num && num3 < num2)
+				float distance = Vector3.Distance(candidateEnemy.transform.position, deadEnemy.transform.position);
+				if (distance < closestDistance && distance < maxSpreadDistance)
 				{
-					if (enemyUnit != null)
+					if (closestEnemy != null)
 					{
-						enemyUnit2 = enemyUnit;
-						num4 = num;
+						secondClosestEnemy = closestEnemy;
+						secondClosestDistance = closestDistance;
 					}
-					enemyUnit = enemyUnit3;
-					num = num3;
+					closestEnemy = candidateEnemy;
+					closestDistance = distance;
 				}
-				else if (num3 < num4 && num3 < num2)
+				else if (distance < secondClosestDistance && distance < maxSpreadDistance)
 				{
-					enemyUnit2 = enemyUnit3;
-					num4 = num3;
+					secondClosestEnemy = candidateEnemy;
+					secondClosestDistance = distance;
 				}
 			}
-			if (enemyUnit != null)
+			if (closestEnemy != null)
 			{
-				SpreadToEnemy(enemyUnit);
-				if (runManager.CharacterSheet.HasPestilence && enemyUnit2 != null)
+				SpreadToEnemy(closestEnemy);
+				if (runManager.CharacterSheet.HasPestilence && secondClosestEnemy != null)
 				{
-					SpreadToEnemy(enemyUnit2);
+					SpreadToEnemy(secondClosestEnemy);
 					OnPestilenceProcced.Invoke();
 				}
 			}
@@ -160,8 +160,8 @@ public class DecayStatusEffect : StatusEffect
 
         var spread_particles = resourcesManager.GetParticleSystem(DECAY_SPREAD_PARTICLE_REFERENCE, false);
         spread_particles.transform.position = targetEnemy.transform.position;
-        float num = 0.5f;
-		spread_particles.transform.DOMove(enemy_unit.transform.position, num).onComplete = delegate
+        float spreadDuration = 0.5f;
+		spread_particles.transform.DOMove(enemy_unit.transform.position, spreadDuration).onComplete = delegate
 		{
 			if ((bool)spread_particles)
 			{

@@ -30,16 +30,16 @@ public class FrostbiteStatusEffect : StatusEffect
     {
         get
         {
-            float num = 0.5f;
+            float speedReduction = 0.5f;
             if (runManager == null)
             {
                 runManager = Manager.Get<RunManager>();
             }
             if (runManager != null)
             {
-                num += runManager.CharacterSheet.BonusFrostbiteSlow;
+                speedReduction += runManager.CharacterSheet.BonusFrostbiteSlow;
             }
-            return num;
+            return speedReduction;
         }
     }
 

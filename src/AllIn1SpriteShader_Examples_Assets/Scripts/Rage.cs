@@ -58,10 +58,10 @@ public class Rage : Resource
 	public override void ChangeCurrentResource(int value)
 	{
 		base.ChangeCurrentResource(value);
-		bool flag = CurrentValue == MaximumValue;
+		bool isFullRage = CurrentValue == MaximumValue;
 		if (runManager.CharacterSheet.TurnRedOnFullRage)
 		{
-			runManager.PlayerInstance.SetMainColor(flag ? colourManager.GetNiceRedColour() : Color.white);
+			runManager.PlayerInstance.SetMainColor(isFullRage ? colourManager.GetNiceRedColour() : Color.white);
 		}
 	}
 }

@@ -95,13 +95,13 @@ public abstract class Resource
 
 	public virtual void ChangeCurrentResource(int value)
 	{
-		int num = CurrentValue;
+		int previousValue = CurrentValue;
 		CurrentValue = Mathf.Clamp(CurrentValue + value, mimimumCurrentValue, MaximumValue);
-		if (num > CurrentValue)
+		if (previousValue > CurrentValue)
 		{
 			runManager.OnResourceRemoved.Invoke();
 		}
-		if (num < CurrentValue)
+		if (previousValue < CurrentValue)
 		{
 			runManager.OnResourceAdded.Invoke();
 		}

@@ -20,14 +20,14 @@ public class Trophies : Resource
 
 	private int GetTrophiesToAdd()
 	{
-		int num = runManager.CharacterSheet.TrophiesPerQuest;
-		int num2 = Mathf.FloorToInt(runManager.CharacterSheet.Influence);
-		num += num2;
-		float num3 = runManager.CharacterSheet.Luck - (float)num2;
-		if (Random.value < num3)
+		int trophyCount = runManager.CharacterSheet.TrophiesPerQuest;
+		int wholeInfluence = Mathf.FloorToInt(runManager.CharacterSheet.Influence);
+		trophyCount += wholeInfluence;
+		float bonusTrophyChance = runManager.CharacterSheet.Luck - (float)wholeInfluence;
+		if (Random.value < bonusTrophyChance)
 		{
-			num++;
+			trophyCount++;
 		}
-		return num;
+		return trophyCount;
 	}
 }

@@ -160,8 +160,8 @@ public class Spodey : EnemyUnit
 	{
 		if (!(Time.time < nextMovementStartTime))
 		{
-			float num = ((AverageTimeBetweenMovementsOverride > 0f) ? AverageTimeBetweenMovementsOverride : 2f);
-			nextMovementStartTime = Time.time + num + Random.Range(-0.5f, 0.5f);
+			float averageTimeBetweenMovements = ((AverageTimeBetweenMovementsOverride > 0f) ? AverageTimeBetweenMovementsOverride : 2f);
+			nextMovementStartTime = Time.time + averageTimeBetweenMovements + Random.Range(-0.5f, 0.5f);
 			NextMovementDuration = 0.7f + Random.Range(-0.2f, 0.2f);
 			previousTargetOffset = nextTargetOffset;
 			nextTargetOffset = Random.Range(-0.15f, 0.15f);

@@ -25,31 +25,31 @@ public class MetalCapPack : CapEnemyPack
 
 	public override System.Collections.Generic.List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		System.Collections.Generic.List<EnemyWaveParticipent> list = new System.Collections.Generic.List<EnemyWaveParticipent>();
-		System.Collections.Generic.List<EnemyUnit> list2 = levelManager.AllEnemyPrefabs.Where((EnemyUnit e) => e.ChallengeLevel == EnemyChallengeLevel).ToList();
+		System.Collections.Generic.List<EnemyWaveParticipent> participents = new System.Collections.Generic.List<EnemyWaveParticipent>();
+		System.Collections.Generic.List<EnemyUnit> eligibleEnemies = levelManager.AllEnemyPrefabs.Where((EnemyUnit e) => e.ChallengeLevel == EnemyChallengeLevel).ToList();
 		
-		Direction direction3 = Direction.None;
+		Direction previousDirection = Direction.None;
 		for (int i = 0; i < EnemiesToSpawn; i++)
 		{
-			System.Collections.Generic.List<Direction> item = new System.Collections.Generic.List<Direction>
+			System.Collections.Generic.List<Direction> excludedDirections = new System.Collections.Generic.List<Direction>
 			{
-				direction3
+				previousDirection
 			};
-			Direction randomDirection = InputManager.GetRandomDirection(item);
+			Direction randomDirection = InputManager.GetRandomDirection(excludedDirections);
 
 			
-			list.Add(new EnemyWaveParticipent
+			participents.Add(new EnemyWaveParticipent
 			{
-				EnemyReference = list2[UnityEngine.Random.Range(0, list2.Count)].ReferenceName,
+				EnemyReference = eligibleEnemies[UnityEngine.Random.Range(0, eligibleEnemies.Count)].ReferenceName,
 				SpawnTimeOffset = 1f * (float)i,
 				TravelDirection = randomDirection,
 				HeightOffset = 0f,
 				EliteTrait = EliteTraitType
 			});
-			direction3 = randomDirection;
+			previousDirection = randomDirection;
 		}
 
-		return list;
+		return participents;
 	}
 }
 
@@ -69,31 +69,31 @@ public abstract class CapEnemyPack : EnemyPack
 
 	public override System.Collections.Generic.List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		System.Collections.Generic.List<EnemyWaveParticipent> list = new System.Collections.Generic.List<EnemyWaveParticipent>();
-		System.Collections.Generic.List<EnemyUnit> list2 = levelManager.AllEnemyPrefabs.Where((EnemyUnit e) => e.ChallengeLevel == EnemyChallengeLevel).ToList();
+		System.Collections.Generic.List<EnemyWaveParticipent> participents = new System.Collections.Generic.List<EnemyWaveParticipent>();
+		System.Collections.Generic.List<EnemyUnit> eligibleEnemies = levelManager.AllEnemyPrefabs.Where((EnemyUnit e) => e.ChallengeLevel == EnemyChallengeLevel).ToList();
 		
-		Direction direction3 = Direction.None;
+		Direction previousDirection = Direction.None;
 		for (int i = 0; i < EnemiesToSpawn; i++)
 		{
-			System.Collections.Generic.List<Direction> item = new System.Collections.Generic.List<Direction>
+			System.Collections.Generic.List<Direction> excludedDirections = new System.Collections.Generic.List<Direction>
 			{
-				direction3
+				previousDirection
 			};
-			Direction randomDirection = InputManager.GetRandomDirection(item);
+			Direction randomDirection = InputManager.GetRandomDirection(excludedDirections);
 
 			
-			list.Add(new EnemyWaveParticipent
+			participents.Add(new EnemyWaveParticipent
 			{
-				EnemyReference = list2[UnityEngine.Random.Range(0, list2.Count)].ReferenceName,
+				EnemyReference = eligibleEnemies[UnityEngine.Random.Range(0, eligibleEnemies.Count)].ReferenceName,
 				SpawnTimeOffset = 1f * (float)i,
 				TravelDirection = randomDirection,
 				HeightOffset = 0f,
 				EliteTrait = EliteTraitType
 			});
-			direction3 = randomDirection;
+			previousDirection = randomDirection;
 		}
 
-		return list;
+		return participents;
 	}
 
 	protected override void OnEnemySpawned(EnemyUnit enemy)
@@ -125,7 +125,7 @@ public class MolinPack : EnemyPack
 
 	public override System.Collections.Generic.List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		System.Collections.Generic.List<EnemyWaveParticipent> list = new System.Collections.Generic.List<EnemyWaveParticipent>();
+		System.Collections.Generic.List<EnemyWaveParticipent> participents = new System.Collections.Generic.List<EnemyWaveParticipent>();
 		for (int i = 0; i < 2; i++)
 		{
 			Direction travelDirection = Direction.None;
@@ -137,7 +137,7 @@ public class MolinPack : EnemyPack
 			{
 				travelDirection = ((UnityEngine.Random.value < 0.5f) ? Direction.East : Direction.West);
 			}
-			list.Add(new EnemyWaveParticipent
+			participents.Add(new EnemyWaveParticipent
 			{
 				EnemyReference = "Gulf",
 				SpawnTimeOffset = 3f * (float)i,
@@ -146,7 +146,7 @@ public class MolinPack : EnemyPack
 				EliteTrait = EliteTraitType.None
 			});
 		}
-		return list;
+		return participents;
 	}
 
 	protected override void OnEnemySpawned(EnemyUnit enemy)
@@ -182,16 +182,16 @@ public class MonkchPack : EnemyPack
 
 	public override System.Collections.Generic.List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		System.Collections.Generic.List<EnemyWaveParticipent> list = new System.Collections.Generic.List<EnemyWaveParticipent>();
+		System.Collections.Generic.List<EnemyWaveParticipent> participents = new System.Collections.Generic.List<EnemyWaveParticipent>();
 		Direction direction = Direction.None;
 		for (int i = 0; i < 4; i++)
 		{
-			System.Collections.Generic.List<Direction> item = new System.Collections.Generic.List<Direction>
+			System.Collections.Generic.List<Direction> excludedDirections = new System.Collections.Generic.List<Direction>
 			{
 				direction
 			};
-			Direction randomDirection = InputManager.GetRandomDirection(item);
-			list.Add(new EnemyWaveParticipent
+			Direction randomDirection = InputManager.GetRandomDirection(excludedDirections);
+			participents.Add(new EnemyWaveParticipent
 			{
 				EnemyReference = "Monch",
 				SpawnTimeOffset = 0.75f * (float)i,
@@ -201,7 +201,7 @@ public class MonkchPack : EnemyPack
 			});
 			direction = randomDirection;
 		}
-		return list;
+		return participents;
 	}
 }
 
@@ -232,10 +232,10 @@ public class MushroomMenPack : EnemyPack
 
 	public override System.Collections.Generic.List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		System.Collections.Generic.List<EnemyWaveParticipent> list = new System.Collections.Generic.List<EnemyWaveParticipent>();
+		System.Collections.Generic.List<EnemyWaveParticipent> participents = new System.Collections.Generic.List<EnemyWaveParticipent>();
 		for (int i = 0; i < heightOffsets.Count; i++)
 		{
-			list.Add(new EnemyWaveParticipent
+			participents.Add(new EnemyWaveParticipent
 			{
 				EnemyReference = enemyReferences[i],
 				SpawnTimeOffset = spawnDelays[i],
@@ -244,7 +244,7 @@ public class MushroomMenPack : EnemyPack
 				EliteTrait = EliteTraitType.None
 			});
 		}
-		return list;
+		return participents;
 	}
 
 	public MushroomMenPack()
@@ -306,9 +306,9 @@ public class OmegewwPack : EnemyPack
 
 	public override System.Collections.Generic.List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		System.Collections.Generic.List<EnemyWaveParticipent> list = new System.Collections.Generic.List<EnemyWaveParticipent>();
+		System.Collections.Generic.List<EnemyWaveParticipent> participents = new System.Collections.Generic.List<EnemyWaveParticipent>();
 
-		list.Add(new EnemyWaveParticipent
+		participents.Add(new EnemyWaveParticipent
 		{
 			EnemyReference = "Omegoo",
 			SpawnTimeOffset = 0f,
@@ -319,7 +319,7 @@ public class OmegewwPack : EnemyPack
 			ScaleMultiplier = 1.25f
 		});
 
-		return list;
+		return participents;
 	}
 }
 
@@ -352,14 +352,14 @@ public class PocketHealerPack : EnemyPack
 
 	public override System.Collections.Generic.List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		System.Collections.Generic.List<EnemyWaveParticipent> list = new System.Collections.Generic.List<EnemyWaveParticipent>();
-		System.Collections.Generic.List<Direction> item = new System.Collections.Generic.List<Direction>();
+		System.Collections.Generic.List<EnemyWaveParticipent> participents = new System.Collections.Generic.List<EnemyWaveParticipent>();
+		System.Collections.Generic.List<Direction> usedDirections = new System.Collections.Generic.List<Direction>();
 		for (int i = 0; i < 4; i++)
 		{
-			Direction randomDirection = InputManager.GetRandomDirection(item);
+			Direction randomDirection = InputManager.GetRandomDirection(usedDirections);
 			for (int j = 0; j < 1; j++)
 			{
-				list.Add(new EnemyWaveParticipent
+				participents.Add(new EnemyWaveParticipent
 				{
 					EnemyReference = "Lorge",
 					SpawnTimeOffset = 2f * (float)i,
@@ -368,9 +368,9 @@ public class PocketHealerPack : EnemyPack
 					EliteTrait = EliteTraitType.Restorative
 				});
 			}
-			item.Add(randomDirection);
+			usedDirections.Add(randomDirection);
 		}
-		return list;
+		return participents;
 	}
 
 	protected override void OnEnemySpawned(EnemyUnit enemy)
@@ -394,8 +394,8 @@ public class RepligooPack : EnemyPack
 
 	public override System.Collections.Generic.List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		System.Collections.Generic.List<EnemyWaveParticipent> list = new System.Collections.Generic.List<EnemyWaveParticipent>();
-		list.Add(new EnemyWaveParticipent
+		System.Collections.Generic.List<EnemyWaveParticipent> participents = new System.Collections.Generic.List<EnemyWaveParticipent>();
+		participents.Add(new EnemyWaveParticipent
 		{
 			EnemyReference = "Mega Blob",
 			SpawnTimeOffset = 0f,
@@ -403,7 +403,7 @@ public class RepligooPack : EnemyPack
 			HeightOffset = 1f,
 			EliteTrait = EliteTraitType.None
 		});
-		return list;
+		return participents;
 	}
 
 	protected override void OnEnemySpawned(EnemyUnit enemy)
@@ -442,9 +442,9 @@ public class RepligooPack : EnemyPack
 		float maximumBonesThrowDistance = 5.5f;
 		UnityEngine.Vector3 endPosition = InputManager.DirectionVectors[InputManager.GetOppositeDirection(randomDirection)] * UnityEngine.Random.Range(minimumBonesThrowDistance, maximumBonesThrowDistance);
 		float time = UnityEngine.Random.Range(1f, 2f);
-		DG.Tweening.Tween t = bonesPileEnemy.transform.DOJump(endPosition, 1f, 1, time);
+		DG.Tweening.Tween jumpTween = bonesPileEnemy.transform.DOJump(endPosition, 1f, 1, time);
 		bonesPileEnemy.transform.DORotate(new UnityEngine.Vector3(0f, 0f, 720f), 1f, RotateMode.FastBeyond360);
-		t.onComplete = (TweenCallback)System.Delegate.Combine(t.onComplete, (TweenCallback)delegate
+		jumpTween.onComplete = (TweenCallback)System.Delegate.Combine(jumpTween.onComplete, (TweenCallback)delegate
 		{
 			bonesPileEnemy.UpdateDefaultPosition();
 			bonesPileEnemy.IgnoreCollision = false;
@@ -473,18 +473,18 @@ public class SeeingDoublePack : ComboEnemyPack
 
 	public override System.Collections.Generic.List<System.Type> GenerateEnemyPackPool()
 	{
-		System.Collections.Generic.List<System.Type> list = new System.Collections.Generic.List<System.Type>();
-		list.Add(typeof(FourGooglyPack));
-		list.Add(typeof(TripletsPack));
-		list.Add(typeof(VerminPack));
-		list.Add(typeof(SproutPack));
-		list.Add(typeof(FeatherTouchPack));
-		list.Add(typeof(BooPack));
-		list.Add(typeof(RatPackPack));
-		list.Add(typeof(SquashEmPack));
-		list.Add(typeof(SharpshooterPack));
-		list.Add(typeof(ChainLinkPack));
-		return list;
+		System.Collections.Generic.List<System.Type> enemyPackPool = new System.Collections.Generic.List<System.Type>();
+		enemyPackPool.Add(typeof(FourGooglyPack));
+		enemyPackPool.Add(typeof(TripletsPack));
+		enemyPackPool.Add(typeof(VerminPack));
+		enemyPackPool.Add(typeof(SproutPack));
+		enemyPackPool.Add(typeof(FeatherTouchPack));
+		enemyPackPool.Add(typeof(BooPack));
+		enemyPackPool.Add(typeof(RatPackPack));
+		enemyPackPool.Add(typeof(SquashEmPack));
+		enemyPackPool.Add(typeof(SharpshooterPack));
+		enemyPackPool.Add(typeof(ChainLinkPack));
+		return enemyPackPool;
 	}
 }
 
@@ -554,16 +554,16 @@ public class WoodYouStopPack : EnemyPack
 
 	public override System.Collections.Generic.List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		System.Collections.Generic.List<EnemyWaveParticipent> list = new System.Collections.Generic.List<EnemyWaveParticipent>();
+		System.Collections.Generic.List<EnemyWaveParticipent> participents = new System.Collections.Generic.List<EnemyWaveParticipent>();
 		Direction direction = Direction.None;
 		for (int i = 0; i < 2; i++)
 		{
-			System.Collections.Generic.List<Direction> item = new System.Collections.Generic.List<Direction>
+			System.Collections.Generic.List<Direction> excludedDirections = new System.Collections.Generic.List<Direction>
 			{
 				direction
 			};
-			direction = InputManager.GetRandomDirection(item);
-			list.Add(new EnemyWaveParticipent
+			direction = InputManager.GetRandomDirection(excludedDirections);
+			participents.Add(new EnemyWaveParticipent
 			{
 				EnemyReference = "Treedle Twin",
 				SpawnTimeOffset = 0f,
@@ -572,7 +572,7 @@ public class WoodYouStopPack : EnemyPack
 				EliteTrait = EliteTraitType.Defiant
 			});
 		}
-		return list;
+		return participents;
 	}
 
 	protected override void OnEnemySpawned(EnemyUnit enemy)

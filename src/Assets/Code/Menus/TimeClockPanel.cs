@@ -57,25 +57,25 @@ public class TimeClockPanel : Panel
 	{
 		base.Update();
 		DayNightIcon.sprite = (levelManager.CombatInProgress ? NightSprite : DaySprite);
-		float num = 1f - Mathf.Clamp01(levelManager.TimeUntilDayEnds / levelManager.TimePerDay);
-		int num2 = -1;
+		float dayProgress = 1f - Mathf.Clamp01(levelManager.TimeUntilDayEnds / levelManager.TimePerDay);
+		int activeSegmentIndex = -1;
 		if (levelManager.CurrentLevelPhase != LevelPhase.PostDay)
 		{
-			num2 = Mathf.RoundToInt(Mathf.Lerp(0f, TimeSegments.Count, num)) - 1;
+			activeSegmentIndex = Mathf.RoundToInt(Mathf.Lerp(0f, TimeSegments.Count, dayProgress)) - 1;
 		}
 		for (int i = 0; i < TimeSegments.Count; i++)
 		{
-			TimeSegments[i].gameObject.SetActive(num2 == i);
+			TimeSegments[i].gameObject.SetActive(activeSegmentIndex == i);
 		}
-		int num3 = Mathf.Min(levelManager.CurrentNight, levelManager.NightsPerRun);
-		CurrentNightText.text = num3.ToString();
+		int displayedNight = Mathf.Min(levelManager.CurrentNight, levelManager.NightsPerRun);
+		CurrentNightText.text = displayedNight.ToString();
 		EternalNightmareStub.SetActive(endlessNightmareManager.InProgress);
 		if (endlessNightmareManager.InProgress)
 		{
 			float timeElapsed = endlessNightmareManager.TimeElapsed;
-			int num4 = Mathf.FloorToInt(timeElapsed / 60f);
-			int num5 = Mathf.FloorToInt(timeElapsed - (float)(num4 * 60));
-			EternalNightmareText.text = $"{num4:0}:{num5:00}";
+			int minutes = Mathf.FloorToInt(timeElapsed / 60f);
+			int seconds = Mathf.FloorToInt(timeElapsed - (float)(minutes * 60));
+			EternalNightmareText.text = $"{minutes:0}:{seconds:00}";
 			DayNightIcon.gameObject.SetActive(value: false);
 			CurrentNightStub.gameObject.SetActive(value: false);
 		}

@@ -18,22 +18,22 @@ public class AxeTossAbility : ProjectileAbility
     {
         get
         {
-            string text = "You throw two axes dealing " + Damage + " " + StringUtility.FormatTextToCalculation(AttackDamageScaling + "x Attack Damage", true, false) + " damage. If Axe Toss kills an enemy you gain " + 5.ToString() + " Rage";
+            string description = "You throw two axes dealing " + Damage + " " + StringUtility.FormatTextToCalculation(AttackDamageScaling + "x Attack Damage", true, false) + " damage. If Axe Toss kills an enemy you gain " + 5.ToString() + " Rage";
             if (gameFlowManager.CurrentGameState == GameState.InGame)
             {
                 if (runManager.CharacterSheet.HasAbilityUpgradeA)
                 {
-                    text = text + "\n\n<b>[" + UpgradeAName + "]</b> Kills reduce cooldown by " + 80f + "%";
+                    description = description + "\n\n<b>[" + UpgradeAName + "]</b> Kills reduce cooldown by " + 80f + "%";
                 }
 
                 if (runManager.CharacterSheet.HasAbilityUpgradeB)
                 {
-                    float num = runManager != null ? runManager.CharacterSheet.CriticalHitDamageMultiplier : 2f;
-                    text = text + "\n\n<b>[" + UpgradeBName + "]</b> Axes always Critically Strike (Critical Strikes deal " + num + "x damage)";
+                    float critMultiplier = runManager != null ? runManager.CharacterSheet.CriticalHitDamageMultiplier : 2f;
+                    description = description + "\n\n<b>[" + UpgradeBName + "]</b> Axes always Critically Strike (Critical Strikes deal " + critMultiplier + "x damage)";
                 }
             }
 
-            return text;
+            return description;
         }
     }
     protected override string GetLocalizedDescription()
@@ -77,16 +77,16 @@ public class AxeTossAbility : ProjectileAbility
     }
     protected override List<GameplayElement> GetGameplayElementsToDisplay()
     {
-        List<GameplayElement> list = new List<GameplayElement>();
-        list.Add(new ThrowingWeaponGameplayElement());
-        return list;
+        List<GameplayElement> gameplayElements = new List<GameplayElement>();
+        gameplayElements.Add(new ThrowingWeaponGameplayElement());
+        return gameplayElements;
     }
 
     public override List<string> GetTagsToAdd()
     {
-        List<string> list = new List<string>();
-        list.Add("Axe");
-        return list;
+        List<string> tags = new List<string>();
+        tags.Add("Axe");
+        return tags;
     }
 
     public override bool RotateToDirection => false;
@@ -117,9 +117,9 @@ public class AxeTossAbility : ProjectileAbility
             bullet.CritChanceOverride = 1f;
         }
 
-        float num = 1f + 0.1f * (float)(runManager.CharacterSheet.AttackDamage - 5);
-        num = Mathf.Min(num, 2.5f);
-        bullet.SetSizeOverride(bullet.transform.localScale.x * num);
+        float sizeMultiplier = 1f + 0.1f * (float)(runManager.CharacterSheet.AttackDamage - 5);
+        sizeMultiplier = Mathf.Min(sizeMultiplier, 2.5f);
+        bullet.SetSizeOverride(bullet.transform.localScale.x * sizeMultiplier);
         return bullet;
     }
 

@@ -35,23 +35,23 @@ public class LiquimancyTalent : OnAbilityUseTalent
 			HerbType secondIngredient = ability.SecondIngredient;
 			HerbType thirdIngredient = ability.ThirdIngredient;
 			HerbType fourthIngredient = ability.FourthIngredient;
-			HerbType randomHerbType = Herbs.GetRandomHerbType(new List<HerbType>
+			HerbType randomSecondIngredient = Herbs.GetRandomHerbType(new List<HerbType>
 			{
 				secondIngredient
 			});
-			HerbType randomHerbType2 = Herbs.GetRandomHerbType(new List<HerbType>
+			HerbType randomThirdIngredient = Herbs.GetRandomHerbType(new List<HerbType>
 			{
 				thirdIngredient
 			});
-			HerbType randomHerbType3 = Herbs.GetRandomHerbType(new List<HerbType>
+			HerbType randomFourthIngredient = Herbs.GetRandomHerbType(new List<HerbType>
 			{
 				fourthIngredient
 			});
-			Ability ability2 = (Ability)Activator.CreateInstance(ability.GetType());
-			ability2.SecondIngredient = randomHerbType;
-			ability2.ThirdIngredient = randomHerbType2;
-			ability2.FourthIngredient = randomHerbType3;
-			ability2.Activate(true, false, false);
+			Ability extraAbility = (Ability)Activator.CreateInstance(ability.GetType());
+			extraAbility.SecondIngredient = randomSecondIngredient;
+			extraAbility.ThirdIngredient = randomThirdIngredient;
+			extraAbility.FourthIngredient = randomFourthIngredient;
+			extraAbility.Activate(true, false, false);
 			this.ProcTalent();
 		});
 	}

@@ -11,28 +11,28 @@ public class OneForAllPack : EnemyPack
 
 	public override List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		List<EnemyWaveParticipent> list = new List<EnemyWaveParticipent>();
+		List<EnemyWaveParticipent> participents = new List<EnemyWaveParticipent>();
 		List<EnemyUnit> allCurrentAndUnlockableEnemyPrefabs = Manager.Get<LevelManager>().AllCurrentAndUnlockableEnemyPrefabs;
-		float num = 1f;
-		List<Direction> list2 = new List<Direction>();
+		float spawnTimeOffset = 1f;
+		List<Direction> usedDirections = new List<Direction>();
 		for (int i = 0; i < 4; i++)
 		{
-			Direction randomDirection = InputManager.GetRandomDirection(list2);
+			Direction randomDirection = InputManager.GetRandomDirection(usedDirections);
 			for (int j = 0; j < allCurrentAndUnlockableEnemyPrefabs.Count; j++)
 			{
-				EnemyWaveParticipent item = new EnemyWaveParticipent
+				EnemyWaveParticipent participent = new EnemyWaveParticipent
 				{
 					EnemyReference = allCurrentAndUnlockableEnemyPrefabs[j].ReferenceName,
-					SpawnTimeOffset = num,
+					SpawnTimeOffset = spawnTimeOffset,
 					TravelDirection = randomDirection,
 					HeightOffset = 0f,
 					EliteTrait = EliteTraitType.None,
 					BonusHealthRatio = -0.5f
 				};
-				list.Add(item);
+				participents.Add(participent);
 			}
-			list2.Add(randomDirection);
+			usedDirections.Add(randomDirection);
 		}
-		return list;
+		return participents;
 	}
 }

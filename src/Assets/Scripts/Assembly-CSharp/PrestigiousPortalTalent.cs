@@ -18,8 +18,8 @@ public class PrestigiousPortalTalent : PortalTalent
 		{
 			return;
 		}
-		int num = PlayerClass.KillComboLevelBoundaries.LastOrDefault();
-		while (runManager.GetCurrentComboCount() < num)
+		int targetComboCount = PlayerClass.KillComboLevelBoundaries.LastOrDefault();
+		while (runManager.GetCurrentComboCount() < targetComboCount)
 		{
 			runManager.IncrementComboCount();
 		}

@@ -13,16 +13,16 @@ public class RevengePack : EnemyPack
 
 	public override System.Collections.Generic.List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		System.Collections.Generic.List<EnemyWaveParticipent> list = new System.Collections.Generic.List<EnemyWaveParticipent>();
+		System.Collections.Generic.List<EnemyWaveParticipent> participents = new System.Collections.Generic.List<EnemyWaveParticipent>();
 		Direction direction = Direction.None;
 		for (int i = 0; i < ENEMIES_TO_SPAWN; i++)
 		{
-			System.Collections.Generic.List<Direction> list2 = new System.Collections.Generic.List<Direction>();
-			list2.Add(direction);
-			list2.Add(Direction.North);
-			list2.Add(Direction.South);
-			Direction randomDirection = InputManager.GetRandomDirection(list2);
-			list.Add(new EnemyWaveParticipent
+			System.Collections.Generic.List<Direction> excludedDirections = new System.Collections.Generic.List<Direction>();
+			excludedDirections.Add(direction);
+			excludedDirections.Add(Direction.North);
+			excludedDirections.Add(Direction.South);
+			Direction randomDirection = InputManager.GetRandomDirection(excludedDirections);
+			participents.Add(new EnemyWaveParticipent
 			{
 				EnemyReference = "Lil' Blob",
 				SpawnTimeOffset = TIME_BETWEEN_SPAWNS * (float)i,
@@ -32,7 +32,7 @@ public class RevengePack : EnemyPack
 			});
 			direction = randomDirection;
 		}
-		return list;
+		return participents;
 	}
 
 	protected override void OnEnemySpawned(EnemyUnit enemy)
@@ -46,12 +46,12 @@ public class RevengePack : EnemyPack
 		EnemyUnit enemyUnit = unit as EnemyUnit;
 		if (!(enemyUnit is null))
 		{
-			EnemyUnit enemyUnit2 = System.Linq.Enumerable.FirstOrDefault(levelManager.AllEnemyPrefabs, (EnemyUnit e) => e.ReferenceName == "Mega Blob");
+			EnemyUnit megaBlobPrefab = System.Linq.Enumerable.FirstOrDefault(levelManager.AllEnemyPrefabs, (EnemyUnit e) => e.ReferenceName == "Mega Blob");
 			Spawnpoint spawnpointFacingDirection = System.Linq.Enumerable.FirstOrDefault(levelManager.Spawnpoints, (Spawnpoint s) => s.FaceDirection == enemyUnit.CurrentTravelDirection);
-			EnemyUnit enemyUnit3 = levelManager.SpawnEnemyAtSpawnPoint(enemyUnit2, spawnpointFacingDirection, enemyUnit.EliteTrait);
-			enemyUnit3.OnUnitDied.AddListener(OnMegaBlobDied);
-			enemyUnit3.SoftMovementSpeedOverride = 1f;
-			ScheduleHateParticles(enemyUnit3);
+			EnemyUnit megaBlob = levelManager.SpawnEnemyAtSpawnPoint(megaBlobPrefab, spawnpointFacingDirection, enemyUnit.EliteTrait);
+			megaBlob.OnUnitDied.AddListener(OnMegaBlobDied);
+			megaBlob.SoftMovementSpeedOverride = 1f;
+			ScheduleHateParticles(megaBlob);
 		}
 	}
 
@@ -60,11 +60,11 @@ public class RevengePack : EnemyPack
 		EnemyUnit enemyUnit = unit as EnemyUnit;
 		if (!(enemyUnit is null))
 		{
-			EnemyUnit enemyUnit2 = System.Linq.Enumerable.FirstOrDefault(levelManager.AllEnemyPrefabs, (EnemyUnit e) => e.ReferenceName == "Omegoo");
+			EnemyUnit omegooPrefab = System.Linq.Enumerable.FirstOrDefault(levelManager.AllEnemyPrefabs, (EnemyUnit e) => e.ReferenceName == "Omegoo");
 			Spawnpoint spawnpointFacingDirection = System.Linq.Enumerable.FirstOrDefault(levelManager.Spawnpoints, (Spawnpoint s) => s.FaceDirection == enemyUnit.CurrentTravelDirection);
-			EnemyUnit enemyUnit3 = levelManager.SpawnEnemyAtSpawnPoint(enemyUnit2, spawnpointFacingDirection, enemyUnit.EliteTrait);
-			enemyUnit3.SoftMovementSpeedOverride = 0.75f;
-			ScheduleHateParticles(enemyUnit3);
+			EnemyUnit omegoo = levelManager.SpawnEnemyAtSpawnPoint(omegooPrefab, spawnpointFacingDirection, enemyUnit.EliteTrait);
+			omegoo.SoftMovementSpeedOverride = 0.75f;
+			ScheduleHateParticles(omegoo);
 		}
 	}
 

@@ -16,18 +16,18 @@ public abstract class SummonAbility : ProjectileAbility
     {
         get
         {
-            string text = "Summon";
+            string description = "Summon";
             if (EffectiveSummonCount == 1)
             {
-                text = text + " a friendly " + DisplayReference;
+                description = description + " a friendly " + DisplayReference;
             }
             else
             {
-                text = text + " " + EffectiveSummonCount + " friendly " + DisplayReference + "s";
+                description = description + " " + EffectiveSummonCount + " friendly " + DisplayReference + "s";
             }
 
-            text = text + " with " + TotalHealth + " Health Points";
-            return text;
+            description = description + " with " + TotalHealth + " Health Points";
+            return description;
         }
     }
 
@@ -67,14 +67,14 @@ public abstract class SummonAbility : ProjectileAbility
     {
         get
         {
-            float num = 0f;
-            num += BaseHits + bonusHits + 1;
+            float totalHits = 0f;
+            totalHits += BaseHits + bonusHits + 1;
             if (runManager != null)
             {
-                num += (BaseHits + 1) * runManager.CharacterSheet.BonusHitsOnAbilityHelpersRatio;
+                totalHits += (BaseHits + 1) * runManager.CharacterSheet.BonusHitsOnAbilityHelpersRatio;
             }
 
-            return Mathf.RoundToInt(num * 5f);
+            return Mathf.RoundToInt(totalHits * 5f);
         }
     }
 
@@ -97,10 +97,10 @@ public abstract class SummonAbility : ProjectileAbility
     };
     public override Vector2 FirePosition(Direction direction)
     {
-        Vector2 vector = playerUnit.transform.position;
-        Vector2 vector2 = InputManager.DirectionVectors[direction] * HelperSize;
-        Vector2 vector3 = InputManager.OrthogonalVectors[direction] * HelperPositionOrthogonalOffset;
-        return vector + vector2 + vector3;
+        Vector2 playerPosition = playerUnit.transform.position;
+        Vector2 directionalOffset = InputManager.DirectionVectors[direction] * HelperSize;
+        Vector2 orthogonalOffset = InputManager.OrthogonalVectors[direction] * HelperPositionOrthogonalOffset;
+        return playerPosition + directionalOffset + orthogonalOffset;
     }
 
     protected override void Cast()

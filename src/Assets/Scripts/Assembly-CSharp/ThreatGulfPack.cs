@@ -34,8 +34,8 @@ public class ThreatGulfPack : EnemyPack
 
 	public override List<EnemyWaveParticipent> GenerateWaveParticipents()
 	{
-		List<EnemyWaveParticipent> list = new List<EnemyWaveParticipent>();
-		list.Add(new EnemyWaveParticipent
+		List<EnemyWaveParticipent> participents = new List<EnemyWaveParticipent>();
+		participents.Add(new EnemyWaveParticipent
 		{
 			EnemyReference = "Gulf",
 			SpawnTimeOffset = 0f,
@@ -43,7 +43,7 @@ public class ThreatGulfPack : EnemyPack
 			HeightOffset = 0f,
 			EliteTrait = EliteTraitType.None
 		});
-		return list;
+		return participents;
 	}
 
 	protected override void OnEnemySpawned(EnemyUnit enemy)
@@ -80,10 +80,10 @@ public class ThreatGulfPack : EnemyPack
 
 	protected void OnDamageTaken(Attack attack)
 	{
-		float num = previousHealthRatioForReburrow - 0.2f;
-		if (!(currentBossEnemy.CurrentHealthRatio > num))
+		float threshold = previousHealthRatioForReburrow - 0.2f;
+		if (!(currentBossEnemy.CurrentHealthRatio > threshold))
 		{
-			previousHealthRatioForReburrow = num;
+			previousHealthRatioForReburrow = threshold;
 			((Gulf)currentBossEnemy).CanBurrowAdditionalTime = true;
 		}
 	}

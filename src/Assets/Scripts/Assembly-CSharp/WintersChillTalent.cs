@@ -15,12 +15,12 @@ public class WintersChillTalent : Talent
 	{
 		get
 		{
-			string text = this.StatusEffectsToDisplay()[0].Name + " slows by an additional " + 5f.ToString() + "% for every " + 20.ToString() + " Maximum Magic Points";
+			string description = this.StatusEffectsToDisplay()[0].Name + " slows by an additional " + 5f.ToString() + "% for every " + 20.ToString() + " Maximum Magic Points";
 			if (this.runManager != null)
 			{
-				text = text + " (Currently: " + (100f * this.slowToApply).ToString() + "%)";
+				description = description + " (Currently: " + (100f * this.slowToApply).ToString() + "%)";
 			}
-			return text;
+			return description;
 		}
 	}
 
@@ -49,17 +49,17 @@ public class WintersChillTalent : Talent
 
 	protected override List<StatusEffect> GetStatusEffectsToDisplay()
 	{
-		List<StatusEffect> list = new List<StatusEffect>();
-		list.Add(new FrostbiteStatusEffect());
-		return list;
+		List<StatusEffect> statusEffects = new List<StatusEffect>();
+		statusEffects.Add(new FrostbiteStatusEffect());
+		return statusEffects;
 	}
 
 	private float slowToApply
 	{
 		get
 		{
-			int num = Mathf.FloorToInt((float)this.playerUnit.MaxResourcePoints / 20f);
-			return 0.05f * (float)num;
+			int slowStacks = Mathf.FloorToInt((float)this.playerUnit.MaxResourcePoints / 20f);
+			return 0.05f * (float)slowStacks;
 		}
 	}
 

@@ -38,12 +38,12 @@ public class PlayerResourceStub : ResourceStub, IPointerEnterHandler, IEventSyst
 
     private void Awake()
     {
-        base.gameObject.RunOnChildrenRecursive(delegate (GameObject obj)
+        base.gameObject.RunOnChildrenRecursive(delegate (GameObject child)
         {
-            ResourceTokenStub component = obj.GetComponent<ResourceTokenStub>();
-            if (component != null)
+            ResourceTokenStub tokenStub = child.GetComponent<ResourceTokenStub>();
+            if (tokenStub != null)
             {
-                resourceTokenStubs.Add(component);
+                resourceTokenStubs.Add(tokenStub);
             }
         });
     }
@@ -68,34 +68,34 @@ public class PlayerResourceStub : ResourceStub, IPointerEnterHandler, IEventSyst
     {
         currentValue = current_value;
         maxValue = max_value;
-        int num = Mathf.CeilToInt((float)max_value / 10f) * 10;
-        int num2 = Mathf.CeilToInt((float)current_value / 5f) * 5;
-        int num3 = Mathf.CeilToInt((float)previousValue / 5f) * 5;
-        int num4 = num / 10;
+        int roundedMaxValue = Mathf.CeilToInt((float)max_value / 10f) * 10;
+        int roundedCurrentValue = Mathf.CeilToInt((float)current_value / 5f) * 5;
+        int roundedPreviousValue = Mathf.CeilToInt((float)previousValue / 5f) * 5;
+        int activeTokenCount = roundedMaxValue / 10;
         int count = resourceTokenStubs.Count;
         for (int i = 0; i < count; i++)
         {
-            int num5 = num2 - i * 10;
-            int num6 = num3 - i * 10;
+            int tokenCurrentValue = roundedCurrentValue - i * 10;
+            int tokenPreviousValue = roundedPreviousValue - i * 10;
             TokenState tokenState = TokenState.LargeEmpty;
-            if (i == num4 - 1 && max_value % 10 == 5)
+            if (i == activeTokenCount - 1 && max_value % 10 == 5)
             {
-                tokenState = ((num5 <= 0) ? ((num6 <= 0) ? TokenState.SmallEmpty : TokenState.SmallDrain) : TokenState.SmallFull);
+                tokenState = ((tokenCurrentValue <= 0) ? ((tokenPreviousValue <= 0) ? TokenState.SmallEmpty : TokenState.SmallDrain) : TokenState.SmallFull);
             }
-            else if (num5 <= 0)
+            else if (tokenCurrentValue <= 0)
             {
-                tokenState = ((num6 <= 0) ? TokenState.LargeEmpty : ((num6 <= 5) ? TokenState.LargeDrainLeftHalf : TokenState.LargeDrainFull));
+                tokenState = ((tokenPreviousValue <= 0) ? TokenState.LargeEmpty : ((tokenPreviousValue <= 5) ? TokenState.LargeDrainLeftHalf : TokenState.LargeDrainFull));
             }
-            else if (num5 <= 5)
+            else if (tokenCurrentValue <= 5)
             {
-                tokenState = ((num6 <= 5) ? TokenState.LargeHalfFull : TokenState.LargeDrainRightHalf);
+                tokenState = ((tokenPreviousValue <= 5) ? TokenState.LargeHalfFull : TokenState.LargeDrainRightHalf);
             }
             else
             {
                 tokenState = TokenState.LargeFull;
             }
             resourceTokenStubs[i].SetTokenState(tokenState, refresh_animations);
-            resourceTokenStubs[i].gameObject.SetActive(num4 > i);
+            resourceTokenStubs[i].gameObject.SetActive(activeTokenCount > i);
         }
         if (refresh_animations && previousValue < 0)
         {
@@ -136,27 +136,27 @@ public class PlayerResourceStub : ResourceStub, IPointerEnterHandler, IEventSyst
                 animatingPreviousValue = previousValue;
                 animatingCurrentValue = currentValue;
             }
-            int num = Mathf.FloorToInt((float)animatingCurrentValue / 10f);
-            int num2 = Mathf.CeilToInt((float)animatingPreviousValue / 10f);
-            float num3 = timeIntoDrain - 0.75f;
-            int num4 = num;
+            int currentTokenCount = Mathf.FloorToInt((float)animatingCurrentValue / 10f);
+            int previousTokenCount = Mathf.CeilToInt((float)animatingPreviousValue / 10f);
+            float drainElapsed = timeIntoDrain - 0.75f;
+            int firstTokenIndex = currentTokenCount;
             if (tokensToDrain < 0)
             {
-                tokensToDrain = num2 - num;
+                tokensToDrain = previousTokenCount - currentTokenCount;
             }
             for (int i = 0; i < tokensToDrain; i++)
             {
-                int num5 = num4 + i;
-                int num6 = num4 + tokensToDrain - 1;
-                float num7 = DRAIN_DURATION_PER_TOKEN * (float)(num6 - num5);
-                if (!(num3 > num7))
+                int tokenIndex = firstTokenIndex + i;
+                int lastTokenIndex = firstTokenIndex + tokensToDrain - 1;
+                float tokenDrainDelay = DRAIN_DURATION_PER_TOKEN * (float)(lastTokenIndex - tokenIndex);
+                if (!(drainElapsed > tokenDrainDelay))
                 {
                     continue;
                 }
-                float t = Mathf.Clamp01((num3 - num7) / DRAIN_DURATION_PER_TOKEN);
-                if (num5 >= 0 && num5 < resourceTokenStubs.Count)
+                float drainRatio = Mathf.Clamp01((drainElapsed - tokenDrainDelay) / DRAIN_DURATION_PER_TOKEN);
+                if (tokenIndex >= 0 && tokenIndex < resourceTokenStubs.Count)
                 {
-                    resourceTokenStubs[num5].SetDrainRatio(t);
+                    resourceTokenStubs[tokenIndex].SetDrainRatio(drainRatio);
                 }
             }
         }

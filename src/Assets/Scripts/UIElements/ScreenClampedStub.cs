@@ -29,21 +29,21 @@ public class ScreenClampedStub : Stub
     protected void ClampToScreenEdge()
     {
         RectTransform canvasRectTransform = uiManager.CanvasRectTransform;
-        float num = base.RectTransform.sizeDelta.x * base.RectTransform.localScale.x;
-        float num2 = base.RectTransform.sizeDelta.y * base.RectTransform.localScale.y;
-        float num3 = Mathf.LerpUnclamped(-0.5f, 0.5f, base.RectTransform.pivot.x) * num;
-        float num4 = Mathf.LerpUnclamped(-0.5f, 0.5f, base.RectTransform.pivot.y) * num2;
-        float num5 = num3 + (canvasRectTransform.sizeDelta.x - num) * -0.5f * Mathf.Clamp01(1f - screenEdgeClampSettings.normalizedMarginLeft);
-        float num6 = num3 + (canvasRectTransform.sizeDelta.x - num) * 0.5f * Mathf.Clamp01(1f - screenEdgeClampSettings.normalizedMarginRight);
-        float num7 = num4 + (canvasRectTransform.sizeDelta.y - num2) * -0.5f * Mathf.Clamp01(1f - screenEdgeClampSettings.normalizedMarginBottom);
-        float num8 = num4 + (canvasRectTransform.sizeDelta.y - num2) * 0.5f * Mathf.Clamp01(1f - screenEdgeClampSettings.normalizedMarginTop);
-        bool flag = base.RectTransform.anchoredPosition.x >= num5 && base.RectTransform.anchoredPosition.x <= num6 && base.RectTransform.anchoredPosition.y >= num7 && base.RectTransform.anchoredPosition.y <= num8;
-        clampingActive = !flag;
+        float scaledWidth = base.RectTransform.sizeDelta.x * base.RectTransform.localScale.x;
+        float scaledHeight = base.RectTransform.sizeDelta.y * base.RectTransform.localScale.y;
+        float pivotOffsetX = Mathf.LerpUnclamped(-0.5f, 0.5f, base.RectTransform.pivot.x) * scaledWidth;
+        float pivotOffsetY = Mathf.LerpUnclamped(-0.5f, 0.5f, base.RectTransform.pivot.y) * scaledHeight;
+        float minX = pivotOffsetX + (canvasRectTransform.sizeDelta.x - scaledWidth) * -0.5f * Mathf.Clamp01(1f - screenEdgeClampSettings.normalizedMarginLeft);
+        float maxX = pivotOffsetX + (canvasRectTransform.sizeDelta.x - scaledWidth) * 0.5f * Mathf.Clamp01(1f - screenEdgeClampSettings.normalizedMarginRight);
+        float minY = pivotOffsetY + (canvasRectTransform.sizeDelta.y - scaledHeight) * -0.5f * Mathf.Clamp01(1f - screenEdgeClampSettings.normalizedMarginBottom);
+        float maxY = pivotOffsetY + (canvasRectTransform.sizeDelta.y - scaledHeight) * 0.5f * Mathf.Clamp01(1f - screenEdgeClampSettings.normalizedMarginTop);
+        bool isWithinBounds = base.RectTransform.anchoredPosition.x >= minX && base.RectTransform.anchoredPosition.x <= maxX && base.RectTransform.anchoredPosition.y >= minY && base.RectTransform.anchoredPosition.y <= maxY;
+        clampingActive = !isWithinBounds;
         Vector3 anchoredPosition = base.RectTransform.anchoredPosition;
         if (clampingActive)
         {
-            anchoredPosition.x = Mathf.Clamp(base.RectTransform.anchoredPosition.x, num5, num6);
-            anchoredPosition.y = Mathf.Clamp(base.RectTransform.anchoredPosition.y, num7, num8);
+            anchoredPosition.x = Mathf.Clamp(base.RectTransform.anchoredPosition.x, minX, maxX);
+            anchoredPosition.y = Mathf.Clamp(base.RectTransform.anchoredPosition.y, minY, maxY);
         }
         base.RectTransform.anchoredPosition = anchoredPosition;
     }

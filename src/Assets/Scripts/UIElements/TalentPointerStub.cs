@@ -60,8 +60,8 @@ public class TalentPointerStub : ScreenClampedStub, IPointerEnterHandler, IEvent
         {
             targetTalentStub = talentPanel.GetTalentStub(targetTalent);
         }
-        bool flag = ShouldShow();
-        if (!flag)
+        bool showPointer = ShouldShow();
+        if (!showPointer)
         {
             if (targetTalentStub != null && targetTalentStub.IsOnScreen)
             {
@@ -70,29 +70,29 @@ public class TalentPointerStub : ScreenClampedStub, IPointerEnterHandler, IEvent
             canvasGroup.alpha = 0f;
             return;
         }
-        float num = 0f;
+        float targetAlpha = 0f;
         Transform parent = null;
         if (!revealed)
         {
-            if (flag && RevealTween == null)
+            if (showPointer && RevealTween == null)
             {
                 Reveal();
             }
             parent = inFrontPanel;
-            num = 1f;
+            targetAlpha = 1f;
         }
         else if (GetIsFullyShown())
         {
             parent = inFrontPanel;
-            num = 1f;
+            targetAlpha = 1f;
         }
         else
         {
             parent = defaultPanel;
-            num = 0.25f;
+            targetAlpha = 0.25f;
         }
         base.transform.SetParent(parent);
-        canvasGroup.alpha = Mathf.Lerp(canvasGroup.alpha, num, 0.1f);
+        canvasGroup.alpha = Mathf.Lerp(canvasGroup.alpha, targetAlpha, 0.1f);
         Refresh();
     }
 
@@ -153,11 +153,11 @@ public class TalentPointerStub : ScreenClampedStub, IPointerEnterHandler, IEvent
         Arrow.color = targetTalentStub.TargetTalent.TintColor;
         base.RectTransform.position = targetTalentStub.RectTransform.position;
         ClampToScreenEdge();
-        float num = 25f;
+        float arrowDistance = 25f;
         Vector3 normalized = (targetTalentStub.RectTransform.position - base.RectTransform.position).normalized;
-        Arrow.rectTransform.localPosition = num * normalized;
-        float z = Mathf.Atan2(normalized.y, normalized.x) * 57.29578f;
-        Arrow.rectTransform.rotation = Quaternion.Euler(Vector3.forward * z);
+        Arrow.rectTransform.localPosition = arrowDistance * normalized;
+        float arrowAngle = Mathf.Atan2(normalized.y, normalized.x) * 57.29578f;
+        Arrow.rectTransform.rotation = Quaternion.Euler(Vector3.forward * arrowAngle);
     }
 
     public void OnPointerEnter(PointerEventData eventData)

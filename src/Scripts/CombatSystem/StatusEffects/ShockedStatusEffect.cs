@@ -14,13 +14,13 @@ public class ShockedStatusEffect : StatusEffect
 	{
 		get
 		{
-			float num = 2f;
+			float duration = 2f;
 			RunManager runManager = Manager.Get<RunManager>();
 			if (runManager != null)
 			{
-				num += runManager.CharacterSheet.ShockedDurationIncrease;
+				duration += runManager.CharacterSheet.ShockedDurationIncrease;
 			}
-			return num;
+			return duration;
 		}
 	}
 

@@ -33,8 +33,8 @@ public class ShredStatusEffect : StatusEffect
 
 	private void Shred()
 	{
-		int num = Mathf.CeilToInt((float)targetEnemy.CurrentHealthPoints * 0.2f);
-		targetEnemy.TryTakeDamage(num, null, self_inflicted: false, this);
+		int shredDamage = Mathf.CeilToInt((float)targetEnemy.CurrentHealthPoints * 0.2f);
+		targetEnemy.TryTakeDamage(shredDamage, null, self_inflicted: false, this);
 		targetEnemy.SetScaleMultiplier(targetEnemy.scaleMultiplier * 0.8f, 0.5f);
 		lastShredTime = Time.time;
 	}

@@ -16,13 +16,13 @@ public class WoundedStatusEffect : StatusEffect
 	{
 		get
 		{
-			float num = 2f;
+			float duration = 2f;
 			RunManager runManager = Manager.Get<RunManager>();
 			if (runManager != null)
 			{
-				num += runManager.CharacterSheet.WoundedDurationIncrease;
+				duration += runManager.CharacterSheet.WoundedDurationIncrease;
 			}
-			return num;
+			return duration;
 		}
 	}
 

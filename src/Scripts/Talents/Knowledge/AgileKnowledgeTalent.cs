@@ -29,9 +29,9 @@ public class AgileKnowledgeTalent : OnLevelUpTalent
     public override void ProcTalent()
     {
         base.ProcTalent();
-        float num = this.runManager.CharacterSheet.TimeBetweenAttacks * ATTACK_SPEED_INCREASE;
-        this.totalTimeBetweenAttacksRemoved += num;
-        this.runManager.CharacterSheet.TimeBetweenAttacks -= num;
+        float timeBetweenAttacksReduction = this.runManager.CharacterSheet.TimeBetweenAttacks * ATTACK_SPEED_INCREASE;
+        this.totalTimeBetweenAttacksRemoved += timeBetweenAttacksReduction;
+        this.runManager.CharacterSheet.TimeBetweenAttacks -= timeBetweenAttacksReduction;
     }
 
     private void OnDayComplete()

@@ -11,8 +11,8 @@ public class BracingKnowledgeTalent : OnLevelUpTalent
     {
         get
         {
-            int num = 5;
-            return $"On Level Up Restore {num} Magic Points and {5} Health Points";
+            int magicPointsToRestore = 5;
+            return $"On Level Up Restore {magicPointsToRestore} Magic Points and {5} Health Points";
         }
     }
 
@@ -20,8 +20,8 @@ public class BracingKnowledgeTalent : OnLevelUpTalent
     {
         get
         {
-            int num = 5;
-            return string.Format(base.Enhancement, num, num);
+            int pointsToRestore = 5;
+            return string.Format(base.Enhancement, pointsToRestore, pointsToRestore);
         }
     }
 
@@ -30,8 +30,8 @@ public class BracingKnowledgeTalent : OnLevelUpTalent
     // Methods
     protected override string GetLocalizedDescription()
     {
-        int num = 5;
-        return string.Format(base.GetLocalizedDescription(), num, num);
+        int pointsToRestore = 5;
+        return string.Format(base.GetLocalizedDescription(), pointsToRestore, pointsToRestore);
     }
 
     public override void ProcTalent()

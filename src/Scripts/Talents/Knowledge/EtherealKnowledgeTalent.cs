@@ -24,7 +24,7 @@ public class EtherealKnowledgeTalent : OnLevelUpTalent
     public override void ProcTalent()
     {
         base.ProcTalent();
-        for (var num = 0; num < SPRITES_TO_CREATE; num++)
+        for (var i = 0; i < SPRITES_TO_CREATE; i++)
         {
             WizardClass.SummonRandomElementalSpriteInRandomDirection();
         }

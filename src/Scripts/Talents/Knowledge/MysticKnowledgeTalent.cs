@@ -31,9 +31,9 @@ public class MysticKnowledgeTalent : OnLevelUpTalent
     public override void ProcTalent()
     {
         base.ProcTalent();
-        var num = Mathf.Min(this.runManager.CharacterSheet.AbilityCooldownRatio * COOLDOWN_REDUCTION_INCREASE, COOLDOWN_REDUCTION_INCREASE);
-        this.runManager.CharacterSheet.AbilityCooldownRatio -= num;
-        this.cooldownRatioRemoved += num;
+        var cooldownReduction = Mathf.Min(this.runManager.CharacterSheet.AbilityCooldownRatio * COOLDOWN_REDUCTION_INCREASE, COOLDOWN_REDUCTION_INCREASE);
+        this.runManager.CharacterSheet.AbilityCooldownRatio -= cooldownReduction;
+        this.cooldownRatioRemoved += cooldownReduction;
     }
 
     private void OnDayComplete()

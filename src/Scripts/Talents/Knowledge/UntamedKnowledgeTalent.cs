@@ -15,8 +15,8 @@ public class UntamedKnowledgeTalent : OnLevelUpTalent
     {
         get
         {
-            var num = 50f;
-            return $"On Level Up you have a {num}% chance to fire a random ability with no MP cost\n\n(Can Activate a maximum of once every {0.5f} seconds)";
+            var procChancePercent = 50f;
+            return $"On Level Up you have a {procChancePercent}% chance to fire a random ability with no MP cost\n\n(Can Activate a maximum of once every {0.5f} seconds)";
         }
     }
 

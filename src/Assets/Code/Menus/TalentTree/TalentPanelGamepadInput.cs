@@ -57,9 +57,9 @@ public class TalentPanelGamepadInput : MonoBehaviour
 	{
 		if (InputManager.GamepadInputEnabled && !wasPanning)
 		{
-			bool flag = !talent_stub.isActiveAndEnabled;
-			talent_stub.TargetTalent.TryFocus((!flag) ? 500f : (-1f), false, false, false);
-			if (flag)
+			bool stubOutOfVision = !talent_stub.isActiveAndEnabled;
+			talent_stub.TargetTalent.TryFocus((!stubOutOfVision) ? 500f : (-1f), false, false, false);
+			if (stubOutOfVision)
 			{
 				lastMovementWasOutOfVision = true;
 			}
@@ -126,22 +126,22 @@ public class TalentPanelGamepadInput : MonoBehaviour
 			}
 			forcedTalent = null;
 		}
-		Vector3 zero = Vector3.zero;
+		Vector3 panDirection = Vector3.zero;
 		if (InputManager.TalentedActionSet.PanTalentTreeUp.IsPressed)
 		{
-			zero += Vector3.up * InputManager.TalentedActionSet.PanTalentTreeUp.Value;
+			panDirection += Vector3.up * InputManager.TalentedActionSet.PanTalentTreeUp.Value;
 		}
 		if (InputManager.TalentedActionSet.PanTalentTreeDown.IsPressed)
 		{
-			zero += Vector3.down * InputManager.TalentedActionSet.PanTalentTreeDown.Value;
+			panDirection += Vector3.down * InputManager.TalentedActionSet.PanTalentTreeDown.Value;
 		}
 		if (InputManager.TalentedActionSet.PanTalentTreeLeft.IsPressed)
 		{
-			zero += Vector3.left * InputManager.TalentedActionSet.PanTalentTreeLeft.Value;
+			panDirection += Vector3.left * InputManager.TalentedActionSet.PanTalentTreeLeft.Value;
 		}
 		if (InputManager.TalentedActionSet.PanTalentTreeRight.IsPressed)
 		{
-			zero += Vector3.right * InputManager.TalentedActionSet.PanTalentTreeRight.Value;
+			panDirection += Vector3.right * InputManager.TalentedActionSet.PanTalentTreeRight.Value;
 		}
 		if (InputManager.TalentedActionSet.Confirm.WasPressed && mostRecentlySelectedTalentStub != null && talentPanel.DayEndPanel.DoneAcceptingInput && talentPanel.WavesEndPanel.DoneAcceptingInput)
 		{
@@ -160,7 +160,7 @@ public class TalentPanelGamepadInput : MonoBehaviour
 				talentManager.TryPurchaseTalent(targetTalent);
 			}
 		}
-		MoveTalentTree(zero.normalized);
+		MoveTalentTree(panDirection.normalized);
 		if (mostRecentlySelectedTalentStub != null && talentPanel.CanAcceptInput)
 		{
 			UpdateTalentTreeNavigation();
@@ -173,33 +173,33 @@ public class TalentPanelGamepadInput : MonoBehaviour
 		{
 			SelectCurrentFocusTalent();
 		}
-		Vector3 zero = Vector3.zero;
-		bool flag = false;
+		Vector3 navDirection = Vector3.zero;
+		bool navPressed = false;
 		if (InputManager.TalentedActionSet.NavTalentTreeDown.IsPressed && InputManager.TalentedActionSet.NavTalentTreeDown.Value > 0.15f)
 		{
-			zero += Vector3.down;
-			flag = true;
+			navDirection += Vector3.down;
+			navPressed = true;
 		}
 		if (InputManager.TalentedActionSet.NavTalentTreeUp.IsPressed && InputManager.TalentedActionSet.NavTalentTreeUp.Value > 0.15f)
 		{
-			zero += Vector3.up;
-			flag = true;
+			navDirection += Vector3.up;
+			navPressed = true;
 		}
 		if (InputManager.TalentedActionSet.NavTalentTreeLeft.IsPressed && InputManager.TalentedActionSet.NavTalentTreeLeft.Value > 0.15f)
 		{
-			zero += Vector3.left;
-			flag = true;
+			navDirection += Vector3.left;
+			navPressed = true;
 		}
 		if (InputManager.TalentedActionSet.NavTalentTreeRight.IsPressed && InputManager.TalentedActionSet.NavTalentTreeRight.Value > 0.15f)
 		{
-			zero += Vector3.right;
-			flag = true;
+			navDirection += Vector3.right;
+			navPressed = true;
 		}
-		if (flag)
+		if (navPressed)
 		{
 			if (UnityEngine.Time.unscaledTime - lastTalentTreeMovement >= 0.25f)
 			{
-				Talent talentToFocusInDirection = GetTalentToFocusInDirection(zero);
+				Talent talentToFocusInDirection = GetTalentToFocusInDirection(navDirection);
 				if (talentToFocusInDirection != null && talentToFocusInDirection.GetIsShown())
 				{
 					TreeTalentStub talentStub = talentPanel.GetTalentStub(talentToFocusInDirection);
@@ -217,77 +217,77 @@ public class TalentPanelGamepadInput : MonoBehaviour
 
 	private Talent GetTalentToFocusInDirection(Vector3 direction)
 	{
-		Talent value = null;
-		Vector2 vector = mostRecentlySelectedTalentStub.TargetTalent.Position;
-		Vector2 vector2 = direction * 125f;
-		if (talentManager.TalentsByPosition.TryGetValue(vector + vector2, out value))
+		Talent foundTalent = null;
+		Vector2 currentPosition = mostRecentlySelectedTalentStub.TargetTalent.Position;
+		Vector2 stepOffset = direction * 125f;
+		if (talentManager.TalentsByPosition.TryGetValue(currentPosition + stepOffset, out foundTalent))
 		{
-			return value;
+			return foundTalent;
 		}
-		value = mostRecentlySelectedTalentStub.TargetTalent.GetConnectionInDirection(direction, true);
-		if (value != null)
+		foundTalent = mostRecentlySelectedTalentStub.TargetTalent.GetConnectionInDirection(direction, true);
+		if (foundTalent != null)
 		{
-			return value;
+			return foundTalent;
 		}
 		if (Mathf.Abs(direction.x) > 0f && Mathf.Abs(direction.y) > 0f)
 		{
-			value = GetTalentToFocusInDirection(Vector3.right * Mathf.Sign(direction.x));
-			if (value != null)
+			foundTalent = GetTalentToFocusInDirection(Vector3.right * Mathf.Sign(direction.x));
+			if (foundTalent != null)
 			{
-				return value;
+				return foundTalent;
 			}
-			value = GetTalentToFocusInDirection(Vector3.up * Mathf.Sign(direction.y));
-			if (value != null)
+			foundTalent = GetTalentToFocusInDirection(Vector3.up * Mathf.Sign(direction.y));
+			if (foundTalent != null)
 			{
-				return value;
+				return foundTalent;
 			}
 		}
 		else
 		{
-			Vector2 vector3 = vector2 * 2f;
-			if (talentManager.TalentsByPosition.TryGetValue(vector + vector3, out value))
+			Vector2 doubleStepOffset = stepOffset * 2f;
+			if (talentManager.TalentsByPosition.TryGetValue(currentPosition + doubleStepOffset, out foundTalent))
 			{
-				return value;
+				return foundTalent;
 			}
-			Vector2 vector4 = vector2 * 3f;
-			if (talentManager.TalentsByPosition.TryGetValue(vector + vector4, out value))
+			Vector2 tripleStepOffset = stepOffset * 3f;
+			if (talentManager.TalentsByPosition.TryGetValue(currentPosition + tripleStepOffset, out foundTalent))
 			{
-				return value;
+				return foundTalent;
 			}
 		}
 		if (Mathf.Abs(direction.x) <= 0f)
 		{
-			Vector2 vector5 = (direction + Vector3.right) * 125f;
-			if (talentManager.TalentsByPosition.TryGetValue(vector + vector5, out value))
+			Vector2 rightDiagonalOffset = (direction + Vector3.right) * 125f;
+			if (talentManager.TalentsByPosition.TryGetValue(currentPosition + rightDiagonalOffset, out foundTalent))
 			{
-				return value;
+				return foundTalent;
 			}
-			Vector2 vector6 = (direction + Vector3.left) * 125f;
-			if (talentManager.TalentsByPosition.TryGetValue(vector + vector6, out value))
+			Vector2 leftDiagonalOffset = (direction + Vector3.left) * 125f;
+			if (talentManager.TalentsByPosition.TryGetValue(currentPosition + leftDiagonalOffset, out foundTalent))
 			{
-				return value;
+				return foundTalent;
 			}
 		}
 		if (Mathf.Abs(direction.y) > 0f)
 		{
-			return value;
+			return foundTalent;
 		}
-		Vector2 vector7 = (direction + Vector3.up) * 125f;
-		if (talentManager.TalentsByPosition.TryGetValue(vector + vector7, out value))
+		Vector2 upDiagonalOffset = (direction + Vector3.up) * 125f;
+		if (talentManager.TalentsByPosition.TryGetValue(currentPosition + upDiagonalOffset, out foundTalent))
 		{
-			return value;
+			return foundTalent;
 		}
-		Vector2 vector8 = (direction + Vector3.down) * 125f;
-		talentManager.TalentsByPosition.TryGetValue(vector + vector8, out value);
-		return value;
+		Vector2 downDiagonalOffset = (direction + Vector3.down) * 125f;
+		talentManager.TalentsByPosition.TryGetValue(currentPosition + downDiagonalOffset, out foundTalent);
+		return foundTalent;
 	}
 
 	private void MoveTalentTree(Vector3 direction)
 	{
 		RectTransform content = talentPanel.TalentScrollRect.content;
 		content.localPosition -= 15f * direction / talentPanel.PreviousScrollPanelScale;
-		bool flag = direction.sqrMagnitude > 0f;
-		if (wasPanning && !flag)
+		bool isPanning = direction.sqrMagnitude > 0f;
+		if (wasPanning && !isPanning)
 		{
 			Talent talentClosestToPanCenter = talentPanel.GetTalentClosestToPanCenter();
 			if (talentClosestToPanCenter != null)
@@ -295,6 +295,6 @@ public class TalentPanelGamepadInput : MonoBehaviour
 				OnFocusForced(talentClosestToPanCenter);
 			}
 		}
-		wasPanning = flag;
+		wasPanning = isPanning;
 	}
 }

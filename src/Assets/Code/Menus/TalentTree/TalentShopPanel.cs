@@ -154,7 +154,7 @@ public class TalentShopPanel : Panel
 		}
 		RerollButton.gameObject.SetActive(!runManager.CharacterSheet.ShopRerollDisabled);
 		RerollCostText.text = "×" + shopContents.GetRerollCost();
-		bool flag = false;
+		bool firstButtonSelected = false;
 		for (int i = 0; i < TalentShopStubs.Count; i++)
 		{
 			TalentShopStub talentShopStub = TalentShopStubs[i];
@@ -175,51 +175,51 @@ public class TalentShopPanel : Panel
 				continue;
 			}
 			talentShopStub.RefreshStub(talent, shopContents.GetCostForTalent(talent), shopContents.GetTalentIsLocked(talent));
-			if (select_first_button && InputManager.GamepadInputEnabled && !flag)
+			if (select_first_button && InputManager.GamepadInputEnabled && !firstButtonSelected)
 			{
 				EventSystem.current.SetSelectedGameObject(talentShopStub.BuyButton.gameObject);
-				flag = true;
+				firstButtonSelected = true;
 			}
 		}
 		for (int j = 0; j < TalentShopStubs.Count; j++)
 		{
-			TalentShopStub talentShopStub2 = TalentShopStubs[j];
+			TalentShopStub currentStub = TalentShopStubs[j];
 			if (j < TalentShopStubs.Count - 1)
 			{
-				int num = -1;
+				int nextActiveIndex = -1;
 				for (int k = j + 1; k < TalentShopStubs.Count; k++)
 				{
 					if (TalentShopStubs[k].BuyButton.gameObject.activeInHierarchy)
 					{
-						num = k;
+						nextActiveIndex = k;
 						break;
 					}
 				}
-				if (num >= 0)
+				if (nextActiveIndex >= 0)
 				{
-					Navigation navigation = talentShopStub2.LockButton.navigation;
-					navigation.selectOnRight = TalentShopStubs[num].BuyButton;
-					talentShopStub2.LockButton.navigation = navigation;
+					Navigation lockButtonNavigation = currentStub.LockButton.navigation;
+					lockButtonNavigation.selectOnRight = TalentShopStubs[nextActiveIndex].BuyButton;
+					currentStub.LockButton.navigation = lockButtonNavigation;
 				}
 			}
 			if (j <= 0)
 			{
 				continue;
 			}
-			int num2 = -1;
-			for (int num3 = j - 1; num3 >= 0; num3--)
+			int previousActiveIndex = -1;
+			for (int k = j - 1; k >= 0; k--)
 			{
-				if (TalentShopStubs[num3].LockButton.gameObject.activeInHierarchy)
+				if (TalentShopStubs[k].LockButton.gameObject.activeInHierarchy)
 				{
-					num2 = num3;
+					previousActiveIndex = k;
 					break;
 				}
 			}
-			if (num2 >= 0)
+			if (previousActiveIndex >= 0)
 			{
-				Navigation navigation2 = talentShopStub2.BuyButton.navigation;
-				navigation2.selectOnLeft = TalentShopStubs[num2].LockButton;
-				talentShopStub2.BuyButton.navigation = navigation2;
+				Navigation buyButtonNavigation = currentStub.BuyButton.navigation;
+				buyButtonNavigation.selectOnLeft = TalentShopStubs[previousActiveIndex].LockButton;
+				currentStub.BuyButton.navigation = buyButtonNavigation;
 			}
 		}
 		if (CanAcceptInput)

@@ -18,9 +18,9 @@ public class StraightFlushTalent : OnAbilityGainedTalent
 	public override void Equip()
 	{
 		base.Equip();
-		int num = runManager.CharacterSheet.AbilityList.Count;
-		runManager.CharacterSheet.AbilityPowerMultiplier += (float)num * ABILITY_DAMAGE_BONUS;
-		abilityDamageAdded += (float)num * ABILITY_DAMAGE_BONUS;
+		int abilityCount = runManager.CharacterSheet.AbilityList.Count;
+		runManager.CharacterSheet.AbilityPowerMultiplier += (float)abilityCount * ABILITY_DAMAGE_BONUS;
+		abilityDamageAdded += (float)abilityCount * ABILITY_DAMAGE_BONUS;
 	}
 
 	public override void Unequip()

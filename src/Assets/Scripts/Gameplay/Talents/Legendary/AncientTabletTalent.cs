@@ -27,10 +27,10 @@ public class AncientTabletTalent : Talent {
         }
         bool haveCrescentLeap = runManager.CharacterSheet.HasCrescentLeap;
         for (int i = 0; i < talent.Connections.Count; i++) {
-            Talent talent2 = talent.Connections[i];
-            if (!talent2.Purchased) {
-                talentManager.PurchaseTalent(talent2);
-                runManager.TalentPointsSpent = this.runManager.TalentPointsSpent - talent2.Cost;
+            Talent connectedTalent = talent.Connections[i];
+            if (!connectedTalent.Purchased) {
+                talentManager.PurchaseTalent(connectedTalent);
+                runManager.TalentPointsSpent = this.runManager.TalentPointsSpent - connectedTalent.Cost;
             }
         }
         if (haveCrescentLeap) {

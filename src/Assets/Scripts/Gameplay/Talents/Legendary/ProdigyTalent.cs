@@ -31,9 +31,9 @@ public class ProdigyTalent : OnEliteKilledTalent {
 
     public override void ProcTalent() {
         base.ProcTalent();
-        float num = runManager.CharacterSheet.ReloadTime * RELOAD_SPEED_GAIN;
-        runManager.CharacterSheet.ReloadTime -= num;
-        this.reloadSpeedRemoved += num;
+        float reloadTimeReduction = runManager.CharacterSheet.ReloadTime * RELOAD_SPEED_GAIN;
+        runManager.CharacterSheet.ReloadTime -= reloadTimeReduction;
+        this.reloadSpeedRemoved += reloadTimeReduction;
     }
 
     protected override void OnNightComplete() {

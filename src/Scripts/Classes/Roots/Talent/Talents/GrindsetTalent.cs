@@ -46,7 +46,7 @@ public class GrindsetTalent : QuestCompletionTalent
     {
         base.ProcTalent();
         var distance = Random.Range(2.5f, 5f);
-        Vector3 vector3 = (Vector3) (InputManager.DirectionVectors[InputManager.GetRandomDirection()] * distance);
-        this.lootManager.AddExperienceSackToLocation(20f, vector3);
+        Vector3 sackLocation = (Vector3) (InputManager.DirectionVectors[InputManager.GetRandomDirection()] * distance);
+        this.lootManager.AddExperienceSackToLocation(20f, sackLocation);
     }
 }
