@@ -38,8 +38,8 @@ public class BlindTalent : RegularSoulflamesTalent
     protected override string GetLocalizedDescription()
     {
         if (this.SoulflameCount > 1)
-            return string.Format(Manager.Get<LocalizationManager>().GetLocalizedValue("Talent-Blind-DescriptionPlural"), (object)this.SoulflameCount, (object)this.GameplayElementsToDisplay()[0].PluralName, (object)this.TimeBetweenSouflameSpawn, (object)this.GameplayElementsToDisplay()[0].PluralName, (object)10f, (object)this.StatusEffectsToDisplay()[0].Name);
-        return string.Format(base.GetLocalizedDescription(), (object)this.GameplayElementsToDisplay()[0].Name, (object)this.TimeBetweenSouflameSpawn, (object)this.GameplayElementsToDisplay()[0].PluralName, (object)10f, (object)this.StatusEffectsToDisplay()[0].Name);
+            return string.Format(Manager.Get<LocalizationManager>().GetLocalizedValue("Talent-Blind-DescriptionPlural"), this.SoulflameCount, this.GameplayElementsToDisplay()[0].PluralName, this.TimeBetweenSouflameSpawn, this.GameplayElementsToDisplay()[0].PluralName, 10f, this.StatusEffectsToDisplay()[0].Name);
+        return string.Format(base.GetLocalizedDescription(), this.GameplayElementsToDisplay()[0].Name, this.TimeBetweenSouflameSpawn, this.GameplayElementsToDisplay()[0].PluralName, 10f, this.StatusEffectsToDisplay()[0].Name);
     }
 
     public override string Enhancement

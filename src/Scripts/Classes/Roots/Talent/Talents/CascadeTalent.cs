@@ -31,7 +31,7 @@ public class CascadeTalent : OnAbilityUseTalent
 
     protected override string GetLocalizedDescription()
     {
-        return string.Format(base.GetLocalizedDescription(), (object)25f);
+        return string.Format(base.GetLocalizedDescription(), 25f);
     }
 
     public override void Equip()

@@ -30,7 +30,7 @@ public class CriticalConditionTalent : Talent
 
     protected override string GetLocalizedDescription()
     {
-        return string.Format(base.GetLocalizedDescription(), (object)10f);
+        return string.Format(base.GetLocalizedDescription(), 10f);
     }
 
     public override void Equip()

@@ -39,7 +39,7 @@ public class CriticalMassTalent : CriticalHitCountTalent
 
     protected override string GetLocalizedDescription()
     {
-        return string.Format(base.GetLocalizedDescription(), (object)this.CriticalHitRequirement, (object)10f);
+        return string.Format(base.GetLocalizedDescription(), this.CriticalHitRequirement, 10f);
     }
 
     public override void Equip()

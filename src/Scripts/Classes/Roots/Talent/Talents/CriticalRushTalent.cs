@@ -30,7 +30,7 @@ public class CriticalRushTalent : Talent
 
     protected override string GetLocalizedDescription()
     {
-        return string.Format(base.GetLocalizedDescription(), (object)25f);
+        return string.Format(base.GetLocalizedDescription(), 25f);
     }
 
     public override void Equip()

@@ -44,7 +44,7 @@ public class FractalTalent : Talent
 
     protected override string GetLocalizedDescription()
     {
-        return string.Format(base.GetLocalizedDescription(), (object)this.GameplayElementsToDisplay()[0].PluralName);
+        return string.Format(base.GetLocalizedDescription(), this.GameplayElementsToDisplay()[0].PluralName);
     }
 
     public override void Equip()

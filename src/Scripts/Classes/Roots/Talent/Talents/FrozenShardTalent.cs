@@ -37,7 +37,7 @@ public class FrozenShardTalent : Talent
 
     protected override string GetLocalizedDescription()
     {
-        return string.Format(base.GetLocalizedDescription(), (object)this.GameplayElementsToDisplay()[0].Name, (object)this.StatusEffectsToDisplay()[0].Name);
+        return string.Format(base.GetLocalizedDescription(), this.GameplayElementsToDisplay()[0].Name, this.StatusEffectsToDisplay()[0].Name);
     }
 
     protected override List<GameplayElement> GetGameplayElementsToDisplay()

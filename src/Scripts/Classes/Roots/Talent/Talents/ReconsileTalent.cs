@@ -29,8 +29,8 @@ public class ReconsileTalent : OnAbilityUseTalent
     protected override string GetLocalizedDescription()
     {
         if (this.soulflamesToAdd > 1)
-            return string.Format(Manager.Get<LocalizationManager>().GetLocalizedValue("Talent-Reconcile-DescriptionPlural"), (object)this.soulflamesToAdd, (object)this.GameplayElementsToDisplay()[0].PluralName);
-        return string.Format(base.GetLocalizedDescription(), (object)this.GameplayElementsToDisplay()[0].Name);
+            return string.Format(Manager.Get<LocalizationManager>().GetLocalizedValue("Talent-Reconcile-DescriptionPlural"), this.soulflamesToAdd, this.GameplayElementsToDisplay()[0].PluralName);
+        return string.Format(base.GetLocalizedDescription(), this.GameplayElementsToDisplay()[0].Name);
     }
 
     public override string Enhancement

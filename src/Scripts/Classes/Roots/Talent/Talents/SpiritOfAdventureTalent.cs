@@ -39,7 +39,7 @@ public class SpiritOfAdventureTalent : QuestCompletionTalent
 
     protected override string GetLocalizedDescription()
     {
-        return string.Format(base.GetLocalizedDescription(), (object)this.soulflamesToAdd, (object)this.GameplayElementsToDisplay()[0].PluralName);
+        return string.Format(base.GetLocalizedDescription(), this.soulflamesToAdd, this.GameplayElementsToDisplay()[0].PluralName);
     }
 
     public override TalentRarity Rarity

@@ -31,7 +31,7 @@ public class UnionTalent : RegularSoulflamesTalent
     {
         if (!(this.SoulflameCount > 1))
             return string.Format(base.GetLocalizedDescription(), this.GameplayElementsToDisplay()[0].Name, this.TimeBetweenSouflameSpawn, this.GameplayElementsToDisplay()[0].PluralName);
-        return string.Format(Manager.Get<LocalizationManager>().GetLocalizedValue("Talent-Union-DescriptionPlural"), this.SoulflameCount, (object) this.GameplayElementsToDisplay()[0].PluralName, (object) this.TimeBetweenSouflameSpawn, (object) this.GameplayElementsToDisplay()[0].PluralName);
+        return string.Format(Manager.Get<LocalizationManager>().GetLocalizedValue("Talent-Union-DescriptionPlural"), this.SoulflameCount, this.GameplayElementsToDisplay()[0].PluralName, this.TimeBetweenSouflameSpawn, this.GameplayElementsToDisplay()[0].PluralName);
     }
 
 	public override TalentRarity Rarity => TalentRarity.Epic;
