@@ -30,7 +30,7 @@ public class DopamineTalent : QuestCompletionTalent
 
     protected override string GetLocalizedDescription()
     {
-        return string.Format(base.GetLocalizedDescription(), 20);
+        return string.Format(base.GetLocalizedDescription(), HEALTH_POINTS_TO_RESTORE);
     }
 
     public override void ProcTalent()

@@ -24,13 +24,13 @@ public class ShredTalent : Talent
     {
         get
         {
-            return string.Format(base.Enhancement, 3, this.GetStatusEffectsToDisplay()[0].Name);
+            return string.Format(base.Enhancement, BASIC_ATTACKS_FOR_WOUNDED, this.GetStatusEffectsToDisplay()[0].Name);
         }
     }
 
     protected override string GetLocalizedDescription()
     {
-        return string.Format(base.GetLocalizedDescription(), 3, this.GetStatusEffectsToDisplay()[0].Name);
+        return string.Format(base.GetLocalizedDescription(), BASIC_ATTACKS_FOR_WOUNDED, this.GetStatusEffectsToDisplay()[0].Name);
     }
 
     public override TalentRarity Rarity
