@@ -608,8 +608,11 @@ public class RunManager : Manager
     
     public void GenerateNewQuest(int quest_index) // This will refresh questProgress
     {
-        if (unusedQuestTypes.Count(t => (CurrentQuest == null || t != CurrentQuest.GetType()) &&
-                                        (CurrentSecondQuest == null || t != CurrentSecondQuest.GetType())) <= 0)
+        // Filter out the quest types that are currently active
+        Func<Type, bool> is_inactive = t => (CurrentQuest == null || t != CurrentQuest.GetType()) &&
+                                            (CurrentSecondQuest == null || t != CurrentSecondQuest.GetType());
+
+        if (unusedQuestTypes.Count(is_inactive) <= 0)
         {
             unusedQuestTypes = questPoolOverride == null ? standardQuestPool.ToList() : questPoolOverride.ToList();
 
@@ -617,12 +620,7 @@ public class RunManager : Manager
                 unusedQuestTypes.AddRange(night10QuestPool);
         }
 
-        // Filter out the quest types that are currently active
-        var unusedQuests = unusedQuestTypes.Where(t =>
-        {
-            return (CurrentQuest == null || t != CurrentQuest.GetType()) &&
-                   (CurrentSecondQuest == null || t != CurrentSecondQuest.GetType());
-        }).ToList();
+        var unusedQuests = unusedQuestTypes.Where(is_inactive).ToList();
 
         var targetQuestType = unusedQuests[UnityEngine.Random.Range(0, unusedQuests.Count)];
         unusedQuestTypes.Remove(targetQuestType);
