@@ -32,9 +32,9 @@ public abstract class StatusEffect
 		{
 			negativeStatusEffectTypesGameMode = currentGameMode;
 			negativeStatusEffectTypes = TypeUtility.GetNonAbstractInheritedTypesOfType<StatusEffect>().Where((Type t) => !PositiveStatusEffectTypes.Contains(t)).ToList();
-			if (Manager.Get<RunManager>() != null)
+			if (currentGameMode.HasValue)
 			{
-				GameMode gameMode = Manager.Get<RunManager>().GameMode;
+				GameMode gameMode = currentGameMode.Value;
 				if (gameMode == GameMode.Waves)
 				{
 					negativeStatusEffectTypes.Remove(typeof(ShrinkStatusEffect));
