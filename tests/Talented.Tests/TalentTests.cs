@@ -294,19 +294,14 @@ public class TalentTests : IDisposable
         blessing.Initialise(-1);
         run_manager.AddTalentForFree(blessing);
         int talents = run_manager.CharacterSheet.PurchasedTalents.Count + run_manager.CharacterClass.GetAllAllowedCommonTalents().Count;
-        TalentPanel talent_panel = Manager.Get<UIManager>().GetPanel<TalentPanel>();
 
-        level_manager.SkipNight();
-        TestGame.RunUntil(() => talent_panel.Shown && talent_panel.CanAcceptInput, 10f);
+        ToTalentTree(run_manager, 0);
 
-        Assert.True(talent_panel.Shown);
         Assert.Equal(talents, run_manager.CharacterSheet.PurchasedTalents.Count);
 
         TestGame.Click("NextNightButton");
         TestGame.Click("ConfirmButton"); // leaving the talent points unspent
-        TestGame.RunUntil(() => level_manager.LivingEnemyUnits.Count > 0, 10f);
-        level_manager.SkipNight();
-        TestGame.RunUntil(() => talent_panel.Shown && talent_panel.CanAcceptInput, 10f);
+        ToTalentTree(run_manager, 0);
 
         Assert.Equal(talents, run_manager.CharacterSheet.PurchasedTalents.Count);
     }
@@ -323,12 +318,10 @@ public class TalentTests : IDisposable
         Ability ability = run_manager.CharacterSheet.AbilityList[0];
         int recalled = 0;
         run_manager.OnAbilityUsedFromTalent.AddListener(used => recalled++);
-        TalentPanel talent_panel = Manager.Get<UIManager>().GetPanel<TalentPanel>();
 
         ability.Activate(false, false, false);
         TestGame.RunUntil(() => recalled > 0, 6f);
-        level_manager.SkipNight();
-        TestGame.RunUntil(() => talent_panel.Shown && talent_panel.CanAcceptInput, 10f);
+        ToTalentTree(run_manager, 0);
         Engine.RunSeconds(6f); // the recall due after the night's end finds none in progress
         TestGame.Click("NextNightButton");
         TestGame.RunUntil(() => level_manager.NightInProgress, 10f);
