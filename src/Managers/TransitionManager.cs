@@ -53,14 +53,14 @@ public class TransitionManager : Manager
             ExecuteTransitionOut();
         }
 
+        // Flag it completed before running the specified on_complete
+        // in case the caller has code that initiates another transition
+        currentTransitioner.OnNextTransitionComplete.AddListener(() => { transitionIsInProgress = false; });
+
         if (on_complete != null)
         {
             currentTransitioner.OnNextTransitionComplete.AddListener(on_complete);
         }
-
-        // Flag it completed after running the specified on_complete
-        // in case the caller has code that initiates another transition
-        currentTransitioner.OnNextTransitionComplete.AddListener(() => { transitionIsInProgress = false; });
     }
 
     void ChooseRandomTransitioner()

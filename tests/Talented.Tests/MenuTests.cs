@@ -152,5 +152,9 @@ public class MenuTests
         Assert.Equal(Language.ZH, SaveManager.GetLanguage());
         Assert.NotEqual("Archer", select.GetComponentInChildren<PlayerClassStub>().ClassName.text);
         Assert.All(select.GetComponentsInChildren<TMPro.TMP_Text>(), t => Assert.DoesNotContain("[", t.text));
+
+        ThirdEyeTalent third_eye = new ThirdEyeTalent(); // four Soulflames: its plural text, not another talent's
+        third_eye.Initialise(-1);
+        Assert.Contains("激光", third_eye.GetDisplayDescription());
     }
 }

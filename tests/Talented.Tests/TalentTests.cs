@@ -110,6 +110,8 @@ public class TalentTests : IDisposable
         TestGame.Press(KeyCode.Return); // past the night's summary, to the tree
         TestGame.Press(KeyCode.Return);
         Assert.True(question.Shown);
+        TestGame.Press(KeyCode.Return); // too soon after it opened to be its answer
+        Assert.True(question.Shown);
         TestGame.Click("CancelButton"); // no: back to the tree
         Assert.False(question.Shown);
         Assert.True(Manager.Get<UIManager>().GetPanel<TalentPanel>().Shown);
@@ -158,6 +160,18 @@ public class TalentTests : IDisposable
 
         Assert.Equal(charges - 1, potion.ChargesRemaining);
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<Attack>(), a => a.IsAbility && !a.Dead);
+
+        // His Greedy Portal doubles the charges of his potion abilities, and of no other
+        RunManager run_manager = Manager.Get<RunManager>();
+        MinesAbility mines = new MinesAbility();
+        run_manager.AddAbility(mines);
+        int mines_charges = mines.ChargesRemaining;
+        charges = potion.ChargesRemaining;
+        GreedyPortalTalent greedy_portal = new GreedyPortalTalent();
+        greedy_portal.Initialise(-1);
+        run_manager.AddTalentForFree(greedy_portal);
+        Assert.Equal(2 * charges, potion.ChargesRemaining);
+        Assert.Equal(mines_charges, mines.ChargesRemaining);
     }
 
     [Fact]
@@ -203,6 +217,15 @@ public class TalentTests : IDisposable
         Assert.Contains(talent_manager.CurrentTalentStructure.DefaultTalent, talent_manager.TalentsByPosition.Values);
         Assert.True(talent_manager.TalentsByPosition.Count > 100);
         Assert.Contains(path.Last(), run_manager.CharacterSheet.PurchasedTalents);
+
+        // A transition's completion may begin the next one: the screen is covered, then shown again
+        TransitionManager transition_manager = Manager.Get<TransitionManager>();
+        CanvasGroup cover = transition_manager.TestTransitioner.GetComponent<CanvasGroup>(); // the scene's one transitioner
+        Engine.RunSeconds(1.5f); // the portal's own transition ends
+        transition_manager.BeginOrProgressTransition(() => transition_manager.BeginOrProgressTransition());
+        TestGame.RunUntil(() => cover.alpha == 1f, 3f);
+        TestGame.RunUntil(() => cover.alpha == 0f, 3f);
+        Assert.Equal(0f, cover.alpha);
     }
 
     [Fact]
@@ -345,6 +368,15 @@ public class TalentTests : IDisposable
         run_manager.AddTalentForFree(critical_mass);
 
         Assert.True(ability_power.gameObject.activeSelf);
+
+        // Bombardment gives the reload speed that its description promises
+        BombardmentTalent bombardment = new BombardmentTalent();
+        bombardment.Initialise(-1);
+        float reload_time = run_manager.CharacterSheet.ReloadTime;
+        Assert.Contains("gain 2% Reload Speed", bombardment.GetDisplayDescription()); // a clip of 5, one more than 4
+        run_manager.AddTalentForFree(bombardment);
+        Assert.Equal(reload_time * 0.98f, run_manager.CharacterSheet.ReloadTime, 4);
+        Assert.Contains("gain 2% Reload Speed", bombardment.GetDisplayDescription());
     }
 
     [Fact]

@@ -29,7 +29,7 @@ public class ThirdEyeTalent : RegularSoulflamesTalent
 	{
         if (SoulflameCount > 1)
         {
-            return string.Format(Manager.Get<LocalizationManager>().GetLocalizedValue("Talent-HeartOfFlame-DescriptionPlural"), SoulflameCount, GameplayElementsToDisplay()[0].PluralName, TimeBetweenSouflameSpawn, GameplayElementsToDisplay()[0].PluralName, PROC_CHANCE * 100.0f, soulflameDamage);
+            return string.Format(Manager.Get<LocalizationManager>().GetLocalizedValue("Talent-ThirdEye-DescriptionPlural"), SoulflameCount, GameplayElementsToDisplay()[0].PluralName, TimeBetweenSouflameSpawn, GameplayElementsToDisplay()[0].PluralName, PROC_CHANCE * 100.0f, soulflameDamage);
         }
 
 		return string.Format(base.GetLocalizedDescription(), GameplayElementsToDisplay()[0].Name, TimeBetweenSouflameSpawn, GameplayElementsToDisplay()[0].PluralName, PROC_CHANCE * 100.0f, soulflameDamage);

@@ -10,6 +10,7 @@ public class GreedyPortalTalent : PortalTalent
 		for (int i = 0; i < runManager.CharacterSheet.AbilityList.Count; i++)
 		{
 			Ability ability = runManager.CharacterSheet.AbilityList[i];
+			if (!ability.IsPotionAbility) continue;
 			int chargesRemaining = ability.ChargesRemaining;
 			ability.AbilitySpecificChargesAddition = ability.AbilitySpecificChargesAddition + chargesRemaining;
 			ability.GainCharges(chargesRemaining);

@@ -51,7 +51,7 @@ public class BombardmentTalent : Talent
 
     private float reloadSpeedToDisplay => Mathf.Min(BombardmentTalent.MAXIMUM_RELOAD_SPEED, BombardmentTalent.RELOAD_SPEED_PER_SHURIKEN * (this.runManager.CharacterSheet.ShotsPerClip - 4));
 
-    private float reloadSpeedToGain => Mathf.Min(BombardmentTalent.MAXIMUM_RELOAD_SPEED, BombardmentTalent.RELOAD_SPEED_PER_SHURIKEN * ((this.runManager.CharacterSheet.ShotsPerClip + BombardmentTalent.SHURIKENS_TO_ADD) - 4));
+    private float reloadSpeedToGain => Mathf.Min(BombardmentTalent.MAXIMUM_RELOAD_SPEED, BombardmentTalent.RELOAD_SPEED_PER_SHURIKEN * ((this.runManager.CharacterSheet.ShotsPerClip - BombardmentTalent.SHURIKENS_TO_ADD) - 4));
     public override void Equip()
     {
         this.runManager.CharacterSheet.ShotsPerClip += BombardmentTalent.SHURIKENS_TO_ADD;

@@ -21,11 +21,11 @@ public class ConfirmationPopupPanel : PopupPanel
 	{
 		base.Update();
 
-		if (Input.GetKeyDown(KeyCode.Return))
-			ConfirmPressed();
-		
 		if (!CanAcceptInput)
 			return;
+		
+		if (Input.GetKeyDown(KeyCode.Return))
+			ConfirmPressed();
 		
 		if (InputManager.TalentedActionSet.Back.WasPressed)
 			CancelPressed();
